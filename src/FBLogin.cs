@@ -1,0 +1,8 @@
+/*
+ * Empty component with no behaviour of its own.
+ */
+using UnityEngine;
+
+public class FBLogin : MonoBehaviour
+{
+}

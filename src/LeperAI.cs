@@ -1,0 +1,6 @@
+/// <summary>
+/// Uses TakedaAI's behaviour unchanged, adding nothing of its own.
+/// </summary>
+public class LeperAI : TakedaAI
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PlayfabUserProfile
+{
+    public double Shielded;
+    public double LastRaided;
+}

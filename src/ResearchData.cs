@@ -1,0 +1,8 @@
+/*
+ * Declares ResearchData, an empty class with no fields or methods.
+ */
+using UnityEngine;
+
+public class ResearchData
+{
+}

@@ -1,0 +1,17 @@
+/*
+ * On state entry, stores the serialized army under key in the default player's army setups.
+ */
+using UnityEngine;
+
+public class SetArmySetupAction : BaseAutomatorAction
+{
+    [SerializeField]
+    ArmyData_Server army;
+    [SerializeField]
+    string key;
+
+	public override void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+	{
+	 	Player.Default.SetArmySetup (key, army);
+	}
+}
