@@ -6,6 +6,9 @@ namespace Engine
 {
     public static class MainThread
     {
+        // Raised once each frame, after the components' Update and before LateUpdate.
+        public static event Action Update;
+
         // Runs the action on the frame loop at the next frame.
         public static void Post(Action action) { }
     }
