@@ -42,6 +42,7 @@ public static class ServerActionController
     const string UPDATE_RESEARCH = "Update.Research";
     const string SHOW_TECH_UPGRADE = "Show.TechUpgrade";
     const string UPDATE_REPEAT_REWARD = "Update.RepeatReward";
+    const string UPDATE_BATTLE_LOG = "Update.BattleLog";
 
     /// <summary>
     /// Built on the first entry whose Type is not null and kept for the rest of the process. It
@@ -97,6 +98,7 @@ public static class ServerActionController
                         { UPDATE_TECH, 22 },
                         { UPDATE_RESEARCH, 23 },
                         { SHOW_TECH_UPGRADE, 24 },
+                        { UPDATE_BATTLE_LOG, 26 },
                         { UPDATE_REPEAT_REWARD, 25 }
                     };
                 }
@@ -189,6 +191,14 @@ public static class ServerActionController
                             break;
                         case 25:
                             action = new UpdateRepeatRewardAction(id, jsonData.Deserialize<RepeatRewardData>("Value"));
+                            break;
+                        case 26:
+                            // A battle log Value is an object with its own "Id" and the log under
+                            // "Content".
+                            var logData = jsonData.Get("Value");
+                            string logId = logData.GetString("Id");
+                            BattleLogData battleLogData = logData.Deserialize<BattleLogData>("Content");
+                            action = new UpdateBatteLogAction(id, logId, battleLogData);
                             break;
                     }
                 }
@@ -830,3 +840,36 @@ public class UpdateRushProgressAction : ServerAction
         progress.Reward = _value;
     }
 }
+
+#region Update Battle Log
+public class UpdateBatteLogAction : ServerAction
+{
+    private string _logId;
+    private BattleLogData _data;
+
+    public UpdateBatteLogAction(string id, string logId, BattleLogData data) : base(id)
+    {
+        // The log id is turned into ticks for AttackDate.
+        this._logId = logId;
+        this._data = data;
+        this._data.AttackDate = BRIVETO.Utility.TimeConverter.TotalTicks(this._logId);
+    }
+
+    public override void Run()
+    {
+        base.Run();
+        // "Attack" or "Defence" picks the dictionary, and the log id replaces any existing entry.
+        // LoadLogAsync must have run first, or the dictionaries are null.
+        switch (Id)
+        {
+            case "Attack":
+                Player.Default.AttackLogs[this._logId] = this._data;
+                break;
+            case "Defence":
+                Player.Default.DefenceLogs[this._logId] = this._data;
+                break;
+        }
+    }
+}
+
+#endregion
