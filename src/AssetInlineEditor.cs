@@ -2,7 +2,6 @@ using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Groups free-form notes with a list of assets that can be edited inline in the inspector.

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEditor;
 #endif
 using Sirenix.OdinInspector;
-using Sirenix.Utilities;
 #if UNITY_EDITOR
 using Sirenix.OdinInspector.Editor;
 #endif

@@ -2,7 +2,6 @@
  * Queues a cloud-script command with its parameters when the state is entered; the callback logs a
  * non-null result and sets TRUE, or sets FALSE on null, so the animator branches on the outcome.
  */
-using PlayFab.AdminModels;
 using PlayFab.ClientModels;
 using BRIVETO.PlayFab;
 using UnityEngine;

@@ -12,7 +12,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Scripting;
 
 public class StageData_Editor : SerializedScriptableObject, IStageData
 {
