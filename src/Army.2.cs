@@ -7,9 +7,6 @@
  * buttons and the quantity field change one count and recompute the other. General and advisor
  * slots hold quantity 1 when an id is set and 0 otherwise.
  */
-using GameSchema;
-using CalvoniaGames;
-using Heroball;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using BRIVETO.Json;

@@ -8,9 +8,6 @@
  * slot, and CharData_Server.Compare checks level and quantity only when the compare flags ask for
  * them.
  */
-using GameSchema;
-using CalvoniaGames;
-using Heroball;
 using Sirenix.OdinInspector;
 using BRIVETO.Json;
 using System;

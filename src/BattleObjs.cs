@@ -5,7 +5,6 @@
  * AddCharBattle. Team and GroupId are read from the character both when it is added and when it is
  * removed, so they must not change while it is registered.
  */
-using Assets.SimpleLocalization.Scripts;
 using Newtonsoft.Json;
 using Sirenix.OdinInspector;
 using System.Collections.Generic;

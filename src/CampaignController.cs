@@ -18,7 +18,6 @@ using BRIVETO.PlayFab;
 using BRIVETO.Toast;
 using TMPro;
 using PlayFab.ClientModels;
-using UniRx;
 using UnityEngine.UI;
 using BRIVETO.Json;
 using BRIVETO.Data;

@@ -1,12 +1,8 @@
 using System;
 using System.ComponentModel.Design;
-using CardGame;
-using HighlightPlus;
 using Newtonsoft.Json;
 using Sirenix.OdinInspector;
 using UnityEngine;
-using DataManager = CardGame.DataManager;
-using DragTransform = BrokenVector.LowPolyFencePack.DragTransform;
 
 [Serializable]
 public class CardAttribute

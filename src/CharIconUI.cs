@@ -5,7 +5,6 @@
  */
 using BRIVETO.UI;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
 using Newtonsoft.Json;
 

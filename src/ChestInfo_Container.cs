@@ -5,7 +5,6 @@ using Sirenix.OdinInspector;
 using BRIVETO.DataModel;
 using BRIVETO.Json;
 using BRIVETO.Utility;
-using GameDataEditor;
 
 public class ChestInfo_Container : SerializedScriptableObject, ISyncMasterdata
 {

@@ -1,4 +1,3 @@
-using Photon.Pun;
 using BRIVETO.UI;
 using UnityEngine;
 using UnityEngine.Events;

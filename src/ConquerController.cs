@@ -15,7 +15,6 @@ using TMPro;
 
 using PlayFab.ClientModels;
 
-using UniRx;
 
 using BRIVETO.Json;
 using BRIVETO.Data;

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using BRIVETO.UI;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.UI;
 using UnityEngine.Events;
 

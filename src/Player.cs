@@ -1,13 +1,11 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using BeastHunter;
 using BRIVETO.PlayFab;
 using BRIVETO.PlayFab.Caravan;
 using BRIVETO.DataCache;
 using BRIVETO.Json;
 using PlayFab;
-using BeastHunter.Master;
 using PlayFab.ClientModels;
 
 /// <summary>

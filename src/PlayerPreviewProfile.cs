@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BeastHunter;
 using BRIVETO.Json;
 using BRIVETO.PlayFab;
 using UnityEngine;

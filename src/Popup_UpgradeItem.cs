@@ -10,7 +10,6 @@ using System;
 using BRIVETO.Toast;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.UI;
 
 public class Popup_UpgradeItem : Popup

@@ -1,4 +1,3 @@
-using CircleUI;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,9 +2,6 @@
  * Stage definition asset that brings together a stage id, an editor army, an environment picked
  * from BattleEnvironment's list, and separate battle and stage reward lists.
  */
-using GameSchema;
-using CalvoniaGames;
-using Heroball;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using BRIVETO.Json;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ArmyEditor;
-using BeastHunter;
 using BRIVETO.Json;
 using Sirenix.OdinInspector;
 using UnityEngine;

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using PF = PlayFab.Samples.PlayFabClientInstanceAPI;
 using PlayFab;
 using PlayFab.ClientModels;
-using TapticPlugin;
 
 namespace BRIVETO.PlayFab
 {

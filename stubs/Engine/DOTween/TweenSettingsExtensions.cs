@@ -41,6 +41,12 @@ namespace DG.Tweening
             return t;
         }
 
+        public static T SetEase<T>(this T t, UnityEngine.AnimationCurve animCurve) where T : Tween
+        {
+            t.CustomEase = animCurve.Evaluate;
+            return t;
+        }
+
         public static T SetDelay<T>(this T t, float delay) where T : Tween
         {
             t.Delay = delay;
