@@ -1,0 +1,6 @@
+public enum AttackRole
+{
+    Normal,
+    Aggressive,
+    Defensive
+}

@@ -1,0 +1,13 @@
+/*
+ * A chat entry's type, parsed by name from the entry's "Type".
+ */
+namespace BRIVETO.Chat
+{
+    public enum ChatItemType
+    {
+        MsgDefault,
+        EvtPositive,
+        EvtNegative,
+        ReqCard
+    }
+}

@@ -1,0 +1,15 @@
+namespace BRIVETO.Logging
+{
+    public enum LogColor
+    {
+        Default,
+        Red,
+        DarkRed,
+        DarkOrange,
+        DarkCyan,
+        DarkGreen,
+        DarkYellow,
+        DarkBlue,
+        DarkMagenta
+    }
+}

@@ -1,0 +1,5 @@
+public enum BattleLogType
+{
+    AttackLog,
+    DefenceLog
+}

@@ -1,0 +1,5 @@
+public enum BattlePhase
+{
+    MoveToOpponent,
+    Attack
+}

@@ -1,0 +1,5 @@
+public enum BattleSide
+{
+    Left,
+    Right
+}

@@ -1,0 +1,13 @@
+public enum BattleType
+{
+    None,
+    Campaign,
+    Arena,
+    Training,
+    Conquer,
+    ClanBoss,
+    Event,
+    Friendly,
+    TestBalance,
+    TestRaid
+}

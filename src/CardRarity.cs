@@ -1,0 +1,10 @@
+/*
+ * Rarity tiers from lowest to highest; callers compare them with < and >.
+ */
+public enum CardRarity
+{
+    Common,
+    Rare,
+    Epic,
+    Legendary
+}

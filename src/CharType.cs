@@ -1,0 +1,6 @@
+public enum CharType
+{
+    Troop,
+    General,
+    Advisor
+}

@@ -1,0 +1,5 @@
+public enum Difficulty
+{
+    Normal,
+    Hard
+}

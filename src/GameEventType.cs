@@ -1,0 +1,5 @@
+public enum GameEventType
+{
+    ClanBossBattle,
+    Halloween
+}

@@ -1,0 +1,4 @@
+public interface IRunnableAction
+{
+    void Run();
+}

@@ -1,0 +1,6 @@
+/*
+ * Marks the editor assets that define a stage.
+ */
+public interface IStageData
+{
+}

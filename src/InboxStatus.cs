@@ -1,0 +1,6 @@
+public enum InboxStatus
+{
+    Unread,
+    Read,
+    Done
+}

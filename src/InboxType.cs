@@ -1,0 +1,11 @@
+public enum InboxType
+{
+    Message,
+    Hyperlink,
+    InviteMessage,
+    ClanMail,
+    ResourceReward,
+    AppLink,
+    PackReward,
+    NewsFeed
+}

@@ -1,0 +1,8 @@
+/*
+ * Where a projectile starts: the top launchpad, or the front one for any other value.
+ */
+public enum LaunchpadType
+{
+    Front,
+    Top
+}

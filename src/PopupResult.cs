@@ -1,0 +1,6 @@
+public enum PopupResult
+{
+    CANCEL,
+    CONFIRM,
+    EQUIP
+}

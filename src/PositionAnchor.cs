@@ -1,0 +1,6 @@
+public enum PositionAnchor
+{
+    Center,
+    Base,
+    Top
+}

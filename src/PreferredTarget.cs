@@ -1,0 +1,5 @@
+public enum PreferredTarget
+{
+    Opponent,
+    Ally
+}

@@ -1,0 +1,6 @@
+public enum ReplayMode
+{
+    None,
+    Record,
+    Playback
+}

@@ -1,0 +1,5 @@
+public enum ResultStatus
+{
+    Win,
+    Lose
+}

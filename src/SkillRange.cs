@@ -1,0 +1,5 @@
+public enum SkillRange
+{
+    Melee,
+    Charge
+}

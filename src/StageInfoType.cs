@@ -1,0 +1,7 @@
+public enum StageInfoType
+{
+    Offensive,
+    Defensive,
+    Training,
+    Conquer
+}

@@ -1,0 +1,6 @@
+public enum TurnOrder
+{
+    Cav,
+    Skr,
+    Inf
+}
