@@ -223,7 +223,7 @@ public class ArmyPreview : MonoBehaviour
         float randValue = RandomValueAsset.GetCacheValue(node.RandomIndex, 1) / 1000f;
 
         // Blue gets blue graphics; every other team gets red.
-        if (_team == Team.Blue)
+        if (_team == Team.Player)
         {
             charGraphicRef = charAsset.GenerateGraphicBlue(randValue);
         }
@@ -249,7 +249,7 @@ public class ArmyPreview : MonoBehaviour
         charView.Side = side;
 
         // The name ends in " (P)" for Blue and " (E)" for other teams.
-        charView.gameObject.name = charAsset.name + (team == Team.Blue ? " (P)" : " (E)");
+        charView.gameObject.name = charAsset.name + (team == Team.Player ? " (P)" : " (E)");
 
         // Units added while the army is running start the Run animation at half speed.
         if (_running)

@@ -61,7 +61,7 @@ public class BattleDataManagerDisplay : SerializedMonoBehaviour, IManagerDisplay
 			{
 				RestoreChar(charData, armyEditor.Gen);
 			}
-			else if(charData._charType == CharType.Soldier)
+			else if(charData._charType == CharType.Troop)
 			{
 				if(charData._charClass == CharClass.Inf)
 				{

@@ -162,7 +162,7 @@ public class ChatContentRequestCard : ChatContent
         int memberDonateCount = 0;
         // Per-member cap on this request: 5 donations for Mercenary cards and 1 otherwise, so a
         // second donation to a normal card returns ReachLimit.
-        int mertcCapTier = card.Rarity == CardRarityV2.Mercenary ? 5 : 1;
+        int mertcCapTier = card.Rarity == CardRarity.Common ? 5 : 1;
         foreach (var backer in _donations.Values)
         {
             if (backer._donator == Player.Default.PlayerId)

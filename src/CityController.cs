@@ -184,7 +184,7 @@ public class CityController : BaseController
         var content = "popup.warning.quit_game_content";
         Popup_Confirm.Show(title, content, "sync.button.yes", Color.white, (popupResult)=>
         {
-            if(popupResult == PopupResult.Ok)
+            if(popupResult == PopupResult.CONFIRM)
             {
                 Application.Quit();
             }

@@ -52,7 +52,7 @@ public class ClanBossLayer : Layer
         GameEventData data = GameEventManager.Instance.GetEventData(GameEventType.ClanBossBattle);
         // A missing event is treated like one that is only created, so the coming-soon phrase is
         // shown.
-        if (data == null || data.Status == GameEventStatus.Created)
+        if (data == null || data.Status == GameEventStatus.Waiting)
         {
             _txtTimeStatus.gameObject.SetActive(true);
             _txtTimeStatus.PhraseName = "common.coming_soon";

@@ -65,7 +65,7 @@ public class ConquerLayer : Layer
         if (anchor > 0)
         {
             Popup_Confirm.ShowUsingAnchor(1, result => {
-                if(result == PopupResult.Ok)
+                if(result == PopupResult.CONFIRM)
                 {
                     ResetConquer();
                 }
@@ -74,7 +74,7 @@ public class ConquerLayer : Layer
         else
         {
             Popup_Confirm.ShowWithMissingAnchor(1, result => {
-                if (result == PopupResult.Ok)
+                if (result == PopupResult.CONFIRM)
                 {
                     // Diamonds are checked only after the player confirms; a short balance gets a
                     // warning toast and no reset.

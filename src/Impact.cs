@@ -20,7 +20,7 @@ public class Impact : MonoBehaviour {
 		if(_target != null && _graphic != null) {
 			// A right-facing target gets the graphic turned 180 degrees around the vertical axis;
 			// any other direction resets it to no rotation.
-			if(_target.Direction == CharacterDirection.Right) {
+			if(_target.Direction == FaceDirection.Right) {
 				_graphic.transform.rotation = Quaternion.AngleAxis(180, Vector3.up);
 			} else {
 				_graphic.transform.rotation = Quaternion.AngleAxis(0, Vector3.up);

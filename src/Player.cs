@@ -362,7 +362,7 @@ public class Player
     /// </summary>
     public void RefreshRequestableCards()
     {
-        // Keeps cards whose id contains "Card", whose rarity is at most Silver, and for which the
+        // Keeps cards whose id contains "Card", whose rarity is at most Rare, and for which the
         // player holds progress data.
         _requestableCards.Clear();
         var cards = Resources.LoadAll<CardAsset>(Define.CardAssetFolder);
@@ -373,7 +373,7 @@ public class Player
             if (string.IsNullOrEmpty(m.CardId) || !cardId.Contains("Card"))
                 continue;
 
-            if (m.Rarity > CardRarity.Silver)
+            if (m.Rarity > CardRarity.Rare)
                 continue;
 
             var progress = Player.GetData<CardProgressData>(cardId);

@@ -280,7 +280,7 @@ public class Popup_ClanDetail : Popup
     {
         Popup_Confirm.Show("clan.action.leave_title", "clan.action.leave_confirm", "sync.button.yes", Color.red, delegate (PopupResult result)
         {
-            if (result == PopupResult.Yes)
+            if (result == PopupResult.CONFIRM)
             {
                 ClanInfo myClanInfo = _clanManager.ClanInfo;
                 // Membership is checked again after confirmation. The popup closes, running its

@@ -359,7 +359,7 @@ public class Popup_ManageCard : Popup
             {
                 // UPGRADE plays the effect on the tapped view; EQUIP swaps the tapped card into
                 // its slot.
-                if (result == PopupResult.UPGRADE)
+                if (result == PopupResult.CONFIRM)
                 {
                     ((CardDisplay_Full)card).ShowUpgradeEffect();
                 }

@@ -35,7 +35,7 @@ public class Popup_SelectCard_ClanRequest : Popup_SelectCard
 			GameObject cardPrefab = null;
 			Transform parentContent = null;
 			// Any CharType other than TROOP goes to the hero list.
-			if (asset.CharType == CharType.TROOP)
+			if (asset.CharType == CharType.Troop)
 			{
 				cardPrefab = _cardTroopRef;
 				parentContent = _troopCardsContent;

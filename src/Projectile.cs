@@ -710,7 +710,7 @@ public class Projectile : MonoBehaviour
         if (_graphic != null)
         {
             // Ally graphics are mirrored on X. Every other team uses the default scale.
-            if (_team == Team.Ally)
+            if (_team == Team.Player)
             {
                 _graphic.localScale = new Vector3(-1, 1, 1);
             }

@@ -48,7 +48,7 @@ public class SwordsmanAI : InfantryAI
             Vector3 v = character.transform.position;
             distance = v.x - transform.position.x;
 
-            if (_team == Team.Ally && distance < 0)
+            if (_team == Team.Player && distance < 0)
             {
                 continue;
             }
