@@ -12,6 +12,8 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Player")]
+
 namespace Engine
 {
     internal sealed class SceneData

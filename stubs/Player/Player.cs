@@ -1,0 +1,302 @@
+// The player: does the Unity player's part for the console and for tests. It loads a scene and runs
+// typed commands, one a line:
+//   frames N        run N frames (1/60 s each)
+//   wait S          run S seconds of game time
+//   click PATH      a Button's onClick, else a Toggle flip, else OnPointerClick, else a gesture's
+//                   Pressed/Released/Tapped events
+//   type PATH TEXT  set the text of an InputField-like component, raising onValueChanged and onEndEdit
+//   key NAME        press a key (KeyCode name) for one frame
+//   scene NAME      load a scene
+//   show            the active objects as an indented tree, with texts, buttons and toggles
+//   log             the Debug messages so far
+//   quit            stop
+// click, type, key and scene run one frame after, so the game reacts. PATH goes from a root object
+// ("CityLayer/ButtonShop"); a part ending in * matches any name starting with what comes before it.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace Engine
+{
+    public class Player
+    {
+        private readonly TextWriter _out;
+
+        // A fresh run: the engine is reset and prints to the output.
+        public Player(TextWriter output)
+        {
+            _out = output ?? Console.Out;
+            Runtime.Reset();
+            Runtime.Out = _out;
+        }
+
+        // Set by `quit` or Application.Quit.
+        public bool Quit { get; private set; }
+
+        // Loads the named scene, else the first of the build list, and runs one frame (so Start has run).
+        public void Start(string scene)
+        {
+            scene = scene ?? Runtime.BuildScenes.FirstOrDefault();
+            if (scene == null)
+            {
+                _out.WriteLine("[player] no scene to load (no Scenes/index.json in " + Runtime.ResourcesDir + ")");
+                return;
+            }
+            Runtime.LoadScene(scene);
+            Runtime.Frame();
+        }
+
+        // Runs every line until the input ends (then prints `show` once) or the player quits.
+        public void RunScript(TextReader input)
+        {
+            string line;
+            while (!Quit && (line = input.ReadLine()) != null)
+            {
+                Run(line);
+            }
+            if (!Quit)
+            {
+                Show();
+            }
+        }
+
+        // Runs one command; false once the player has quit.
+        public bool Run(string command)
+        {
+            string[] parts = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0 || parts[0].StartsWith("#"))
+            {
+                return !Quit;
+            }
+            string arg = parts.Length > 1 ? parts[1] : string.Empty;
+            switch (parts[0])
+            {
+                case "frames": Runtime.Frames(int.Parse(arg)); break;
+                case "wait": Runtime.Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) * 60 - 0.001)); break;
+                case "click": Act(arg, Click); break;
+                case "type": Act(arg, go => TypeText(go, parts.Length > 2 ? parts[2] : string.Empty)); break;
+                case "key": Runtime.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Runtime.Frame(); break;
+                case "scene": Runtime.LoadScene(arg); Runtime.Frame(); break;
+                case "show": Show(); break;
+                case "log": Debug.Lines.ForEach(_out.WriteLine); break;
+                case "quit": Quit = true; break;
+                default: _out.WriteLine("[player] unknown command: " + command); break;
+            }
+            Quit |= Runtime.QuitRequested;
+            return !Quit;
+        }
+
+        private void Act(string path, Action<GameObject> action)
+        {
+            GameObject go = Find(path);
+            if (go == null)
+            {
+                _out.WriteLine("[player] no active object " + path);
+                return;
+            }
+            Runtime.Run(() => Runtime.Guard(() => action(go)));
+            Runtime.Frame();
+        }
+
+        // The first active object along the path from a root of the scene (or DontDestroyOnLoad).
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Trim('/').Split('/');
+            IEnumerable<GameObject> level = Runtime.ActiveScene.Roots.Concat(Runtime.DontDestroyScene.Roots);
+            GameObject found = null;
+            foreach (string part in parts)
+            {
+                found = level.FirstOrDefault(go => go.activeInHierarchy && Matches(go.name, part));
+                if (found == null)
+                {
+                    return null;
+                }
+                level = found.transform.Children.Select(t => t.gameObject).ToList();
+            }
+            return found;
+        }
+
+        private static bool Matches(string name, string pattern)
+        {
+            return pattern.EndsWith("*") ? name.StartsWith(pattern.Substring(0, pattern.Length - 1)) : name == pattern;
+        }
+
+        private static object Get(object target, string member)
+        {
+            Type t = target.GetType();
+            PropertyInfo p = t.GetProperty(member, BindingFlags.Instance | BindingFlags.Public);
+            if (p != null && p.GetIndexParameters().Length == 0)
+            {
+                return p.GetValue(target);
+            }
+            FieldInfo f = Serialization.FindField(t, member);
+            return f == null ? null : f.GetValue(target);
+        }
+
+        private static bool Has(object target, string member)
+        {
+            return target.GetType().GetProperty(member, BindingFlags.Instance | BindingFlags.Public) != null || Serialization.FindField(target.GetType(), member) != null;
+        }
+
+        private static bool Interactable(Component c)
+        {
+            object value = Has(c, "interactable") ? Get(c, "interactable") : null;
+            return (!(c is Behaviour) || ((Behaviour)c).enabled) && !(value is bool && !(bool)value);
+        }
+
+        private void Click(GameObject go)
+        {
+            Component[] components = go.GetComponents<Component>();
+            Component button = components.FirstOrDefault(c => Has(c, "onClick"));
+            Component toggle = components.FirstOrDefault(c => c.GetType().GetProperty("isOn") != null);
+            Component pointer = components.FirstOrDefault(c => Runtime.FindMethod(c.GetType(), "OnPointerClick", 1) != null);
+            Component target = button ?? toggle ?? pointer;
+            if (target != null && !Interactable(target))
+            {
+                _out.WriteLine("[player] " + go.name + " is not interactable");
+                return;
+            }
+            if (button != null)
+            {
+                object evt = Get(button, "onClick");
+                evt.GetType().GetMethod("Invoke", Type.EmptyTypes).Invoke(evt, null);
+            }
+            else if (toggle != null)
+            {
+                PropertyInfo isOn = toggle.GetType().GetProperty("isOn");
+                isOn.SetValue(toggle, !(bool)isOn.GetValue(toggle));
+            }
+            else if (pointer != null)
+            {
+                MethodInfo m = Runtime.FindMethod(pointer.GetType(), "OnPointerClick", 1);
+                m.Invoke(pointer, new[] { Make(m.GetParameters()[0].ParameterType) });
+            }
+            else if (!Tap(components))
+            {
+                _out.WriteLine("[player] nothing to click on " + go.name);
+            }
+        }
+
+        // Raises the Pressed, Released and Tapped events of the object's gestures (TouchScript).
+        private static bool Tap(Component[] components)
+        {
+            bool raised = false;
+            foreach (string name in new[] { "Pressed", "Released", "Tapped" })
+            {
+                foreach (Component c in components.Where(c => c.GetType().Name.EndsWith("Gesture")))
+                {
+                    FieldInfo f = Serialization.FindField(c.GetType(), name);
+                    if (f == null || !typeof(Delegate).IsAssignableFrom(f.FieldType))
+                    {
+                        continue;
+                    }
+                    raised = true;
+                    Delegate handlers = (Delegate)f.GetValue(c);
+                    if (handlers != null)
+                    {
+                        ParameterInfo[] ps = handlers.GetType().GetMethod("Invoke").GetParameters();
+                        handlers.DynamicInvoke(ps.Select(p => p.ParameterType.IsInstanceOfType(c) ? c : p.ParameterType.IsInstanceOfType(EventArgs.Empty) ? EventArgs.Empty : Make(p.ParameterType)).ToArray());
+                    }
+                }
+            }
+            return raised;
+        }
+
+        private static object Make(Type type)
+        {
+            ConstructorInfo one = type.GetConstructors().FirstOrDefault(c => c.GetParameters().Length == 1);
+            if (type.GetConstructor(Type.EmptyTypes) != null)
+            {
+                return Activator.CreateInstance(type);
+            }
+            return one != null ? one.Invoke(new object[] { null }) : RuntimeHelpers.GetUninitializedObject(type);
+        }
+
+        private void TypeText(GameObject go, string text)
+        {
+            Component field = go.GetComponents<Component>().FirstOrDefault(c => Has(c, "onEndEdit"))
+                ?? go.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetProperty("text") is PropertyInfo p && p.CanWrite && p.PropertyType == typeof(string));
+            if (field == null)
+            {
+                _out.WriteLine("[player] nothing to type into on " + go.name);
+                return;
+            }
+            MethodInfo quiet = field.GetType().GetMethod("SetTextWithoutNotify", new[] { typeof(string) });
+            if (quiet != null)
+            {
+                quiet.Invoke(field, new object[] { text });
+                Raise(field, "onValueChanged", text);
+            }
+            else
+            {
+                field.GetType().GetProperty("text").SetValue(field, text);
+            }
+            Raise(field, "onEndEdit", text);
+        }
+
+        private static void Raise(Component c, string member, string text)
+        {
+            object evt = Has(c, member) ? Get(c, member) : null;
+            MethodInfo invoke = evt == null ? null : evt.GetType().GetMethod("Invoke", new[] { typeof(string) });
+            if (invoke != null)
+            {
+                invoke.Invoke(evt, new object[] { text });
+            }
+        }
+
+        // The active objects as a tree: each with the text of its text components, [button] (or
+        // [button off] when not interactable) and [toggle on]/[toggle off].
+        public void Show()
+        {
+            _out.WriteLine("[scene " + Runtime.ActiveSceneName + "]");
+            foreach (GameObject root in Runtime.ActiveScene.Roots.ToArray())
+            {
+                ShowTree(root, 0);
+            }
+            if (Runtime.DontDestroyScene.Roots.Count > 0)
+            {
+                _out.WriteLine("[DontDestroyOnLoad]");
+                foreach (GameObject root in Runtime.DontDestroyScene.Roots.ToArray())
+                {
+                    ShowTree(root, 0);
+                }
+            }
+        }
+
+        private void ShowTree(GameObject go, int depth)
+        {
+            if (!go.activeInHierarchy)
+            {
+                return;
+            }
+            string line = new string(' ', depth * 2) + go.name;
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                PropertyInfo text = c.GetType().GetProperty("text", BindingFlags.Instance | BindingFlags.Public);
+                if (text != null && text.PropertyType == typeof(string) && text.CanRead)
+                {
+                    line += " \"" + text.GetValue(c) + "\"";
+                }
+                if (Has(c, "onClick"))
+                {
+                    line += Interactable(c) ? " [button]" : " [button off]";
+                }
+                PropertyInfo isOn = c.GetType().GetProperty("isOn");
+                if (isOn != null && isOn.PropertyType == typeof(bool))
+                {
+                    line += (bool)isOn.GetValue(c) ? " [toggle on]" : " [toggle off]";
+                }
+            }
+            _out.WriteLine(line);
+            foreach (Transform child in go.transform.Children.ToArray())
+            {
+                ShowTree(child.gameObject, depth + 1);
+            }
+        }
+    }
+}

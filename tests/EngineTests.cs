@@ -1,0 +1,158 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// The engine stand-in is one static player loop: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// A test whose game types may not be in the build yet: skipped until they are.
+public sealed class NeedsTypesFactAttribute : FactAttribute
+{
+    public NeedsTypesFactAttribute(params string[] types)
+    {
+        string[] missing = types.Where(t => Type.GetType(t + ", Game") == null && Type.GetType(t + ", Engine") == null).ToArray();
+        if (missing.Length > 0)
+        {
+            Skip = "not in the build yet: " + string.Join(", ", missing);
+        }
+    }
+}
+
+public class Probe : MonoBehaviour
+{
+    public static List<string> Log = new List<string>();
+    public Probe _other;
+    public GameObject _slot;
+    public Transform _placeholder;
+    private float _speed = 1;
+    public List<string> _tags;
+
+    public float Speed { get { return _speed; } }
+
+    void Awake() { Log.Add("Awake " + name + " " + gameObject.scene.isLoaded); }
+    void OnEnable() { Log.Add("OnEnable " + name); }
+    void Start() { Log.Add("Start " + name); StartCoroutine(Run()); }
+    void OnDestroy() { Log.Add("OnDestroy " + name); }
+
+    IEnumerator Run()
+    {
+        Log.Add("co " + name);
+        yield return new WaitForSeconds(0.5f);
+        Log.Add("co done " + name);
+    }
+}
+
+public class EngineTests : IDisposable
+{
+    private static int _heard;
+    private readonly string _dataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+    private readonly StringWriter _out = new StringWriter();
+    private readonly Engine.Player _player;
+
+    public EngineTests()
+    {
+        Engine.Runtime.ResourcesDir = Path.Combine(AppContext.BaseDirectory, "data");
+        Engine.Runtime.DataDir = _dataDir;
+        _player = new Engine.Player(_out);
+        Probe.Log.Clear();
+    }
+
+    public void Dispose()
+    {
+        Engine.Runtime.Reset();
+        Engine.Runtime.DataDir = null;
+        Engine.Runtime.ResourcesDir = null;
+        if (Directory.Exists(_dataDir))
+        {
+            Directory.Delete(_dataDir, true);
+        }
+    }
+
+    [Fact]
+    public void SceneLifecycleCoroutinesInstantiateAndDestroy()
+    {
+        SceneManager.sceneLoaded += (scene, mode) => Probe.Log.Add("loaded " + scene.name + " " + scene.isLoaded);
+        _player.Start("Probe");
+        Assert.Equal(new[] { "Awake A False", "OnEnable A", "loaded Probe True", "Start A", "co A" }, Probe.Log);
+
+        Probe a = GameObject.Find("A").GetComponent<Probe>();
+        Assert.Same(a, a._other);
+        Assert.Equal("B", a._slot.name);
+        Assert.Equal(2.5f, a.Speed);
+        Assert.Equal(new[] { "x", "y" }, a._tags);
+        Assert.Equal("_placeholder", a._placeholder.name);
+
+        Probe copy = UnityEngine.Object.Instantiate(a);
+        Assert.Equal("A(Clone)", copy.name);
+        Assert.Same(copy, copy._other);
+        Assert.Same(copy.transform.Find("B").gameObject, copy._slot);
+        Assert.NotSame(a._tags, copy._tags);
+        _player.Run("wait 0.6");
+        Assert.Contains("co done A", Probe.Log);
+        Assert.Contains("co done A(Clone)", Probe.Log);
+
+        UnityEngine.Object.Destroy(copy.gameObject);
+        Assert.True(copy != null);
+        _player.Run("frames 1");
+        Assert.True(copy == null);
+        Assert.Equal("OnDestroy A(Clone)", Probe.Log.Last());
+    }
+
+    [NeedsTypesFact("Lifetime")]
+    public void LifetimeDestroysItsObjectAfterItsTime()
+    {
+        _player.Start("Lifetime");
+        _player.Run("wait 0.4");
+        Assert.NotNull(GameObject.Find("Temp"));
+        _player.Run("wait 0.2");
+        Assert.Null(GameObject.Find("Temp"));
+    }
+
+    [NeedsTypesFact("CharButton", "UnityEngine.UI.Button", "UnityEngine.UI.Text")]
+    public void CharButtonLabelCyclesOverFourClicks()
+    {
+        _player.Start("CharButton");
+        List<string> labels = new List<string>();
+        for (int i = 0; i < 4; i++)
+        {
+            _player.Run("click CharButton");
+            _out.GetStringBuilder().Clear();
+            _player.Run("show");
+            labels.Add(_out.ToString().Split('\n').Single(l => l.Trim().StartsWith("Label")).Trim());
+        }
+        Assert.Equal(new[] { "Label \"5\"", "Label \"10\"", "Label \"15\"", "Label \"0\"" }, labels);
+    }
+
+    [NeedsTypesFact("DontDestroyObject")]
+    public void DontDestroyObjectKeepsTheFirstInstanceAcrossASceneLoad()
+    {
+        _player.Start("Keeper");
+        GameObject first = GameObject.Find("Keeper");
+        _player.Run("scene Keeper");
+        Assert.True(first != null);
+        Assert.Equal("DontDestroyOnLoad", first.scene.name);
+        Assert.DoesNotContain(SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "Keeper");
+        Assert.Contains(SceneManager.GetActiveScene().GetRootGameObjects(), go => go.name == "Other");
+    }
+
+    [NeedsTypesFact("Teaser_FinishAnimLoading")]
+    public void TeaserFinishAnimLoadingCallsItsListenersAtStart()
+    {
+        Engine.Runtime.LoadScene("Teaser");
+        Component teaser = GameObject.Find("Teaser").GetComponent(Type.GetType("Teaser_FinishAnimLoading, Game"));
+        MethodInfo setListener = teaser.GetType().GetMethod("SetListener");
+        Type action = setListener.GetParameters()[0].ParameterType;
+        setListener.Invoke(teaser, new object[] { Delegate.CreateDelegate(action, typeof(EngineTests).GetMethod(nameof(Heard), BindingFlags.Static | BindingFlags.NonPublic)) });
+        _heard = 0;
+        _player.Run("frames 3");
+        Assert.Equal(1, _heard);
+    }
+
+    private static void Heard() { _heard++; }
+}
