@@ -37,7 +37,12 @@ public class Probe : MonoBehaviour
 
     void Awake() { Log.Add("Awake " + name + " " + gameObject.scene.isLoaded); }
     void OnEnable() { Log.Add("OnEnable " + name); }
-    void Start() { Log.Add("Start " + name); StartCoroutine(Run()); }
+    void Start()
+    {
+        Log.Add("Start " + name);
+        StartCoroutine(Run());
+        System.Threading.Tasks.Task.FromResult(0).ContinueWith(t => Log.Add("continued at frame " + Time.frameCount));
+    }
     void OnDestroy() { Log.Add("OnDestroy " + name); }
 
     IEnumerator Run()
@@ -80,6 +85,8 @@ public class EngineTests : IDisposable
         SceneManager.sceneLoaded += (scene, mode) => Probe.Log.Add("loaded " + scene.name + " " + scene.isLoaded);
         _player.Start("Probe");
         Assert.Equal(new[] { "Awake A False", "OnEnable A", "loaded Probe True", "Start A", "co A" }, Probe.Log);
+        _player.Run("frames 1");
+        Assert.Equal("continued at frame 2", Probe.Log.Last());
 
         Probe a = GameObject.Find("A").GetComponent<Probe>();
         Assert.Same(a, a._other);

@@ -74,18 +74,25 @@ namespace Engine
                 return !Quit;
             }
             string arg = parts.Length > 1 ? parts[1] : string.Empty;
-            switch (parts[0])
+            try
             {
-                case "frames": Runtime.Frames(int.Parse(arg)); break;
-                case "wait": Runtime.Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) * 60 - 0.001)); break;
-                case "click": Act(arg, Click); break;
-                case "type": Act(arg, go => TypeText(go, parts.Length > 2 ? parts[2] : string.Empty)); break;
-                case "key": Runtime.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Runtime.Frame(); break;
-                case "scene": Runtime.LoadScene(arg); Runtime.Frame(); break;
-                case "show": Show(); break;
-                case "log": Debug.Lines.ForEach(_out.WriteLine); break;
-                case "quit": Quit = true; break;
-                default: _out.WriteLine("[player] unknown command: " + command); break;
+                switch (parts[0])
+                {
+                    case "frames": Runtime.Frames(int.Parse(arg)); break;
+                    case "wait": Runtime.Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) * 60 - 0.001)); break;
+                    case "click": Act(arg, Click); break;
+                    case "type": Act(arg, go => TypeText(go, parts.Length > 2 ? parts[2] : string.Empty)); break;
+                    case "key": Runtime.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Runtime.Frame(); break;
+                    case "scene": Runtime.LoadScene(arg); Runtime.Frame(); break;
+                    case "show": Show(); break;
+                    case "log": Debug.Lines.ForEach(_out.WriteLine); break;
+                    case "quit": Quit = true; break;
+                    default: _out.WriteLine("[player] unknown command: " + command); break;
+                }
+            }
+            catch (Exception e)
+            {
+                _out.WriteLine("[player] " + command + ": " + e.Message);
             }
             Quit |= Runtime.QuitRequested;
             return !Quit;

@@ -120,7 +120,8 @@ namespace Engine
         }
 
         // Game classes copy their serialized fields, as Unity does; the stand-ins' own types copy all
-        // but [NonSerialized] ones. Events and delegates are not copied.
+        // but [NonSerialized] ones. Events, delegates and what holds other objects (not [Serializable])
+        // are not copied: the copy keeps what its constructor made.
         private static void CopyFields(object source, object copy, Dictionary<UnityEngine.Object, UnityEngine.Object> map)
         {
             bool engineType = source.GetType().Assembly == typeof(Runtime).Assembly;
@@ -165,7 +166,11 @@ namespace Engine
                 for (int i = 0; i < a.Length; i++)
                 {
                     object e = CopyValue(a.GetValue(i), map, depth + 1);
-                    a.SetValue(e == Skip ? null : e, i);
+                    if (e == Skip)
+                    {
+                        return Skip;
+                    }
+                    a.SetValue(e, i);
                 }
                 return a;
             }
@@ -175,7 +180,11 @@ namespace Engine
                 foreach (object e in (IList)v)
                 {
                     object c = CopyValue(e, map, depth + 1);
-                    list.Add(c == Skip ? null : c);
+                    if (c == Skip)
+                    {
+                        return Skip;
+                    }
+                    list.Add(c);
                 }
                 return list;
             }
@@ -185,7 +194,11 @@ namespace Engine
                 foreach (DictionaryEntry e in (IDictionary)v)
                 {
                     object c = CopyValue(e.Value, map, depth + 1);
-                    dict[e.Key] = c == Skip ? null : c;
+                    if (c == Skip)
+                    {
+                        return Skip;
+                    }
+                    dict[e.Key] = c;
                 }
                 return dict;
             }

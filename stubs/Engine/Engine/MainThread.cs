@@ -1,31 +1,32 @@
 // The engine stand-in's frame loop hook: what other stand-ins use to come back on the frame loop.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 
 namespace Engine
 {
     public static class MainThread
     {
-        private static readonly ConcurrentQueue<Action> _queue = new ConcurrentQueue<Action>();
+        // Each action with the frame it was posted in.
+        private static readonly ConcurrentQueue<KeyValuePair<int, Action>> _queue = new ConcurrentQueue<KeyValuePair<int, Action>>();
 
         // Raised once each frame, after the components' Update and before LateUpdate.
         public static event Action Update;
 
         // Runs the action on the frame loop at the next frame.
-        public static void Post(Action action) { _queue.Enqueue(action); }
+        public static void Post(Action action) { _queue.Enqueue(new KeyValuePair<int, Action>(UnityEngine.Time.frameCount, action)); }
 
         internal static int ThreadId;
         internal static bool IsCurrent { get { return Thread.CurrentThread.ManagedThreadId == ThreadId; } }
 
-        // Runs what was queued before this call (what those queue runs at the next frame).
+        // Runs what was posted before this frame began.
         internal static void RunQueued()
         {
-            int n = _queue.Count;
-            Action action;
-            while (n-- > 0 && _queue.TryDequeue(out action))
+            KeyValuePair<int, Action> item;
+            while (_queue.TryPeek(out item) && item.Key < UnityEngine.Time.frameCount && _queue.TryDequeue(out item))
             {
-                Runtime.Guard(action);
+                Runtime.Guard(item.Value);
             }
         }
 
@@ -44,8 +45,8 @@ namespace Engine
         // Drops what is queued (the Update handlers stay: stand-ins hook in once).
         internal static void Clear()
         {
-            Action action;
-            while (_queue.TryDequeue(out action)) { }
+            KeyValuePair<int, Action> item;
+            while (_queue.TryDequeue(out item)) { }
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Engine
         private static List<KeyValuePair<UnityEngine.Object, float>> _destroyQueue;
         private static string _pendingScene;
         private static bool _running;
-        private static readonly Dictionary<string, MethodInfo> _methods = new Dictionary<string, MethodInfo>();
+        private static readonly Dictionary<(Type, string, int), MethodInfo> _methods = new Dictionary<(Type, string, int), MethodInfo>();
         private static readonly FrameScheduler _scheduler = new FrameScheduler();
         private static readonly FrameContext _context = new FrameContext();
 
@@ -450,7 +450,7 @@ namespace Engine
         // below the engine's own base classes.
         internal static MethodInfo FindMethod(Type type, string name, int parameters)
         {
-            string key = type.FullName + ":" + name + ":" + parameters;
+            (Type, string, int) key = (type, name, parameters);
             MethodInfo found;
             lock (_methods)
             {

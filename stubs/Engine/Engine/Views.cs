@@ -100,7 +100,9 @@ namespace Engine
         {
             foreach (System.Reflection.FieldInfo f in Serialization.Fields(c.GetType()))
             {
-                if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) || !Serialization.IsSerialized(f) || !UnityEngine.Object.IsNull((UnityEngine.Object)f.GetValue(c)))
+                // Only the game's own fields: an empty reference of an engine component (Toggle.group) means none.
+                if (f.DeclaringType.Assembly == typeof(Runtime).Assembly || !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+                    || !Serialization.IsSerialized(f) || !UnityEngine.Object.IsNull((UnityEngine.Object)f.GetValue(c)))
                 {
                     continue;
                 }
