@@ -49,10 +49,16 @@ namespace Engine
 
         static Runtime() { ResetState(); }
 
-        // Where Resources.Load looks: set here, else $GAME_RESOURCES_DIR, else <app>/Resources.
+        // Where Resources.Load looks: set here, else $GAME_RESOURCES_DIR, else <app>/Resources (or
+        // <app>/src/Resources, where a build copies src/Resources keeping its path).
         public static string ResourcesDir
         {
-            get { return _resourcesDir ?? Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR") ?? Path.Combine(AppContext.BaseDirectory, "Resources"); }
+            get
+            {
+                string copied = Path.Combine(AppContext.BaseDirectory, "Resources");
+                string kept = Path.Combine(AppContext.BaseDirectory, "src", "Resources");
+                return _resourcesDir ?? Environment.GetEnvironmentVariable("GAME_RESOURCES_DIR") ?? (Directory.Exists(copied) || !Directory.Exists(kept) ? copied : kept);
+            }
             set { _resourcesDir = value; }
         }
 
@@ -97,6 +103,7 @@ namespace Engine
             Input.Clear();
             PlayerPrefs.Reload();
             Application.QuitRequested = false;
+            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
 
         private static void ResetState()

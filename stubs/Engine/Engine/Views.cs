@@ -91,13 +91,15 @@ namespace Engine
         }
     }
 
-    // Blank stand-ins for serialized Object references left empty: "missing art is a blank placeholder".
+    // Blank stand-ins for the game's serialized Object references left empty ("missing art is a blank
+    // placeholder"), after Unity's defaults for its other serialized fields.
     internal static class Placeholders
     {
         private const int MaxDepth = 3;
 
         internal static void Fill(Component c, int depth)
         {
+            Serialization.FillDefaults(c, 0);
             foreach (System.Reflection.FieldInfo f in Serialization.Fields(c.GetType()))
             {
                 // Only the game's own fields: an empty reference of an engine component (Toggle.group) means none.

@@ -169,6 +169,7 @@ namespace UnityEngine
             asset.name = NameOf(path);
             _cache["asset:" + path] = asset;
             Runtime.Guard(() => Serialization.SetFields(asset, json, null, null));
+            Serialization.FillDefaults(asset, 0);
             asset.Wake();
             return asset;
         }
