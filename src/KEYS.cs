@@ -38,6 +38,11 @@ public sealed class ServerKey
     public readonly string ITEM_ID = "ItemId";
     public readonly string QUANTITY = "Qty";
     public readonly string REPLAY_ID = "ReplayId";
+    public readonly string BATTLE_STATS = "BattleStats";
+    public readonly string TURN_COUNT = "TurnCount";
+    public readonly string DAMAGE = "Damage";
+    public readonly string CLAN_ID = "ClanId";
+    public readonly string EVENT_CODE = "EventCode";
 }
 
 /// <summary>
@@ -122,6 +127,7 @@ public sealed class ShopKey
     public readonly string CHEST = "Shop.Chest";
     public readonly string CARD = "Shop.Card";
     public readonly string FREE = "Shop.Free";
+    public readonly string DAILY = "Shop.Daily";
 }
 
 public sealed class ShopItemType
@@ -142,6 +148,19 @@ public sealed class PriceType
 }
 
 /// <summary>
+/// Keys of the player's own preferences (Player.Prefs).
+/// </summary>
+public sealed class PrefsKey
+{
+    public readonly string CHECK_POINT_GENERAL = "CheckPoint.General";
+    public readonly string CHECK_POINT_CAMPAIGN_START = "CheckPoint.CampaignStart";
+    public readonly string CHECK_POINT_CAMPAIGN_END = "CheckPoint.CampaignEnd";
+    public readonly string LAST_CAMPAIGN_FOCUS = "Campaign.LastFocus";
+    public readonly string LAST_STAGE_FOCUS = "Stage.LastFocus";
+    public readonly string SCOUT_CHEST_FIRST_OPENED = "ScoutChest.FirstOpened";
+}
+
+/// <summary>
 /// Shared key tables, accessed as KEYS.GROUP.NAME. Each group is a single shared instance.
 /// </summary>
 public static class KEYS
@@ -158,6 +177,7 @@ public static class KEYS
     public static readonly ShopKey SHOP = new ShopKey();
     public static readonly ShopItemType SHOP_ITEM_TYPE = new ShopItemType();
     public static readonly PriceType PRICE_TYPE = new PriceType();
+    public static readonly PrefsKey PREFS = new PrefsKey();
 
     /// <summary>
     /// A level number is appended, e.g. "Player.Level." + 5 gives "Player.Level.5".

@@ -19,6 +19,12 @@ namespace BRIVETO.PlayFab
         public static readonly SERVER_CMD_TUTORIAL TUTORIAL = new SERVER_CMD_TUTORIAL();
         public static readonly SERVER_CMD_PACKAGE PACKAGE = new SERVER_CMD_PACKAGE();
         public static readonly SERVER_CMD_CLAN CLAN = new SERVER_CMD_CLAN();
+        public static readonly SERVER_CMD_CLAN_BOSS CLAN_BOSS = new SERVER_CMD_CLAN_BOSS();
+        public static readonly SERVER_CMD_BATTLE_EVENT BATTLE_EVENT = new SERVER_CMD_BATTLE_EVENT();
+        public static readonly SERVER_CMD_CONQUER CONQUER = new SERVER_CMD_CONQUER();
+        public static readonly SERVER_CMD_RESEARCH RESEARCH = new SERVER_CMD_RESEARCH();
+        public static readonly SERVER_CMD_EVENT EVENT = new SERVER_CMD_EVENT();
+        public static readonly SERVER_CMD_NEWS NEWS = new SERVER_CMD_NEWS();
     }
 
     public sealed class SERVER_CMD_RAID
@@ -30,6 +36,7 @@ namespace BRIVETO.PlayFab
         public readonly string UPDATE = (_prefix + "Update");
         public readonly string END = (_prefix + "End");
         public readonly string CLAIM_BONUS = (_prefix + "ClaimBonus");
+        public readonly string RESOLVE = (_prefix + "Resolve");
     }
 
     public sealed class SERVER_CMD_PLAYER
@@ -59,6 +66,7 @@ namespace BRIVETO.PlayFab
         public string LEVEL_UP = "Cmd.Package.LevelUp";
         public string CLAIM_REWARD = "Cmd.Package.ClaimReward";
         public string CLOSED_BETA = "Cmd.Package.ClosedBeta";
+        public string CLAIM_MAIL_REWARD = "Cmd.Package.ClaimMailReward";
     }
 
     public sealed class SERVER_CMD_CHEST
@@ -116,7 +124,7 @@ namespace BRIVETO.PlayFab
     {
         private const string _prefix = "Cmd.Leaderboard.";
 
-        public string GET_SINGLE = (_prefix + "GetSingle"), GET_CLAN = (_prefix + "GetClan");
+        public string GET_SINGLE = (_prefix + "GetSingle"), GET_CLAN = (_prefix + "GetClan"), GET_EVENT = (_prefix + "GetEvent");
     }
 
     public sealed class SERVER_CMD_CLAN
@@ -126,4 +134,45 @@ namespace BRIVETO.PlayFab
         public string CREATE = (_prefix + "Create"), JOIN = (_prefix + "Join"), LEAVE = (_prefix + "Leave"), REQUEST_CARD = (_prefix + "RequestCard"), DONATE_CARD = (_prefix + "DonateCard"), EDIT = (_prefix +"Edit");
     }
 
+    public sealed class SERVER_CMD_CLAN_BOSS
+    {
+        private const string _prefix = "Cmd.ClanBoss.";
+
+        public string START = (_prefix + "Start"), END = (_prefix + "End");
+    }
+
+    public sealed class SERVER_CMD_BATTLE_EVENT
+    {
+        private const string _prefix = "Cmd.BattleEvent.";
+
+        public string START = (_prefix + "Start"), END = (_prefix + "End");
+    }
+
+    public sealed class SERVER_CMD_CONQUER
+    {
+        private const string _prefix = "Cmd.Conquer.";
+
+        public string START = (_prefix + "Start"), END = (_prefix + "End"), RESET = (_prefix + "Reset");
+    }
+
+    public sealed class SERVER_CMD_RESEARCH
+    {
+        private const string _prefix = "Cmd.Research.";
+
+        public string START = (_prefix + "Start"), END = (_prefix + "End"), BOOST = (_prefix + "Boost");
+    }
+
+    public sealed class SERVER_CMD_EVENT
+    {
+        private const string _prefix = "Cmd.Event.";
+
+        public string INFO = (_prefix + "Info");
+    }
+
+    public sealed class SERVER_CMD_NEWS
+    {
+        private const string _prefix = "Cmd.News.";
+
+        public string FETCH = (_prefix + "Fetch");
+    }
 }
