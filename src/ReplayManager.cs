@@ -78,6 +78,7 @@ public class ReplayManager : IManager
             {
                 using (GZipStream gs = new GZipStream(fs, CompressionMode.Compress))
                 {
+                    ms.CopyTo(gs);
                 }
             }
         }
@@ -98,6 +99,7 @@ public class ReplayManager : IManager
             {
                 using (GZipStream gs = new GZipStream(f, CompressionMode.Decompress))
                 {
+                    gs.CopyTo(ms);
                 }
 
                 bytes = ms.ToArray();
@@ -328,8 +330,8 @@ public class ReplayManager : IManager
 
     /// <summary>
     /// Replaces all records rather than merging: Clear runs first, then the version, replay id and
-    /// global data come from the bytes. If the bytes hold no global data field, GlobalData ends up
-    /// null instead of an empty message.
+    /// global data come from the bytes. If the bytes hold no global data field, GlobalData is an
+    /// empty message.
     /// </summary>
     public void Deserialize(byte[] data)
     {
@@ -339,7 +341,7 @@ public class ReplayManager : IManager
 
         _version = replays.Version;
         _replayId = replays.ReplayId;
-        _globalData = replays.GlobalData;
+        _globalData = replays.GlobalData ?? new PB.RGlobalData();
 
         _recordsByFrame.Clear();
         for (int i = 0; i < replays.FrameRecords.Count; i++)
