@@ -18,4 +18,13 @@ public static class FileUtils
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         File.WriteAllBytes(path, data);
     }
+
+    /// <summary>
+    /// The file's bytes, or null when there is no such file.
+    /// </summary>
+    public static byte[] Load(string fileName)
+    {
+        string path = GetPath(fileName);
+        return File.Exists(path) ? File.ReadAllBytes(path) : null;
+    }
 }

@@ -1,7 +1,7 @@
 /*
- * Uploads the game's files (arena replays) to the Firebase server. The file is kept in the
- * database under Files/<fileName> as base64 text, the name's folders as nodes; the storage URL
- * names the bucket it belongs to and is kept beside it.
+ * Keeps the game's files (arena replays) on the Firebase server, where a raid's other side and a
+ * later session can fetch them by name. A file is kept in the database under Files/<fileName> as
+ * base64 text, the name's folders as nodes, with the storage URL of the bucket it belongs to.
  */
 using System;
 using System.Collections.Generic;
@@ -19,6 +19,23 @@ public static class FirebaseFileManager
             { "Bucket", storageUrl },
             { "Data", Convert.ToBase64String(data) }
         };
-        return FirebaseDatabase.DefaultInstance.RootReference.Child(FILES_NODE).Child(fileName).SetValueAsync(file);
+        return GetReference(fileName).SetValueAsync(file);
+    }
+
+    /// <summary>
+    /// The file's bytes, or null when no file has that name.
+    /// </summary>
+    public static Task<byte[]> DownloadFileAsync(string fileName)
+    {
+        return GetReference(fileName).GetValueAsync().ContinueWith(task =>
+        {
+            var data = task.Result.Child("Data").Value as string;
+            return data != null ? Convert.FromBase64String(data) : null;
+        });
+    }
+
+    static DatabaseReference GetReference(string fileName)
+    {
+        return FirebaseDatabase.DefaultInstance.RootReference.Child(FILES_NODE).Child(fileName);
     }
 }

@@ -111,6 +111,11 @@ public class StageInfoController : BaseController
         if (_battleType == BattleType.Arena)
         {
             _replayManager.ReplayMode = ReplayMode.Record;
+            ReplayUtils.StartRecord(_replayManager, _battleDataMan.GetArmyData(Team.Player), _battleDataMan.GetArmyData(Team.Enemy));
+        }
+        else
+        {
+            _replayManager.ReplayMode = ReplayMode.None;
         }
 
         // Campaign and arena share one battle scene. Any other type does nothing here.
