@@ -1,0 +1,69 @@
+/*
+ * Starts all its children together and is done when every one of them is done; it succeeds when
+ * all of them succeeded.
+ */
+using System.Collections.Generic;
+
+namespace BRIVETO.Action
+{
+    public class ParallelAction : ActionTask
+    {
+        private readonly List<ActionTask> _children = new List<ActionTask>();
+
+        public ParallelAction AddChild(ActionTask child)
+        {
+            _children.Add(child);
+            return this;
+        }
+
+        public override float Value
+        {
+            get
+            {
+                float value = 0f;
+                foreach (ActionTask child in _children)
+                {
+                    value += child.Value;
+                }
+                return value;
+            }
+        }
+
+        public override float ValueDone
+        {
+            get
+            {
+                float value = 0f;
+                foreach (ActionTask child in _children)
+                {
+                    value += child.ValueDone;
+                }
+                return value;
+            }
+        }
+
+        protected override void OnStart()
+        {
+            foreach (ActionTask child in _children)
+            {
+                child.Start();
+            }
+        }
+
+        protected override void OnUpdate()
+        {
+            bool allDone = true;
+            bool allSucceeded = true;
+            foreach (ActionTask child in _children)
+            {
+                child.Update();
+                allDone &= child.IsDone;
+                allSucceeded &= child.Succeeded;
+            }
+            if (allDone)
+            {
+                End(allSucceeded);
+            }
+        }
+    }
+}
