@@ -1,5 +1,5 @@
 /*
- * Told by Network when the connection comes back, is lost, or is slow.
+ * Told when the network connection comes back, drops or slows down.
  */
 public interface INetworkListener
 {

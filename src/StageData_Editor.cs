@@ -2,9 +2,6 @@
  * Stage definition asset that brings together a stage id, an editor army, an environment picked
  * from BattleEnvironment's list, and separate battle and stage reward lists.
  */
-using GameSchema;
-using CalvoniaGames;
-using Heroball;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using BRIVETO.Json;
@@ -12,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using UnityEngine.Scripting;
 
 public class StageData_Editor : SerializedScriptableObject, IStageData
 {

@@ -1,11 +1,8 @@
-/*
- * The color a log entry is shown in; Default leaves it uncolored.
- */
 namespace BRIVETO.Logging
 {
     public enum LogColor
     {
-        Default = 0,
+        Default,
         Red,
         DarkRed,
         DarkOrange,

@@ -1,11 +1,12 @@
 /*
- * The kind of a log entry. Info also means "all types" where it is used as a filter.
+ * The log console's type filter casts its dropdown index to this, so the options follow this
+ * order. Info also stands for every type in a filter.
  */
 namespace BRIVETO.Logging
 {
     public enum LogType
     {
-        Info = 0,
+        Info,
         Warning,
         Error
     }
