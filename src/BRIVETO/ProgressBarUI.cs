@@ -110,7 +110,8 @@ namespace BRIVETO
             {
                 return;
             }
-            _midPercent = Mathf.MoveTowards(_midPercent, _percent, _midgroundSpeed * Time.deltaTime);
+            // The midground only moves while it is above the foreground.
+            _midPercent = Mathf.Max(_midPercent - _midgroundSpeed * Time.deltaTime, _percent);
             OnMidgroundChanged(_midPercent);
             _onMidgroundUpdate?.Invoke(_midPercent, MidgroundEdge());
             if (_midPercent == _percent)

@@ -1,5 +1,6 @@
 /*
- * A sound of the game: the clip that SoundManager plays as music or as an effect.
+ * A sound of the game, played by SoundManager as music or as an effect. Nothing is heard here, so
+ * it holds no clip.
  */
 using UnityEngine;
 
@@ -7,6 +8,5 @@ namespace BRIVETO.Sound
 {
     public class AudioAsset : ScriptableObject
     {
-        [SerializeField] private AudioClip _clip;
     }
 }
