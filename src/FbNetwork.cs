@@ -12,7 +12,8 @@ using UnityEngine;
 
 public static class FbNetwork
 {
-    public static void Execute(string cmd, Dictionary<string, object> data, Action<object> callBack = null)
+    public static void Execute(string cmd, Dictionary<string, object> data,
+        Action<object> callBack = null)
     {
         data["Command"] = cmd;
         data["Server"] = PlayFabSettings.TitleId;

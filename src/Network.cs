@@ -18,7 +18,8 @@ public static class Network
         Skippable
     }
 
-    private static readonly List<INetworkListener> _listeners = new List<INetworkListener> { PlayFabClient.Default };
+    private static readonly List<INetworkListener> _listeners =
+        new List<INetworkListener> { PlayFabClient.Default };
     private static ClientTime _clock;
     private static bool _connected = true;
 
