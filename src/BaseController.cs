@@ -1,8 +1,6 @@
 using BRIVETO.Firebase;
 using BRIVETO.Sound;
 using BRIVETO.UI;
-using BRIVETO.UI.Section;
-using BRIVETO.Util;
 using BRIVETO.Utility;
 using System;
 using System.Collections;
@@ -149,6 +147,15 @@ public class BaseController : MonoBehaviour
     public bool HasBackScene()
     {
         return _sceneStackManager.HasBackScene();
+    }
+    public void BackScene()
+    {
+        OnBackScene();
+    }
+    protected virtual void OnBackScene()
+    {
+        if (HasBackScene())
+            PopScene();
     }
 
     private IEnumerator DelayCheckTouch()
