@@ -29,7 +29,7 @@ public class ServerTests : IDisposable
     {
         for (int i = 0; i < count; i++)
         {
-            MainThread.RunPosted();
+            Runtime.Frame();
         }
     }
 

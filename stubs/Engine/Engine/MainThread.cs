@@ -1,47 +1,52 @@
-// The engine stand-in's frame loop hook: what other stand-ins use to come back on the frame loop
-// (skeleton: the core engine work fills it in).
+// The engine stand-in's frame loop hook: what other stand-ins use to come back on the frame loop.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Threading;
 
 namespace Engine
 {
     public static class MainThread
     {
-        static readonly List<Action> _posted = new List<Action>();
+        // Each action with the frame it was posted in.
+        private static readonly ConcurrentQueue<KeyValuePair<int, Action>> _queue = new ConcurrentQueue<KeyValuePair<int, Action>>();
 
         // Raised once each frame, after the components' Update and before LateUpdate.
         public static event Action Update;
 
         // Runs the action on the frame loop at the next frame.
-        public static void Post(Action action)
+        public static void Post(Action action) { _queue.Enqueue(new KeyValuePair<int, Action>(UnityEngine.Time.frameCount, action)); }
+
+        internal static int ThreadId;
+        internal static bool IsCurrent { get { return Thread.CurrentThread.ManagedThreadId == ThreadId; } }
+
+        // Runs what was posted before this frame began.
+        internal static void RunQueued()
         {
-            lock (_posted)
+            KeyValuePair<int, Action> item;
+            while (_queue.TryPeek(out item) && item.Key < UnityEngine.Time.frameCount && _queue.TryDequeue(out item))
             {
-                _posted.Add(action);
+                Runtime.Guard(item.Value);
             }
         }
 
-        // Temporary (server work, until the core's frame loop runs them): runs the actions posted
-        // before this call; those they post wait for the next call.
-        public static void RunPosted()
+        internal static void RaiseUpdate()
         {
-            Action[] actions;
-            lock (_posted)
+            Action handlers = Update;
+            if (handlers != null)
             {
-                actions = _posted.ToArray();
-                _posted.Clear();
-            }
-            foreach (Action action in actions)
-            {
-                try
+                foreach (Action handler in handlers.GetInvocationList())
                 {
-                    action();
-                }
-                catch (Exception e)
-                {
-                    UnityEngine.Debug.LogError(e.ToString());
+                    Runtime.Guard(handler);
                 }
             }
+        }
+
+        // Drops what is queued (the Update handlers stay: stand-ins hook in once).
+        internal static void Clear()
+        {
+            KeyValuePair<int, Action> item;
+            while (_queue.TryDequeue(out item)) { }
         }
     }
 }
