@@ -1,4 +1,3 @@
-using BRIVETO.Firebase;
 using BRIVETO.Sound;
 using BRIVETO.UI;
 using BRIVETO.Utility;
