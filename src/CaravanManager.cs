@@ -14,7 +14,6 @@ using Firebase.Database;
 
 using BRIVETO;
 using BRIVETO.Json;
-using BRIVETO.Network;
 using BRIVETO.PlayFab;
 
 public class CaravanManager

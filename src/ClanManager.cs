@@ -8,7 +8,6 @@
 using System;
 using BRIVETO;
 using BRIVETO.Json;
-using BRIVETO.Network;
 using BRIVETO.Localization;
 using Sirenix.OdinInspector;
 using Firebase.Database;

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using BRIVETO;
 using BRIVETO.Localization;
 using BRIVETO.Json;
-using BRIVETO.Network;
 using BRIVETO.PlayFab;
 using Firebase.Database;
 using UnityEngine;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 
 using BRIVETO;
 using BRIVETO.Json;
-using BRIVETO.Network;
 using BRIVETO.PlayFab;
 
 using UnityEngine.Events;

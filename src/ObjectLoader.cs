@@ -4,7 +4,6 @@ using Sirenix.OdinInspector;
 using UnityEngine.SceneManagement;
 using UnityEngine.Events;
 using System;
-using BRIVETO.Build;
 
 public class ObjectLoader : MonoBehaviour
 {

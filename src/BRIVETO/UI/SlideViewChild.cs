@@ -51,7 +51,7 @@ namespace BRIVETO.UI {
         /// </summary>
         private bool bouncedOut = false;
         private float _autoBounceTime = 0;
-        private Action _onAutoBoucingFinished;
+        private System.Action _onAutoBoucingFinished;
 
         private void OnEnable() {
             curScale = normalScale;
@@ -188,7 +188,7 @@ namespace BRIVETO.UI {
         }
 #endregion
 
-        public void AutoBounce(float time, Action callBack) {
+        public void AutoBounce(float time, System.Action callBack) {
             _autoBounceTime = time;
             // Callbacks are added with +=, so earlier ones stay subscribed and run again when a
             // later timer ends.
