@@ -4,9 +4,11 @@
  * methods file messages. On playback, the Get and Remove methods look them up and consume them.
  * Serialize packs every record together with the version, replay id and shared global data into
  * one RReplays message. Deserialize clears the current records and rebuilds both lookups from such
- * bytes.
+ * bytes. StartRecord keeps the armies a recorded battle starts with; StartPlayback readies their
+ * battle again from a replay file.
  */
 using Google.Protobuf;
+using Google.Protobuf.Collections;
 using PB;
 using Sirenix.OdinInspector;
 using System;
@@ -107,6 +109,32 @@ public class ReplayManager : IManager
         }
 
         Deserialize(bytes);
+    }
+
+    /// <summary>
+    /// A recording starts with no records and keeps the two armies the battle starts with.
+    /// </summary>
+    public void StartRecord(ArmyData_Battle playerArmy, ArmyData_Battle enemyArmy)
+    {
+        Clear();
+        _globalData.LoadBattle = Get_LoadBattle(playerArmy, enemyArmy);
+    }
+
+    /// <summary>
+    /// Readies an arena battle that plays back a replay file kept as Send_EndBattle_Arena keeps it
+    /// (zlib): its records, playback mode, its armies and the replay tag that ExitBattle takes back
+    /// to the City. The caller then loads the BattleArena scene.
+    /// </summary>
+    public void StartPlayback(byte[] compressedData, BattleDataManager battleDataMan, string battleTag)
+    {
+        Deserialize(Ionic.Zlib.ZlibStream.UncompressBuffer(compressedData));
+        _mode = ReplayMode.Playback;
+
+        RLoadBattle loadBattle = _globalData.LoadBattle ?? new RLoadBattle();
+        battleDataMan.BattleType = BattleType.Arena;
+        battleDataMan.BattleTag = battleTag;
+        battleDataMan.SetArmyData(Get_ArmyData(loadBattle.PlayerHeroes, loadBattle.PlayerAdvisor), Team.Player);
+        battleDataMan.SetArmyData(Get_ArmyData(loadBattle.EnemyHeroes, loadBattle.EnemyAdvisor), Team.Enemy);
     }
 
     public void SetRun(bool isRun)
@@ -385,5 +413,51 @@ public class ReplayManager : IManager
     {
         string key = record.Id;
         _recordById.Add(key, record);
+    }
+
+    private static RLoadBattle Get_LoadBattle(ArmyData_Battle playerArmy, ArmyData_Battle enemyArmy)
+    {
+        RLoadBattle loadBattle = new RLoadBattle();
+        AddHeroes(playerArmy, loadBattle.PlayerHeroes);
+        AddHeroes(enemyArmy, loadBattle.EnemyHeroes);
+        loadBattle.PlayerAdvisor = Get_AdvisorData(playerArmy.advisorData);
+        loadBattle.EnemyAdvisor = Get_AdvisorData(enemyArmy.advisorData);
+        return loadBattle;
+    }
+
+    private static void AddHeroes(ArmyData_Battle army, RepeatedField<RHeroData> heroes)
+    {
+        for (int i = 0, num = army.charDatas.Count; i < num; i++)
+        {
+            CharData_Battle charData = army.charDatas[i];
+            heroes.Add(new RHeroData { CharId = charData._charId, Level = charData._level, Quantity = charData._quantity });
+        }
+    }
+
+    private static RAdvisorData Get_AdvisorData(CharData_Battle advisor)
+    {
+        if (advisor == null)
+        {
+            return null;
+        }
+
+        return new RAdvisorData { CharId = advisor._charId, Level = advisor._level };
+    }
+
+    private static ArmyData_Battle Get_ArmyData(IList<RHeroData> heroes, RAdvisorData advisor)
+    {
+        ArmyData_Battle army = new ArmyData_Battle();
+        for (int i = 0, num = heroes.Count; i < num; i++)
+        {
+            RHeroData hero = heroes[i];
+            army.charDatas.Add(new CharData_Battle(new CharData_Server { Id = hero.CharId, Lvl = hero.Level, Qty = hero.Quantity }));
+        }
+
+        if (advisor != null)
+        {
+            army.advisorData = new CharData_Battle(new CharData_Server { Id = advisor.CharId, Lvl = advisor.Level, Qty = 1 });
+        }
+
+        return army;
     }
 }

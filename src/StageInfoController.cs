@@ -111,7 +111,7 @@ public class StageInfoController : BaseController
         if (_battleType == BattleType.Arena)
         {
             _replayManager.ReplayMode = ReplayMode.Record;
-            ReplayUtils.StartRecord(_replayManager, _battleDataMan.GetArmyData(Team.Player), _battleDataMan.GetArmyData(Team.Enemy));
+            _replayManager.StartRecord(_battleDataMan.GetArmyData(Team.Player), _battleDataMan.GetArmyData(Team.Enemy));
         }
         else
         {

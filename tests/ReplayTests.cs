@@ -68,7 +68,7 @@ public class ReplayTests : IDisposable
         recorder.SetReplayId(5);
         recorder.SetVersion(2);
         recorder.ReplayMode = ReplayMode.Record;
-        ReplayUtils.StartRecord(recorder, Army("Troop.Inf.Swordsman", 40, "Advisor.None.Sage"), Army("Troop.Inf.Swordsman", 10, null));
+        recorder.StartRecord(Army("Troop.Inf.Swordsman", 40, "Advisor.None.Sage"), Army("Troop.Inf.Swordsman", 10, null));
         Record(recorder);
 
         // As Send_EndBattle_Arena keeps it: zlib, saved on the device under a dated name.
@@ -77,7 +77,7 @@ public class ReplayTests : IDisposable
 
         var player = new ReplayManager();
         var battleDataMan = new BattleDataManager();
-        ReplayUtils.StartPlayback(player, FileUtils.Load(fileName), battleDataMan, Define.BattleTag_Replay_Attack);
+        player.StartPlayback(FileUtils.Load(fileName), battleDataMan, Define.BattleTag_Replay_Attack);
 
         Assert.Equal(ReplayMode.Playback, player.ReplayMode);
         Assert.Equal(5, player.ReplayId);
