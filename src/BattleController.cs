@@ -294,7 +294,7 @@ public class BattleController : BaseController
         string serializedAtkArmy = JsonWriter.Serialize(resultData._battleStats);
         string serializedAtkCasualties = JsonWriter.Serialize(armyData);
         string targetDefender = _battleDataMan.DefenderId;
-        string clanId =  Player.Default.FirebaseProfile.ClanId;
+        string clanId =  Player.Default.Profile.ClanId;
         BossEventMeta bossEventMeta = (BossEventMeta)GameEventManager.Instance.GetEventData(GameEventType.ClanBossBattle).Meta;
         string eventCode = bossEventMeta.EventCode;
 

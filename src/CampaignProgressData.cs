@@ -10,4 +10,5 @@ using UnityEngine;
 public class CampaignProgressData : BaseServerData
 {
     public int Score;
+    public bool Reward3StarClaimed;
 }

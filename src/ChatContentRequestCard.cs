@@ -87,7 +87,7 @@ public class ChatContentRequestCard : ChatContent
 
         // Firebase ChildAdded also fires for children that already exist when subscribing, so
         // donations loaded from JSON arrive again here and overwrite their entries by key.
-        DatabaseReference dRef = DataManagement.Instance.FirebaseManager.DatabaseRoot.Child("Clans").Child("CardRequest").Child(Player.Default.FirebaseProfile.ClanId).Child(requestId).Child("Content").Child("Donations");
+        DatabaseReference dRef = DataManagement.Instance.FirebaseManager.DatabaseRoot.Child("Clans").Child("CardRequest").Child(Player.Default.Profile.ClanId).Child(requestId).Child("Content").Child("Donations");
         dRef.ChildAdded += TriggerOnDonationAdded;
     }
 

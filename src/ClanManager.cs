@@ -1,6 +1,6 @@
 /*
  * Holds the local player's clan id and loaded clan info, and raises joined, updated and left
- * events when the clan id in the Firebase profile changes. Each join creates fresh chat, donation
+ * events when the clan id in the player's profile changes. Each join creates fresh chat, donation
  * and boss clients bound to this manager and refreshes them before the joined listeners run.
  * InitClan handles the first load at startup. UpdateClan compares the profile's id with the stored
  * one to decide which event to raise. GetRoleTranslation is a stateless helper for showing roles.
@@ -106,7 +106,7 @@ public class ClanManager : IManager
     /// </summary>
     public void InitClan()
     {
-        FirebasePlayerProfile profile = Player.Default.FirebaseProfile;
+        ProfileData profile = Player.Default.Profile;
         if (profile != null)
         {
             if (!string.IsNullOrEmpty(profile.ClanId))
@@ -122,7 +122,7 @@ public class ClanManager : IManager
 
     public void UpdateClan()
     {
-        FirebasePlayerProfile profile = Player.Default.FirebaseProfile;
+        ProfileData profile = Player.Default.Profile;
         if (profile != null)
         {
             UpdateClanInfo(profile.ClanId);

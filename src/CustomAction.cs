@@ -380,6 +380,9 @@ public class UpdateClanIdAction : ServerAction
 
     public override void Run()
     {
+        base.Run();
+        Player.Default.Profile.ClanId = _value;
+        DataManagement.Instance.ClanManager.UpdateClan();
     }
 }
 

@@ -30,13 +30,17 @@ public class ProfileData : BaseServerData
     [JsonHeader("Resource.Crown")]
     public int _crown;
 
+    [JsonHeader("Resource.Honor")]
+    public int _honor;
+
     [JsonHeader("AtkLog")]
     public readonly string AttackLog;
     [JsonHeader("DefLog")]
     public readonly string DefendLog;
     [JsonHeader("League")]
-    public readonly int League;
+    public int League;
     [JsonHeader("ClanId")] public string ClanId;
+    [JsonHeader("Skin")] private SkinData _skin;
 
     private int _expRequired;
     
@@ -102,7 +106,8 @@ public class ProfileData : BaseServerData
    		}
 
    		var hud = ResourceBar.Get("Point.Exp");
-        hud.Value = Exp;
+        if (hud != null)
+            hud.Value = Exp;
    	}
 
     /// <summary>
@@ -122,9 +127,10 @@ public class ProfileData : BaseServerData
         }
     }
 
-    internal void AddDiamond(int qty)
+    internal void AddDiamond(int qty, string purpose)
     {
         _diamond += qty;
+        AnalyticsUtils.Resource_AddDiamond((uint)qty, purpose);
         var hud = ResourceBar.Get(KEYS.RESOURCE.DIAMOND);
         if (hud != null)
         {
@@ -132,9 +138,10 @@ public class ProfileData : BaseServerData
         }
     }
 
-    internal void AddGold(int qty)
+    internal void AddGold(int qty, string purpose)
     {
         _gold += qty;
+        AnalyticsUtils.Resource_AddGold((uint)qty, purpose);
         var hud = ResourceBar.Get(KEYS.RESOURCE.GOLD);
         if (hud != null)
         {
@@ -160,32 +167,71 @@ public class ProfileData : BaseServerData
         if(_crown >= qty)
         {
             _crown -= qty;
-            ResourceBar.Get(KEYS.RESOURCE.CROWN).RefreshValue();
+            ResourceBar.Get(KEYS.RESOURCE.CROWN)?.RefreshValue();
             return true;
         }
         return false;
     }
 
-    internal bool SpendGold(int qty)
+    internal bool SpendGold(int qty, string purpose = null)
     {
         if (_gold >= qty)
         {
             _gold -= qty;
-            ResourceBar.Get(KEYS.RESOURCE.GOLD).RefreshValue();
+            AnalyticsUtils.Resource_SpendGold((uint)qty, purpose);
+            ResourceBar.Get(KEYS.RESOURCE.GOLD)?.RefreshValue();
             return true;
         }
         return false;
     }
 
-    internal bool SpendDiamond(int qty)
+    internal bool SpendDiamond(int qty, string purpose = null)
     {
         if (_diamond >= qty)
         {
             _diamond -= qty;
-            ResourceBar.Get(KEYS.RESOURCE.DIAMOND).RefreshValue();
+            AnalyticsUtils.Resource_SpendDiamond((uint)qty, purpose);
+            ResourceBar.Get(KEYS.RESOURCE.DIAMOND)?.RefreshValue();
             return true;
         }
         return false;
+    }
+
+    /// <summary>
+    /// Honor has no bar of its own; a short balance is left unchanged, as with the other Spend
+    /// methods.
+    /// </summary>
+    internal void AddHonor(int qty, string purpose)
+    {
+        _honor += qty;
+        AnalyticsUtils.Resource_AddHonor((uint)qty, purpose);
+    }
+
+    internal bool SpendHonor(int qty, string purpose)
+    {
+        if (_honor >= qty)
+        {
+            _honor -= qty;
+            AnalyticsUtils.Resource_SpendHonor((uint)qty, purpose);
+            return true;
+        }
+        return false;
+    }
+
+    internal void SetSkin(SkinData skin)
+    {
+        _skin = skin;
+    }
+
+    /// <summary>
+    /// Update.EventResource keeps each event counter as text under its id in the player's data;
+    /// a counter never sent reads 0.
+    /// </summary>
+    public int GetEventResource(string id)
+    {
+        int value;
+        int.TryParse(Player.GetData<string>(id), out value);
+        return value;
     }
 
     public int Diamond

@@ -1,6 +1,5 @@
 using System;
 using BRIVETO.Json;
-using BRIVETO.PlayFab.Caravan;
 using UnityEngine;
 using BRIVETO.Utility;
 

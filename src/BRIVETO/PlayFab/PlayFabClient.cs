@@ -203,18 +203,24 @@ namespace BRIVETO.PlayFab
                     }
                     if (String.IsNullOrEmpty(curCmdId) || curCmdId == _curCmdId)
                     {
-                        _curCmd?.CallBack?.Invoke(result);
-                        var actions = jsonResult.Get("Actions");
-                        ServerActionController.RunActions(actions);
-                        //clear cmd after getting result
-                        _curCmd = null;
-
-                        //Continue with next command if any
-                        if (_waitingCmds.Count > 0)
+                        try
                         {
-                            var waitingCmd = _waitingCmds[0];
-                            _waitingCmds.RemoveAt(0);
-                            PushCommand(waitingCmd);
+                            _curCmd?.CallBack?.Invoke(result);
+                            var actions = jsonResult.Get("Actions");
+                            ServerActionController.RunActions(actions);
+                        }
+                        finally
+                        {
+                            //clear cmd after getting result, even when a callback threw
+                            _curCmd = null;
+
+                            //Continue with next command if any
+                            if (_waitingCmds.Count > 0)
+                            {
+                                var waitingCmd = _waitingCmds[0];
+                                _waitingCmds.RemoveAt(0);
+                                PushCommand(waitingCmd);
+                            }
                         }
                     }
                 });
@@ -269,6 +275,8 @@ namespace BRIVETO.PlayFab
             }, (PlayFabError error) =>
             {
                 UnityEngine.Debug.Log("error" + error.Error);
+                // A failed call answers null, as a script error does, so the caller goes on.
+                resultCallBack?.Invoke(null);
             }, null, null);
         }
 
