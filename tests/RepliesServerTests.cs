@@ -36,7 +36,7 @@ public class RepliesServerTests : IDisposable
         var request = new ExecuteCloudScriptRequest { FunctionName = "Execute", FunctionParameter = args };
         ExecuteCloudScriptResult result = null;
         PlayFabClientAPI.ExecuteCloudScript(request, r => result = r, e => Assert.Fail(e.ErrorMessage));
-        MainThread.RunPosted();
+        Runtime.Frame();
         return (JObject)result.FunctionResult;
     }
 
@@ -45,7 +45,7 @@ public class RepliesServerTests : IDisposable
     {
         var register = new RegisterPlayFabUserRequest { Username = "UPGRADER", Password = "123456", DisplayName = "Upgrader" };
         PlayFabClientAPI.RegisterPlayFabUser(register, r => { }, e => Assert.Fail(e.ErrorMessage));
-        MainThread.RunPosted();
+        Runtime.Frame();
         Execute("Cmd.Player.Init");
 
         GameServer server = GameServer.Current;

@@ -17,7 +17,8 @@ public class RepliesTests : IDisposable
 
     public RepliesTests()
     {
-        Environment.SetEnvironmentVariable("GAME_DATA_DIR", _folder);
+        Runtime.DataDir = _folder;
+        Runtime.Reset();
         GameServer.Open(Path.Combine(_folder, "server"));
         PlayFabClient.ClearCommand();
         Player.ClearDefaultData(true);
@@ -27,6 +28,8 @@ public class RepliesTests : IDisposable
     {
         PlayFabClient.ClearCommand();
         Player.ClearDefaultData(true);
+        Runtime.Reset();
+        Runtime.DataDir = null;
         Directory.Delete(_folder, true);
     }
 
@@ -35,7 +38,7 @@ public class RepliesTests : IDisposable
     {
         for (int i = 0; i < 3600 && !done(); i++)
         {
-            MainThread.RunPosted();
+            Runtime.Frame();
         }
         Assert.True(done());
     }
