@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using BRIVETO;
 using BRIVETO.Localization;
 using BRIVETO.Json;
-using BRIVETO.Network;
 using BRIVETO.PlayFab;
 using Firebase.Database;
 using UnityEngine;
@@ -38,6 +37,11 @@ using Sirenix.OdinInspector;
         /// message, which the initial load has already added.
         /// </summary>
         private bool _ignoreMsg;
+        /// <summary>
+        /// Set once OnMetaAdded is subscribed, so a later call made while the list is still empty
+        /// does not subscribe it again.
+        /// </summary>
+        private bool _listening;
         public List<InboxMeta> personalMetas = new List<InboxMeta>();
         public List<InboxMeta> newsFeedMetas = new List<InboxMeta>();
         /// <summary>
@@ -159,7 +163,7 @@ using Sirenix.OdinInspector;
                             personalMetas.Add(meta);
                         }
 
-                        if (hasMessage)
+                        if (!_listening && hasMessage)
                         {
                             // Fire immediate the most recent message always fire ChildAdded event when activated
                             _query = _dataRef.LimitToLast(1);
@@ -168,11 +172,12 @@ using Sirenix.OdinInspector;
                             // Then start ignore the first fetching
                             _ignoreMsg = true;
                         }
-                        else
+                        else if (!_listening)
                         {
                             // Start listening right away
                             _dataRef.ChildAdded += OnMetaAdded;
                         }
+                        _listening = true;
                     }
 
                     // Sorts newest first by _timestamp and then hands back the shared list itself,

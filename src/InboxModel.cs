@@ -152,9 +152,9 @@ public class InboxModel
     
     /// <summary>
     /// Reward types pass the callback to ClaimReward, which invokes it from the server reply or at
-    /// once when there is no action data; the other handled types invoke it immediately. Message
-    /// and ClanMail have no case, so their callback is not invoked, but the status still becomes
-    /// Done.
+    /// once when there is no action data, and turns the entry Done only when the claim succeeds;
+    /// the other handled types invoke it immediately. Message and ClanMail have no case, so their
+    /// callback is not invoked, but the status still becomes Done.
     /// </summary>
     public void DoAction(MonoBehaviour behaviour, Action callback)
     {
@@ -175,14 +175,12 @@ public class InboxModel
             case InboxType.ResourceReward:
             case InboxType.PackReward:
                 ClaimReward(callback);
-                break;
+                return;
             case InboxType.NewsFeed:
                 callback();
                 break;
         }
         
-        // Runs right after the switch, so a reward entry is already Done and saved before its
-        // claim reply arrives.
         _status = InboxStatus.Done;
         SyncStatus();
     }
@@ -265,6 +263,13 @@ public class InboxModel
                 {
                     JsonReader decoder = new JsonReader(result);
                     bool success = decoder.GetBool("Success");
+                    if (!success)
+                    {
+                        callback();
+                        return;
+                    }
+                    _status = InboxStatus.Done;
+                    SyncStatus();
 
                     if (_type == InboxType.ResourceReward)
                     {
