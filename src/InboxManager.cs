@@ -37,6 +37,11 @@ using Sirenix.OdinInspector;
         /// message, which the initial load has already added.
         /// </summary>
         private bool _ignoreMsg;
+        /// <summary>
+        /// Set once OnMetaAdded is subscribed, so a later call made while the list is still empty
+        /// does not subscribe it again.
+        /// </summary>
+        private bool _listening;
         public List<InboxMeta> personalMetas = new List<InboxMeta>();
         public List<InboxMeta> newsFeedMetas = new List<InboxMeta>();
         /// <summary>
@@ -158,7 +163,7 @@ using Sirenix.OdinInspector;
                             personalMetas.Add(meta);
                         }
 
-                        if (hasMessage)
+                        if (!_listening && hasMessage)
                         {
                             // Fire immediate the most recent message always fire ChildAdded event when activated
                             _query = _dataRef.LimitToLast(1);
@@ -167,11 +172,12 @@ using Sirenix.OdinInspector;
                             // Then start ignore the first fetching
                             _ignoreMsg = true;
                         }
-                        else
+                        else if (!_listening)
                         {
                             // Start listening right away
                             _dataRef.ChildAdded += OnMetaAdded;
                         }
+                        _listening = true;
                     }
 
                     // Sorts newest first by _timestamp and then hands back the shared list itself,
