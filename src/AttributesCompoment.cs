@@ -42,4 +42,27 @@ public class AttributesCompoment : MonoBehaviour
             txtValue.text                                               = string.Format(formatInfo, curVal, suffix);
         }
     }
+
+    /// <summary>
+    /// A tech row: each tech level adds the base value once, so level 3 of a 2% tech shows 6%.
+    /// Upgrading also shows the next level's gain, the base value, and plays Upgrade.
+    /// </summary>
+    public void SetupTech(AttributeData att, int level, bool upgrading = false)
+    {
+        float   value   = att.baseValue;
+        string  suffix  = att.Format.suffix;
+        float   curVal  = (float)Math.Round((decimal)(value * level), 1, MidpointRounding.AwayFromZero);
+
+        txtName.GetComponent<LocalizationTextMeshProUGUI>().PhraseName  = att.Format.phrase;
+        imgIcon.sprite                                                  = att.Format.icon;
+        if (upgrading)
+        {
+            txtValue.text                                               = string.Format(formatUpgrade, curVal, suffix, value);
+            animator.SetTrigger("Upgrade");
+        }
+        else
+        {
+            txtValue.text                                               = string.Format(formatInfo, curVal, suffix);
+        }
+    }
 }

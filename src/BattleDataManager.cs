@@ -8,6 +8,7 @@
 #region Usings
 
 using System.Collections.Generic;
+using BRIVETO.Data;
 using Sirenix.OdinInspector;
 using UnityEngine;
 

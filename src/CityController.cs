@@ -12,6 +12,7 @@ using BRIVETO.Player;
 using UnityEngine.Purchasing;
 using System.Collections.Generic;
 using BRIVETO.PlayFab;
+using BRIVETO.Data;
 using BRIVETO.Achievement;
 using BRIVETO.Crypto;
 using BRIVETO.Json;

@@ -6,6 +6,7 @@
  * data manager and loads the stage-info scene.
  */
 using BRIVETO;
+using BRIVETO.Data;
 using BRIVETO.Toast;
 using System.Collections.Generic;
 using UnityEngine;

@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using BRIVETO.Data;
 using DG.Tweening;
 using UnityEngine;
 
@@ -127,6 +128,63 @@ public static class GameUtils
         }
 
         return CARD_UPGRADE_PREFIX + rarity + "." + level;
+    }
+
+    /// <summary>
+    /// The player's techs of a card's research category (infantry, skirmisher, cavalry, general
+    /// or advisor), at their saved levels; empty for a troop of no class.
+    /// </summary>
+    public static List<TechModel> GetPlayer_TechModels(CharType charType, CharClass charClass)
+    {
+        ResearchManager research = DataManagement.Instance.ResearchManager;
+        List<string> techIds = new List<string>();
+        if (charType == CharType.General)
+        {
+            techIds = research.Player_TechIds_Gen;
+        }
+        else if (charType == CharType.Advisor)
+        {
+            techIds = research.Player_TechIds_Adv;
+        }
+        else if (charClass == CharClass.Inf)
+        {
+            techIds = research.Player_TechIds_Inf;
+        }
+        else if (charClass == CharClass.Skr)
+        {
+            techIds = research.Player_TechIds_Skr;
+        }
+        else if (charClass == CharClass.Cav)
+        {
+            techIds = research.Player_TechIds_Cav;
+        }
+        return research.Player_GetTechModels(techIds);
+    }
+
+    /// <summary>
+    /// The tech of the list that raises techType; null when none does, and always for None.
+    /// </summary>
+    public static TechModel GetPlayer_TechModel(List<TechModel> techModels, TechType techType)
+    {
+        if (techType == TechType.None)
+        {
+            return null;
+        }
+        return techModels.Find(model => model.Type == techType);
+    }
+
+    /// <summary>
+    /// Adds to result the techs a battle takes: those researched at least once (level above 0).
+    /// </summary>
+    public static void Fill_TechData_Valid(IList<TechData> techDatas, ref List<TechData> result)
+    {
+        for (int i = 0; i < techDatas.Count; i++)
+        {
+            if (techDatas[i] != null && techDatas[i].Level > 0)
+            {
+                result.Add(techDatas[i]);
+            }
+        }
     }
 
     /// <summary>

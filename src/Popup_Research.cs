@@ -83,7 +83,7 @@ public class Popup_Research : Popup
         Load(_researchManager.Player_TechIds_Skr, _contentSkr);
         Load(_researchManager.Player_TechIds_Cav, _contentCav);
         Load(_researchManager.Player_TechIds_Gen, _contentGen);
-        Load(_researchManager.Player_TechIds_Adv, _contentGen);
+        Load(_researchManager.Player_TechIds_Adv, _contentAdv);
         RefreshSlots();
     }
 
@@ -293,6 +293,7 @@ public class Popup_Research : Popup
     {
         ShopManager.Instance.TryToSpendGold(itemUI.UpgradeAsset.Cost, (success) =>
           {
+              if (!success) return;
               _researchManager.StartResearch(itemUI.TechId, () =>
               {
                   RefreshSlots();

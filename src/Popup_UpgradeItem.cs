@@ -61,8 +61,9 @@ public class Popup_UpgradeItem : Popup
         _callback = upgradeCallback;
         bool maxLevel = false;
 
+        if (_techAsset == null) return;
         CardAtributeAsset attribute = _techAsset.AttributeAsset;
-        var techId = _techAsset.name;
+        var techId = _techAsset.Id;
         var progressData = Player.GetData<TechProgressData>(techId);
         bool foundSlot = false;
         // A tech the player has never researched is treated as level 0.

@@ -54,6 +54,7 @@ public class ResearchItemUI : MonoBehaviour
         }
         _maxLevel = datas.Count;
 
+        UpgradeAsset = null;
         // Picks the asset whose name ends in NextLevel: at level 2, it takes the one whose last
         // dot-separated segment is 3.
         for (int i = 0; i < datas.Count; i++)

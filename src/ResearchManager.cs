@@ -10,6 +10,7 @@
 using System;
 using System.Collections.Generic;
 using BRIVETO.PlayFab;
+using BRIVETO.Data;
 using UnityEngine.Events;
 
 [Serializable]

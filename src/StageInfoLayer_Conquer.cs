@@ -9,6 +9,7 @@
  */
 using System.Collections;
 using System.Collections.Generic;
+using BRIVETO.Data;
 using UnityEngine;
 using UnityEngine.UI;
 
