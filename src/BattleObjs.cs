@@ -112,8 +112,7 @@ public class BattleObjs
 
     public List<int> GetCharIds(Team team)
     {
-        // Here the test is on Enemy, so any team other than Enemy gets the player ids.
-        return team == Team.Enemy ? _enemyCharIds : _playerCharIds;
+        return team == Team.Player ? _playerCharIds : _enemyCharIds;
     }
 
     /// <summary>
@@ -122,7 +121,7 @@ public class BattleObjs
     /// </summary>
     public ConstList<Character> GetChars(Team team)
     {
-        if (team == Team.Enemy)
+        if (team != Team.Player)
         {
             _constEnemyChars.Unlock();
             _constEnemyChars.CopyFrom(_enemyChars);

@@ -2,7 +2,6 @@
  * Builds ids by adding a per-kind offset to one counter shared by all kinds, so every call yields
  * a new number across all kinds until Reset.
  */
-using CsvHelper.Configuration.Attributes;
 using Sirenix.OdinInspector;
 using Sirenix.Serialization;
 using UnityEngine;

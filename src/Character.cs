@@ -955,10 +955,11 @@ public class Character : MonoBehaviour
 
     public void NotifyFinishTurn_For_AffectData(int turn)
     {
-        // Count is read again on each pass, so entries added during notification are also visited.
-        for(int i = 0; i < _affectDatas.Count; ++i)
+        // Walks a copy, since an affect that expires removes itself from the list while notified.
+        AffectData[] affectDatas = _affectDatas.ToArray();
+        for(int i = 0; i < affectDatas.Length; ++i)
         {
-            AffectData affectData = _affectDatas[i];
+            AffectData affectData = affectDatas[i];
 
             Affect affect = affectData.Affect;
             affect.NotifyFinishTurn(turn);

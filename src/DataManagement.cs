@@ -3,7 +3,8 @@
  * first instance to wake becomes Instance, stays across scene loads and builds one of each
  * manager; a later copy destroys its object. Screens read the managers from Instance, so it must
  * have woken before they do. It also keeps the result of the last campaign battle and the clan
- * boss data of the current boss event by stage id.
+ * boss data of the current boss event by stage id, and builds a character's battle stats at a
+ * level.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -82,5 +83,16 @@ public class DataManagement : MonoBehaviour
         ClanBossData bossData;
         _bosses.TryGetValue(stageId, out bossData);
         return bossData;
+    }
+
+    /// <summary>
+    /// A character's battle stats at a level, from the attributes of its card; with no character
+    /// or attribute asset the model has no stats.
+    /// </summary>
+    public HeroModel GetHeroModel(string charId, int level)
+    {
+        CharacterAsset charAsset = CharacterAsset.LoadCharacter(charId);
+        CardAtributeAsset attributes = charAsset == null ? null : CardAtributeAsset.Load(charAsset._cardId);
+        return new HeroModel(charId, level, attributes == null ? null : attributes.attributes);
     }
 }

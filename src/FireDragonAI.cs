@@ -62,8 +62,8 @@ public class FireDragonAI : SkirmisherAI
     /// <summary>
     /// Returns 0 without acting when infantry is the attacking class or the skill list is empty.
     /// Otherwise it attacks with the skill at _index, aimed 0.2 units ahead of the unit in its
-    /// facing direction. It returns 1 only when that skill is the summon skill and a troop was
-    /// created.
+    /// facing direction. For the summon skill it returns 1 when a troop was created (0 when none
+    /// was); for any other skill it returns _specialSkillDuration.
     /// </summary>
     protected override float OnAI_SpecialSkill(int attackingGroupId, bool selfTurn)
     {
@@ -116,7 +116,7 @@ public class FireDragonAI : SkirmisherAI
             }
             else
             {
-                _specialSkillDuration = 5f;
+                specialSkillDuration = _specialSkillDuration;
             }
         }
 

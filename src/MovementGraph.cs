@@ -202,7 +202,7 @@ public class MovementGraph : MonoBehaviour {
     float posX = offsetX * normalizeTime;
     float posY = (fixOffsetX * value) + ((_endPosition - _startPosition) * normalizeTime).y;
 
-    Vector3 newPos = new Vector3(posX, posY, _startPosition.z);
+    Vector3 newPos = new Vector3(posX, posY, 0);
     return newPos;
   }
   public void UpdatePosition() {

@@ -49,7 +49,7 @@ public class Skill : MonoBehaviour {
 		} else if(_launchpadTop == null && _launchpadFront != null) {
 			_launchpadTop = _launchpadFront;
 		} else if(_launchpadFront == null && _launchpadTop == null) {
-			Log.Error("Launchpad is null, reference is front of {0}", name);			
+			Log.LogE(string.Format("Launchpad is null, reference is front of {0}", name));			
 		} 
 	}
 

@@ -1,5 +1,6 @@
 public enum SkillRange
 {
     Melee,
-    Charge
+    Charge,
+    Ranged
 }
