@@ -11,7 +11,6 @@
 using System;
 using System.IO;
 using UnityEngine;
-using BRIVETO.Player;
 using System.Collections;
 using System.Collections.Generic;
 using BRIVETO.PlayFab;
@@ -20,12 +19,9 @@ using TMPro;
 using PlayFab.ClientModels;
 using UnityEngine.UI;
 using BRIVETO.Json;
-using BRIVETO.Data;
 using PlayFab;
-using BRIVETO.Spine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
-using BRIVETO.Tutorial;
 using BRIVETO.Utility;
 using Sirenix.OdinInspector;
 

@@ -36,9 +36,9 @@ public class CampaignLayer : Layer
     {
         base.OnAwake();
 
-        _chaptersUI.ListenOnChapterSelected(OnChapterSelected);
         if (_chaptersUI != null)
         {
+            _chaptersUI.ListenOnChapterSelected(OnChapterSelected);
             // Chapters for both difficulties are loaded here, once per awake.
             _chaptersUI.LoadChapters(Difficulty.Normal);
             _chaptersUI.LoadChapters(Difficulty.Hard);

@@ -110,8 +110,7 @@ public class ChaptersUI : MonoBehaviour
     /// </summary>
     public void FirstLoadChapterModels(Difficulty difficulty = Difficulty.Normal)
     {
-        // If Hard is requested but locked, the Normal toggle is switched on; the final call still
-        // loads with the difficulty that was passed in.
+        // If Hard is requested but locked, the Normal toggle is switched on and Normal is loaded.
         var canHard = CanUnlock_HardMode();
         _tglHard.interactable = canHard;
         if (difficulty == Difficulty.Normal)
@@ -128,6 +127,7 @@ public class ChaptersUI : MonoBehaviour
             else
             {
                 _tglNormal.isOn = true;
+                difficulty = Difficulty.Normal;
             }
         }
         LoadChapterModels(difficulty);

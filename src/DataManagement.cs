@@ -3,7 +3,8 @@
  * first instance to wake becomes Instance, stays across scene loads and builds one of each
  * manager; a later copy destroys its object. Screens read the managers from Instance, so it must
  * have woken before they do. It also keeps the result of the last campaign battle and the clan
- * boss data of the current boss event by stage id.
+ * boss data of the current boss event by stage id, and the player's chapter models of both
+ * campaign difficulties.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -13,6 +14,7 @@ public class DataManagement : MonoBehaviour
     private static DataManagement _instance;
 
     private Dictionary<string, ClanBossData> _bosses = new Dictionary<string, ClanBossData>();
+    private Dictionary<Difficulty, List<ChapterModel>> _chapterModels = new Dictionary<Difficulty, List<ChapterModel>>();
 
     public static DataManagement Instance
     {
@@ -59,6 +61,45 @@ public class DataManagement : MonoBehaviour
         ClanManager = new ClanManager();
         LeaderboardManager = new LeaderboardManager();
         CaravanManager = new CaravanManager();
+    }
+
+    /// <summary>
+    /// Builds the chapter models of one difficulty again from its campaign table and the stage
+    /// progress now stored, each chapter linked to the one before and after it.
+    /// </summary>
+    public void RefreshChapterModel(Difficulty difficulty)
+    {
+        var campaignData = difficulty == Difficulty.Hard ? DatabaseManager.CampaignDataHard : DatabaseManager.CampaignDataNormal;
+        var models = new List<ChapterModel>();
+        ChapterModel prevChapter = null;
+        foreach (var chapterAsset in campaignData._chapters)
+        {
+            var model = new ChapterModel(chapterAsset, prevChapter);
+            if (prevChapter != null)
+            {
+                prevChapter._nextChapter = model;
+            }
+            models.Add(model);
+            prevChapter = model;
+        }
+        _chapterModels[difficulty] = models;
+    }
+
+    /// <summary>
+    /// Empty until RefreshChapterModel has run for the difficulty.
+    /// </summary>
+    public List<ChapterModel> GetChapterModels(Difficulty difficulty)
+    {
+        List<ChapterModel> models;
+        return _chapterModels.TryGetValue(difficulty, out models) ? models : new List<ChapterModel>();
+    }
+
+    /// <summary>
+    /// Null for a chapter not in that difficulty's models.
+    /// </summary>
+    public ChapterModel GetChapterModel(string chapterId, Difficulty difficulty)
+    {
+        return GetChapterModels(difficulty).Find(model => model._chapterId == chapterId);
     }
 
     public void ClearBosses()

@@ -1,6 +1,7 @@
 /*
  * The game's master data tables: the player levels (required experience and army size, keyed
- * "Player.Level.N") and the card upgrade steps (keyed by GameUtils.GetCardUpgradeId), each loaded
+ * "Player.Level.N"), the card upgrade steps (keyed by GameUtils.GetCardUpgradeId) and the normal
+ * and hard campaign tables, each loaded
  * once from its container in Resources on first use; and the version of the battle data, read from
  * the header of the "BattleData" title data. Battle commands send that version as DataVersion so
  * the server knows which data the client fought with. A missing container or key gives null.
@@ -16,12 +17,15 @@ public class DatabaseManager : IManager
 {
     const string PLAYER_LEVEL_ASSET = "PlayerLevelData_Container";
     const string CARD_UPGRADE_ASSET = "CardUpgradeData_Container";
+    const string CAMPAIGN_HARD_ASSET = "CampaignData_Container_Hard";
 
     [SerializeField, ReadOnly]
     private int _battleDataVersion;
 
     private PlayerLevelData_Container _playerLevels;
     private CardUpgradeData_Container _cardUpgrades;
+    private CampaignData_Container _campaignDataNormal;
+    private CampaignData_Container _campaignDataHard;
 
     public int BattleDataVersion
     {
@@ -46,6 +50,30 @@ public class DatabaseManager : IManager
         }
 
         return _cardUpgrades == null ? null : Find(_cardUpgrades.Data, cardUpgradeId);
+    }
+
+    public CampaignData_Container CampaignDataNormal
+    {
+        get
+        {
+            if (_campaignDataNormal == null)
+            {
+                _campaignDataNormal = Resources.Load<CampaignData_Container>(Define.CAMPAIGN_ASSET);
+            }
+            return _campaignDataNormal;
+        }
+    }
+
+    public CampaignData_Container CampaignDataHard
+    {
+        get
+        {
+            if (_campaignDataHard == null)
+            {
+                _campaignDataHard = Resources.Load<CampaignData_Container>(CAMPAIGN_HARD_ASSET);
+            }
+            return _campaignDataHard;
+        }
     }
 
     /// <summary>

@@ -47,8 +47,8 @@ public class Popup_TrainingCamp : Popup {
 			var models = _trainingManager.GetTrainingModel(trainingGroup);
 
 			// A group counts as fully trained when every model has a crown above 0; an empty group
-			// also counts. With groups 0 untrained and 1 trained, the start page becomes 2. If
-			// every group is trained, it is one past the last group.
+			// also counts. With groups 0 untrained and 1 trained and 2 untrained, the start page
+			// becomes 2. If every group is trained, it is the last group.
 			bool isAllTrained = true;
 			for (int j = 0; j < models.Count; j++) {
 				var model = models[j];
@@ -63,7 +63,7 @@ public class Popup_TrainingCamp : Popup {
 				itemUI.SetListener(OnItemSelected);
 			}
 			if (isAllTrained && startingPage <= i) {
-				startingPage = i + 1;
+				startingPage = Mathf.Min(i + 1, trainingGroups.Count - 1);
 			}
 		}
 		_bottomBar.startingPage = startingPage;

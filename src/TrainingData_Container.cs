@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Sirenix.OdinInspector;
-using BRIVETO.DataModel;
 
 /// <summary>
 /// 트레이닝 데이터 컨테이너

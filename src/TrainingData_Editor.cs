@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using ArmyEditor;
 using BRIVETO.Json;
 using Sirenix.OdinInspector;
 using UnityEngine;

@@ -15,6 +15,8 @@ public class TrainingManager : IManager
     public void LoadData()
     {
         _trainingDatas.Clear();
+        _trainingModels.Clear();
+        _trainingModelByGroup.Clear();
         TrainingData_Container  container   = Resources.Load<TrainingData_Container>("TrainingData_Container");
         List<TrainingSectionAsset>      sections    = container.SectionData;
         for (int i = 0; i < sections.Count; i++)
