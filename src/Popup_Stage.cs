@@ -1,7 +1,7 @@
 /*
- * The stage popup of the campaign and conquer maps: the stage's name and picture, the enemy army
- * (one line per character: id, level, quantity), the battle and card rewards, the stars won so far,
- * a hint button when the stage has a hint, and confirm. A closed stage shows its lock and confirm
+ * The stage popup of the campaign and conquer maps: the stage's name (a phrase) and picture, the
+ * enemy army (one line per character: id, level, quantity), the battle and card rewards, the stars
+ * won so far, a hint button when the stage has a hint, and confirm. A closed stage shows its lock and confirm
  * stays off. Confirm closes the popup, then runs the caller's action, which readies the battle.
  */
 using System;
@@ -35,7 +35,7 @@ public class Popup_Stage : Popup
 
     public void ShowWithStage(StageNodeData stageNodeData, string displayName, Sprite sprite, GameObject hintRef, bool unlocked, Action onConfirm)
     {
-        txtTitle.text = displayName;
+        txtTitle.GetComponent<LocalizationTextMeshProUGUI>().PhraseName = displayName;
         _imgStage.sprite = sprite;
         _hintRef = hintRef;
         _onConfirm = onConfirm;
