@@ -22,6 +22,7 @@ public class LoadingOldLayer : Layer
     {
         set
         {
+            this._txtLoading.text = value;
         }
     }
 
@@ -36,6 +37,7 @@ public class LoadingOldLayer : Layer
             num = 0.0f;
         if (num > 1.0)
             num = 1f;
+        this._loadingProgress.Percent = num;
     }
 
     public void SetButtonsActive(bool value, bool enable = true)

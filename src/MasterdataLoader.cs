@@ -13,6 +13,12 @@ public class MasterdataLoader
     const string GOOGLE_DOWNLOAD_FORMAT = "https://drive.google.com/uc?export=download&id=";
     const string DEFAULT_CATALOG = "Default";
 
+    static MasterdataLoader()
+    {
+        // .NET keeps BinaryFormatter off unless the running program turns it on.
+        AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
+    }
+
     sealed class StringOnlyBinder : SerializationBinder
     {
         public override Type BindToType(string assemblyName, string typeName)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BRIVETO.PlayFab;
-using BRIVETO.PlayFab.Caravan;
 using BRIVETO.DataCache;
 using BRIVETO.Json;
 using PlayFab;

@@ -143,11 +143,13 @@ public class ServerDataManager
         Network.GetTitleData(keys, (result) =>
         {
             // The format table is loaded first, so code reading typed server data afterwards finds
-            // FormatMap set. DataFormat, BattleEvent and RenewResource are read without a presence
-            // check, while GameEventData and BattleData are optional.
-            ServerDataReader.LoadFormat(result["DataFormat"]);
-            DataManagement.Instance.BattleEventDataManager.Load(result["BattleEvent"]);
-            PlayerPrefs.SetString("RenewResource", result["RenewResource"]);
+            // FormatMap set. Each key is read only when the title holds it.
+            if (result.ContainsKey("DataFormat"))
+                ServerDataReader.LoadFormat(result["DataFormat"]);
+            if (result.ContainsKey("BattleEvent"))
+                DataManagement.Instance.BattleEventDataManager.Load(result["BattleEvent"]);
+            if (result.ContainsKey("RenewResource"))
+                PlayerPrefs.SetString("RenewResource", result["RenewResource"]);
             if (result.ContainsKey("GameEventData"))
             {
                 GameEventManager.Instance.LoadData(result["GameEventData"]);

@@ -145,7 +145,7 @@ namespace BRIVETO.PlayFab
             PlayFabClientAPI.LoginWithPlayFab(request,
                 (LoginResult result) =>
                 {
-                    if (AccountNull(result) && gettingUserData)
+                    if (gettingUserData && AccountNull(result))
                     {
                         result = null;
                     }

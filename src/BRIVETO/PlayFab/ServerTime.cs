@@ -1,4 +1,3 @@
-using BRIVETO.Build;
 using System;
 using UnityEngine;
 
