@@ -205,6 +205,14 @@ public static class GameUtils
         Application.targetFrameRate = FRAME_RATE_CITY;
     }
 
+    /// <summary>
+    /// Marks a card the player has just got as new, kept on this device under "NewCard." + its id.
+    /// </summary>
+    public static void FlagNewCard_Add(string cardId)
+    {
+        PlayerPrefs.SetInt("NewCard." + cardId, 1);
+    }
+
     static void TryParse<T>(string text, ref T value) where T : struct
     {
         T parsed;
