@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Playables;
 using BRIVETO.Action;
+using BRIVETO.Tutorial;
 
 /// <summary>
 /// Runs the startup scene. It moves on to the town or tutorial only when the intro animation has

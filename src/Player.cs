@@ -90,6 +90,12 @@ public class Player
         // object of the reply.
         PlayFabClient.Login(this.LoginId, false, (loginResult) =>
         {
+            // A failed login answers no id, as no command can be sent.
+            if (loginResult == null)
+            {
+                callback?.Invoke(null);
+                return;
+            }
             CloudScriptCommand cmd = new CloudScriptCommand()
             {
                 CommandKey = CMD.TUTORIAL.GET,
