@@ -26,6 +26,13 @@ public class StartTests : IDisposable
 
     public void Dispose()
     {
+        // The ping listener of a reached City would outlive this test (database listeners are not
+        // the engine's to reset), so it is taken off here.
+        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
+        {
+            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
+            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
+        }
         PlayFabClient.ClearCommand();
         Player.ClearDefaultData();
         Runtime.Reset();
@@ -65,6 +72,19 @@ public class StartTests : IDisposable
         Assert.Equal(account.PlayFabId, profile.PlayfabId);
         Assert.Equal(1, profile.Level);
         Assert.Equal(1000, profile.Gold);
+    }
+
+    [Fact]
+    public void ALostConnectionSendsTheGameToLoadingKickedAndRetryStartsAgain()
+    {
+        _player.Start(null);
+        UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
+        _player.Run("wait 3");
+        Assert.Equal("LoadingKicked", Scene);
+
+        UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork;
+        _player.Run("click LoadingKickedController/ButtonRetry");
+        Assert.Equal("Loading", Scene);
     }
 
     [Fact]
