@@ -134,14 +134,15 @@ public class LoadingManager : MonoBehaviour
         DatabaseReference node = FirebaseDatabase.DefaultInstance.GetReference(MASTERDATA_NODE);
         node.Child(MASTERDATA_VERSIONS).GetValueAsync().ContinueWith(result =>
         {
-            if (result.IsCanceled || result.IsFaulted || !result.Result.Exists)
+            string versions = result.IsCanceled || result.IsFaulted ? null : result.Result.Value as string;
+            if (versions == null)
             {
                 Finish(action, false);
                 return;
             }
 
             var changedFiles = new Dictionary<string, MasterdataInfo>();
-            MasterdataLoader.CheckVersions((string)result.Result.Value, ref changedFiles);
+            MasterdataLoader.CheckVersions(versions, ref changedFiles);
             if (changedFiles.Count == 0)
             {
                 Finish(action, true);

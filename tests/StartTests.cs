@@ -72,6 +72,10 @@ public class StartTests : IDisposable
         Assert.Equal(account.PlayFabId, profile.PlayfabId);
         Assert.Equal(1, profile.Level);
         Assert.Equal(1000, profile.Gold);
+
+        // The master data the server lists was saved on the device.
+        Assert.True(MasterdataLoader.LoadVersionData().ContainsKey("BattleData"));
+        Assert.Contains("\"Version\":1", MasterdataLoader.LoadDataFile("BattleData"));
     }
 
     [Fact]
