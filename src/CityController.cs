@@ -8,15 +8,12 @@
  */
 using UnityEngine;
 using System.Collections;
-using BRIVETO.Player;
 using UnityEngine.Purchasing;
 using System.Collections.Generic;
 using BRIVETO.PlayFab;
 using BRIVETO.Achievement;
-using BRIVETO.Crypto;
 using BRIVETO.Json;
 using UnityEngine.Events;
-using BRIVETO.PlayFab.Matchmaking;
 using System;
 using BRIVETO.Toast;
 using UnityEngine.UI;
@@ -68,7 +65,7 @@ public class CityController : BaseController
 
             var repeatReward = Player.GetData<RepeatRewardData>("Daily201901");
             var hasScoutedOnce = Player.Prefs.GetInt(KEYS.PREFS.SCOUT_CHEST_FIRST_OPENED);
-            if(repeatReward.NextClaimDate < ServerTime.Now && hasScoutedOnce > 0)
+            if(repeatReward != null && repeatReward.NextClaimDate < ServerTime.Now && hasScoutedOnce > 0)
             {
                 StartCoroutine(DelayShowDaily());
             }

@@ -32,6 +32,7 @@ public class DataManagement : MonoBehaviour
     public ClanManager ClanManager { get; private set; }
     public LeaderboardManager LeaderboardManager { get; private set; }
     public CaravanManager CaravanManager { get; private set; }
+    public ShopManager ShopManager { get; private set; }
 
     public StageResultCache StageResultCache { get; set; }
 
@@ -59,6 +60,7 @@ public class DataManagement : MonoBehaviour
         ClanManager = new ClanManager();
         LeaderboardManager = new LeaderboardManager();
         CaravanManager = new CaravanManager();
+        ShopManager = new ShopManager();
     }
 
     public void ClearBosses()
