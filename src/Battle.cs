@@ -1128,6 +1128,17 @@ public class Battle : MonoBehaviour
         bool playerAlive = HasAlive(Team.Player);
         bool enemyAlive = HasAlive(Team.Enemy);
 
+        // Units whose hp ran out this frame have not entered their Die state yet; they count as dead.
+        List<Character> chars = GetChars(Team.Player);
+        chars.AddRange(_battleObjs.GetChars(Team.Enemy));
+        for (int i = 0; i < chars.Count; i++)
+        {
+            if (chars[i] != null && chars[i].IsGoingToDie)
+            {
+                OnCharBeingDie(chars[i].Id);
+            }
+        }
+
         _resultData._result = playerAlive && !enemyAlive ? ResultStatus.Win : ResultStatus.Lose;
         _resultData._battleTurn = _turn;
         _resultData._battleTime = _battleTime;

@@ -1,6 +1,6 @@
 /*
  * Moves a unit in a straight line to a point at its speed on battle time, kept inside the battle
- * field. When the point is reached, or the unit is held at the field's edge, the move stops and the
+ * field. When the point is reached, or the unit gets to the field's edge, the move stops and the
  * finish listeners get the kind of move; at the edge the character is told it met the end line.
  */
 using UnityEngine;
@@ -13,6 +13,11 @@ public class Movement : MonoBehaviour
         Forward,
         Back
     }
+
+    /// <summary>
+    /// How near the field's edge counts as at it.
+    /// </summary>
+    const float END_LINE_TOLERANCE = 0.01f;
 
     [SerializeField]
     private float _speed = 2f;
@@ -49,7 +54,7 @@ public class Movement : MonoBehaviour
         Vector3 next = distance <= step ? target : position + delta * (step / distance);
 
         bool metEndLine = false;
-        if (next.x < BattleConfigs.BattleLeft || next.x > BattleConfigs.BattleRight)
+        if (next.x <= BattleConfigs.BattleLeft + END_LINE_TOLERANCE || next.x >= BattleConfigs.BattleRight - END_LINE_TOLERANCE)
         {
             next.x = Mathf.Clamp(next.x, BattleConfigs.BattleLeft, BattleConfigs.BattleRight);
             metEndLine = true;

@@ -1,25 +1,39 @@
 /*
- * Skirmishers of one kind shoot in volleys: a member fires only when every member set to attack
- * has its skill ready, so the group looses its shots together.
+ * Skirmishers of one kind shoot in volleys: each frame the group first looks whether every member
+ * set to attack has its skill ready, and only then may its members fire, so they loose their shots
+ * together.
  */
 public class SkirmisherGroupAI : GroupAI
 {
+    private bool _volleyReady;
+
     public SkirmisherGroupAI(string charId, Team team) : base(charId, team)
     {
     }
 
+    public override void Update()
+    {
+        _volleyReady = IsVolleyReady();
+        base.Update();
+    }
+
     public override bool CanAttack(CharacterAI member, SkillModel skillModel)
+    {
+        return _volleyReady;
+    }
+
+    private bool IsVolleyReady()
     {
         for (int i = 0; i < _members.Count; i++)
         {
-            CharacterAI other = _members[i];
-            if (other == null || other == member || other.Action != CharacterAI.AIAction.Attack || other.Character.IsGoingToDie)
+            CharacterAI member = _members[i];
+            if (member == null || member.Action != CharacterAI.AIAction.Attack || member.Character.IsGoingToDie)
             {
                 continue;
             }
 
-            SkillModel otherSkill = SelectSkill(other, other.Role);
-            if (otherSkill != null && !other.Skill.CanUse(otherSkill))
+            SkillModel skillModel = SelectSkill(member, member.Role);
+            if (skillModel != null && !member.Skill.CanUse(skillModel))
             {
                 return false;
             }
