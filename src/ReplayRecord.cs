@@ -6,6 +6,6 @@ using Google.Protobuf;
 public class ReplayRecord
 {
     public int frame;
-    public ReplayType _type;
+    public PB.RType _type;
     public byte[] _data;
 }
