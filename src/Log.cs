@@ -18,8 +18,8 @@ public class Log
 {
     /// <summary>
     /// Number of frames to skip so that the first recorded frame is the caller. Frame 0 is
-    /// GetFrameInfo, 1 is Print, 2 is the public LogX method and 3 is the code that logged. Any new
-    /// wrapper layer in between needs this raised.
+    /// GetFrameInfo, 1 is Print, 2 is the public LogX method and 3 is the code that logged. When
+    /// Print or LogX is inlined there are fewer, so GetFrameInfo also skips any frame of Log.
     /// </summary>
     private static readonly int STACK_FRAME_START = 3;
 
@@ -85,16 +85,18 @@ public class Log
 
         StackTrace stackTrace = new StackTrace(true);
         int fc = stackTrace.FrameCount;
+        while (stackFrameStart > 0 && stackTrace.GetFrame(stackFrameStart - 1)?.GetMethod()?.DeclaringType != typeof(Log))
+            stackFrameStart--;
         for (int i = stackFrameStart; i < fc; i++)
         {
             StackFrame stackFrame = stackTrace.GetFrame(i);
             var method = stackFrame.GetMethod();
-            var type = method.ReflectedType;
+            var type = method?.ReflectedType;
 
-            string reflectedTypeFullname = type.FullName;
-            string reflectedTypeName = type.Name;
+            string reflectedTypeFullname = type?.FullName;
+            string reflectedTypeName = type?.Name;
             string file = stackFrame.GetFileName();
-            string function = stackFrame.GetMethod().Name;
+            string function = method?.Name;
             int line = stackFrame.GetFileLineNumber();
 
             LogFrame logFrame = new LogFrame();

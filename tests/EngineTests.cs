@@ -11,7 +11,7 @@ using Xunit;
 // The engine stand-in is one static player loop: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// A test whose game types may not be in the build yet: skipped until they are.
+// Records its lifecycle calls.
 public class Probe : MonoBehaviour
 {
     public static List<string> Log = new List<string>();

@@ -270,7 +270,7 @@ namespace BRIVETO.Logging
             _sb.Length = 0;
             for (int i = logs.Count - 1; i >= 0; --i)
             {
-                if (c > _numOfROw)
+                if (c >= _numOfROw)
                     break;
 
                 LogModel logModel = logs[i];

@@ -450,7 +450,11 @@ namespace BRIVETO.Logging
 
             log += logModel._log;
 
-            if (logModel._type == LogType.Warning || logModel._type == LogType.Error)
+            if (logModel._type == LogType.Error)
+            {
+                Debug.LogError(log);
+            }
+            else if (logModel._type == LogType.Warning)
             {
                 Debug.LogWarning(log);
             }
