@@ -131,37 +131,6 @@ public static class GameUtils
     }
 
     /// <summary>
-    /// The player's techs of a card's research category (infantry, skirmisher, cavalry, general
-    /// or advisor), at their saved levels; empty for a troop of no class.
-    /// </summary>
-    public static List<TechModel> GetPlayer_TechModels(CharType charType, CharClass charClass)
-    {
-        ResearchManager research = DataManagement.Instance.ResearchManager;
-        List<string> techIds = new List<string>();
-        if (charType == CharType.General)
-        {
-            techIds = research.Player_TechIds_Gen;
-        }
-        else if (charType == CharType.Advisor)
-        {
-            techIds = research.Player_TechIds_Adv;
-        }
-        else if (charClass == CharClass.Inf)
-        {
-            techIds = research.Player_TechIds_Inf;
-        }
-        else if (charClass == CharClass.Skr)
-        {
-            techIds = research.Player_TechIds_Skr;
-        }
-        else if (charClass == CharClass.Cav)
-        {
-            techIds = research.Player_TechIds_Cav;
-        }
-        return research.Player_GetTechModels(techIds);
-    }
-
-    /// <summary>
     /// The tech of the list that raises techType; null when none does, and always for None.
     /// </summary>
     public static TechModel GetPlayer_TechModel(List<TechModel> techModels, TechType techType)
