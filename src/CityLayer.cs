@@ -11,6 +11,7 @@ public class CityLayer : Layer
 {
     [SerializeField] private AudioAsset _musicBG;
     [SerializeField] private GameObject _popupDailyRef;
+    [SerializeField] private GameObject _popupResearchRef;
 
     protected override void OnStart()
     {
@@ -20,6 +21,11 @@ public class CityLayer : Layer
     public void ShowDailyPopup()
     {
         Instantiate(_popupDailyRef).GetComponent<Popup>().Show();
+    }
+
+    public void ShowResearchPopup()
+    {
+        Instantiate(_popupResearchRef).GetComponent<Popup>().Show();
     }
 
     /// <summary>
