@@ -8,7 +8,6 @@
 using System;
 using BRIVETO;
 using BRIVETO.Json;
-using BRIVETO.Network;
 using BRIVETO.Localization;
 using Sirenix.OdinInspector;
 using Firebase.Database;
@@ -182,9 +181,9 @@ public class ClanManager : IManager
     {
         // Reuses the clients from the last join instead of creating new ones, and refreshes them
         // before the left listeners run.
-        _clanChat.Refresh();
-        _clanDonation.Refresh();
-        _clanBossClient.Refresh();
+        _clanChat?.Refresh();
+        _clanDonation?.Refresh();
+        _clanBossClient?.Refresh();
         _onClanLeaved.Invoke();
     }
     #endregion

@@ -56,7 +56,7 @@ public class ClanMember_ItemUI : MonoBehaviour
             case "Member": resKey = "clan.role.member"; break;
             case "Leader": resKey = "clan.role.leader"; break;
             case "CoLeader": resKey = "clan.role.co_leader"; break;
-            case "Edler": resKey = "clan.role.elder"; break;
+            case "Elder": resKey = "clan.role.elder"; break;
             default: resKey = "clan.role.member"; break;
         }
         

@@ -125,6 +125,7 @@ public class ClanRequestCard_ItemUI : MonoBehaviour
     public void OnDonationAdded(DonationInfo info)
     {
         _onDonationAdded.Invoke(info);
+        UpdateDisplay();
     }
 
     public void UpdateDisplay()
@@ -165,7 +166,7 @@ public class ClanRequestCard_ItemUI : MonoBehaviour
         // The sprite only reflects whether donating is allowed. The button stays clickable, and
         // OnDonateClick repeats the same check.
         ChatContentRequestCard.CheckDonateStatus donateStatus = _requestCard.CheckDonate(out errorText);
-        if (donateStatus == ChatContentRequestCard.CheckDonateStatus.Ok)
+        if (donateStatus == ChatContentRequestCard.CheckDonateStatus.CanDonate)
         {
             _imgDonate.sprite = _normalSprite;
         }
@@ -180,7 +181,7 @@ public class ClanRequestCard_ItemUI : MonoBehaviour
         string errorText = string.Empty;
         ChatContentRequestCard.CheckDonateStatus donateStatus = _requestCard.CheckDonate(out errorText);
 
-        if (donateStatus == ChatContentRequestCard.CheckDonateStatus.Ok)
+        if (donateStatus == ChatContentRequestCard.CheckDonateStatus.CanDonate)
         {
             ClanDonationClient donationClient = DataManagement.Instance.ClanManager.ClanDonation;
             // On a non-null result the donation is recorded locally as a temporary backer, the

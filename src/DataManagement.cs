@@ -30,6 +30,7 @@ public class DataManagement : MonoBehaviour
     public ReplayManager ReplayManager { get; private set; }
     public BattleLogManager BattleLogManager { get; private set; }
     public ClanManager ClanManager { get; private set; }
+    public ProfileManager ProfileManager { get; private set; }
     public LeaderboardManager LeaderboardManager { get; private set; }
     public CaravanManager CaravanManager { get; private set; }
 
@@ -57,6 +58,7 @@ public class DataManagement : MonoBehaviour
         ReplayManager = new ReplayManager();
         BattleLogManager = new BattleLogManager();
         ClanManager = new ClanManager();
+        ProfileManager = new ProfileManager();
         LeaderboardManager = new LeaderboardManager();
         CaravanManager = new CaravanManager();
     }

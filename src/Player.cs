@@ -29,6 +29,7 @@ public class Player
             this.LoginId = DataCache.GetString("PlayFab.Username", string.Empty);
         }
         this.Data = new PlayerData();
+        this.FirebaseProfile = new FirebasePlayerProfile();
         Debug.Log("Current player id = " + this.LoginId);
 
     }
@@ -212,6 +213,7 @@ public class Player
     #region Getter and Setter  
 
     public ProfileData Profile { get; private set; }
+    public FirebasePlayerProfile FirebaseProfile { get; private set; }
 
     /// <summary>
     /// Compares the price with the matching balance and sets a message key on failure. Example:

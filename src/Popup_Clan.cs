@@ -164,27 +164,24 @@ public class Popup_Clan : Popup
         {
             if (newClanInfo != null)
             {
-                // Numeric fields are boxed as double and Location is fixed at 0. The leader's id,
+                // Numeric fields are sent as text and Location is fixed at 0. The leader's id,
                 // name and glory come from the local player's profile.
-                Dictionary<string, System.Object> data = new Dictionary<string, object>();
+                Dictionary<string, string> data = new Dictionary<string, string>();
                 data["ClanName"] = newClanInfo.Name;
                 data["LeaderId"] = Player.Default.PlayerId;
                 data["LeaderName"] = Player.Default.Profile.DisplayName;
-                data["GloryPoint"] = (double)Player.Default.Profile.GloryPoint;
+                data["GloryPoint"] = Player.Default.Profile.GloryPoint.ToString();
                 data["Descriptions"] = newClanInfo.Descriptions;
-                data["GloryReq"] = (double)newClanInfo.GloryReq;
-                data["Type"] = (double)newClanInfo.Type;
-                data["Location"] = 0d;
+                data["GloryReq"] = newClanInfo.GloryReq.ToString();
+                data["Type"] = newClanInfo.Type.ToString();
+                data["Location"] = "0";
                 data["IconCode"] = newClanInfo.IconCode;
 
-                // The data is executed through FbNetwork under CMD.CLAN.CREATE. A
-                // CloudScriptCommand with the same key and no parameters is then queued at
-                // Required priority.
-                FbNetwork.Execute(CMD.CLAN.CREATE, data);
-
+                // The data goes as the parameters of CMD.CLAN.CREATE, queued at Required priority.
                 CloudScriptCommand cmd = new CloudScriptCommand()
                 {
                     CommandKey = CMD.CLAN.CREATE,
+                    Parameters = data
                 };
 
                 Network.PushCommand(cmd, Network.Priority.Required);

@@ -32,7 +32,7 @@ namespace BRIVETO.Chat
                 break;
                 case ChatItemType.ReqCard:
                 {
-                    cData.Content       = new ChatContentRequestCard(jContent);
+                    cData.Content       = new ChatContentRequestCard(jContent, id, cData.Sender == Player.Default.PlayerId);
                 }
                 break;
             }

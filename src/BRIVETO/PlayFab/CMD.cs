@@ -132,6 +132,7 @@ namespace BRIVETO.PlayFab
         private const string _prefix = "Cmd.Clan.";
 
         public string CREATE = (_prefix + "Create"), JOIN = (_prefix + "Join"), LEAVE = (_prefix + "Leave"), REQUEST_CARD = (_prefix + "RequestCard"), DONATE_CARD = (_prefix + "DonateCard"), EDIT = (_prefix +"Edit");
+        public string SEARCH = (_prefix + "Search");
     }
 
     public sealed class SERVER_CMD_CLAN_BOSS
