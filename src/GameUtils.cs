@@ -8,6 +8,7 @@
  */
 using System;
 using System.Collections.Generic;
+using BRIVETO.Data;
 using DG.Tweening;
 using UnityEngine;
 
@@ -130,6 +131,63 @@ public static class GameUtils
     }
 
     /// <summary>
+    /// The player's techs of a card's research category (infantry, skirmisher, cavalry, general
+    /// or advisor), at their saved levels; empty for a troop of no class.
+    /// </summary>
+    public static List<TechModel> GetPlayer_TechModels(CharType charType, CharClass charClass)
+    {
+        ResearchManager research = DataManagement.Instance.ResearchManager;
+        List<string> techIds = new List<string>();
+        if (charType == CharType.General)
+        {
+            techIds = research.Player_TechIds_Gen;
+        }
+        else if (charType == CharType.Advisor)
+        {
+            techIds = research.Player_TechIds_Adv;
+        }
+        else if (charClass == CharClass.Inf)
+        {
+            techIds = research.Player_TechIds_Inf;
+        }
+        else if (charClass == CharClass.Skr)
+        {
+            techIds = research.Player_TechIds_Skr;
+        }
+        else if (charClass == CharClass.Cav)
+        {
+            techIds = research.Player_TechIds_Cav;
+        }
+        return research.Player_GetTechModels(techIds);
+    }
+
+    /// <summary>
+    /// The tech of the list that raises techType; null when none does, and always for None.
+    /// </summary>
+    public static TechModel GetPlayer_TechModel(List<TechModel> techModels, TechType techType)
+    {
+        if (techType == TechType.None)
+        {
+            return null;
+        }
+        return techModels.Find(model => model.Type == techType);
+    }
+
+    /// <summary>
+    /// Adds to result the techs a battle takes: those researched at least once (level above 0).
+    /// </summary>
+    public static void Fill_TechData_Valid(IList<TechData> techDatas, ref List<TechData> result)
+    {
+        for (int i = 0; i < techDatas.Count; i++)
+        {
+            if (techDatas[i] != null && techDatas[i].Level > 0)
+            {
+                result.Add(techDatas[i]);
+            }
+        }
+    }
+
+    /// <summary>
     /// A display name may carry a suffix after '#' that keeps it unique; this gives the name
     /// without it: "Tom#X1Y2" gives "Tom".
     /// </summary>
@@ -203,6 +261,14 @@ public static class GameUtils
     public static void SetFrameRate_City()
     {
         Application.targetFrameRate = FRAME_RATE_CITY;
+    }
+
+    /// <summary>
+    /// Marks a card the player has just got as new, kept on this device under "NewCard." + its id.
+    /// </summary>
+    public static void FlagNewCard_Add(string cardId)
+    {
+        PlayerPrefs.SetInt("NewCard." + cardId, 1);
     }
 
     static void TryParse<T>(string text, ref T value) where T : struct

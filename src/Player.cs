@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using BRIVETO.PlayFab;
-using BRIVETO.PlayFab.Caravan;
 using BRIVETO.DataCache;
 using BRIVETO.Json;
 using PlayFab;
@@ -92,6 +91,12 @@ public class Player
         // object of the reply.
         PlayFabClient.Login(this.LoginId, false, (loginResult) =>
         {
+            // A failed login answers no id, as no command can be sent.
+            if (loginResult == null)
+            {
+                callback?.Invoke(null);
+                return;
+            }
             CloudScriptCommand cmd = new CloudScriptCommand()
             {
                 CommandKey = CMD.TUTORIAL.GET,
