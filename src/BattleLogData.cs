@@ -1,6 +1,7 @@
 using System;
 using BRIVETO.DataCache;
 using BRIVETO.Json;
+using Firebase.Database;
 using UnityEngine;
 
 /// <summary>
@@ -15,4 +16,14 @@ public class BattleLogData
     public readonly ArmyData_Server DefenceArmy;
     public double AttackDate;
 
+    /// <summary>
+    /// The log's key, the attack's UTC date ("2024-05-01T10:00:00Z"); set by the reader of the log,
+    /// not read from its JSON.
+    /// </summary>
+    public string LogId { get; set; }
+
+    /// <summary>
+    /// The log's node under BattleLog when it was read from the database, else null.
+    /// </summary>
+    public DatabaseReference Reference { get; set; }
 }

@@ -58,8 +58,8 @@ public class BattleLogManager
     /// </summary>
     private LogModel _loadingModel = null;
     /// <summary>
-    /// At most one resolve is in flight. Only a reply with Success true clears this, and no other
-    /// log is resolved until then.
+    /// At most one resolve is in flight. Its reply clears this, whether it succeeded or not, so
+    /// the next due log can be resolved.
     /// </summary>
     private LogModel _resolvingModel = null;
 
@@ -75,8 +75,8 @@ public class BattleLogManager
     private OnLogDataReceived _onLogDataReceived = new OnLogDataReceived();
 
     /// <summary>
-    /// Builds a new list on each call, holding only loaded logs of the requested type. Logs whose
-    /// fetch produced no data are left out.
+    /// Builds a new list on each call, holding only loaded logs of the requested type, newest
+    /// attack first. Logs whose fetch produced no data are left out.
     /// </summary>
     public List<BattleLogData> GetBattleLogDatas(BattleLogType type)
     {
@@ -95,7 +95,7 @@ public class BattleLogManager
 
         battleLogDatas.Sort((BattleLogData a, BattleLogData b) =>
         {
-            return a.Result.LastActiveDate.CompareTo(b.AttackDate);
+            return b.AttackDate.CompareTo(a.AttackDate);
         });
 
         return battleLogDatas;
@@ -174,10 +174,17 @@ public class BattleLogManager
     /// Builds a fresh model and routes it by status: Unresolved goes to the resolve queue, anything
     /// else to the load queue. A log id already in that queue is not added again. With replace true
     /// the queued entry is swapped for the new meta; otherwise the first one stays. Only the target
-    /// queue is searched.
+    /// queue is searched, besides the log loading, the loaded ones and the one being resolved.
     /// </summary>
     private void AddMeta(BattleLogType logType, BattleLogMeta meta, bool replace)
     {
+        // A log loading or loaded is not queued again, nor an unresolved one being resolved.
+        if (_logModels.Exists(m => m._logId == meta.LogId) || (_loadingModel != null && _loadingModel._logId == meta.LogId)
+            || (meta.Status == STATUS_UNRESOLVED && _resolvingModel != null && _resolvingModel._logId == meta.LogId))
+        {
+            return;
+        }
+
         var logModel = new LogModel();
         logModel._logId = meta.LogId;
         logModel._type = logType;
@@ -341,6 +348,7 @@ public class BattleLogManager
                         string content = dataSnapshot.GetRawJsonValue();
                         BattleLogData data = JsonParser.Parse<BattleLogData>(content);
                         data.LogId = logId;
+                        data.AttackDate = TimeConverter.TotalTicks(logId);
                         // Only data read from Firebase gets its database Reference; data parsed
                         // from the cache below does not.
                         data.Reference = battleLogRef;
@@ -355,6 +363,7 @@ public class BattleLogManager
         {
             var data = JsonParser.Parse<BattleLogData>(localData);
             data.LogId = logId;
+            data.AttackDate = TimeConverter.TotalTicks(logId);
             logModel._data = data;
             logModel._dataLoaded = true;
         }
@@ -415,7 +424,8 @@ public class BattleLogManager
     }
 
     /// <summary>
-    /// Sends the resolve request for this log id as a skippable network command.
+    /// Sends the resolve request for this log id as a skippable network command. A log whose
+    /// resolve fails leaves the queue until its meta comes again.
     /// </summary>
     private void ResolveLog(LogModel logModel)
     {
@@ -429,12 +439,7 @@ public class BattleLogManager
             Date = ServerTime.Now,
             CallBack = (result) =>
             {
-                JsonReader jCallback = new JsonReader(result);
-                bool success = jCallback.GetBool("Success");
-                if (success)
-                {
-                    _resolvingModel = null;
-                }
+                _resolvingModel = null;
             },
         };
 

@@ -125,7 +125,7 @@ public class BattleEventMeta : HasRewardEventMeta
 }
 
 [Serializable]
-public class ArcheryContestMeta
+public class ArcheryContestMeta : IGameEventMeta
 {
     [JsonHeader("GoldRewards", JsType.ListString)]
     public List<string> GoldRewards;

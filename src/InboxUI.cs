@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
-using BRIVETO.Import;
 using BRIVETO.UI;
 
 public class InboxUI : MonoBehaviour
