@@ -1,6 +1,7 @@
 /*
- * One reward line of an editor asset (a stage, a training level, a reward package): the item id,
- * e.g. "Resource.Gold" or "Card.Inf.Swordsman", and its quantity. RewardItemData copies it.
+ * One reward line of an editor asset (a stage, a training mission, a battle event, a reward
+ * package): the item id, e.g. "Resource.Gold" or a card id, and its quantity. RewardItemData copies
+ * it for the screens.
  */
 using System;
 

@@ -1,8 +1,7 @@
 /*
- * Turns date-time strings into milliseconds since the Unix epoch in UTC, the unit of
- * ServerTime.Now. IsoDateToDouble treats the parsed value as local time and uses the current time
- * when parsing fails. TotalTicks reads a date without a zone as UTC and gives 0 when the string is
- * no date.
+ * Parses a date-time string into milliseconds since the Unix epoch in UTC. IsoDateToDouble treats
+ * the parsed value as local time and uses the current time when parsing fails; TotalTicks reads it
+ * as UTC and gives 0.
  */
 using System;
 using System.Globalization;
@@ -20,14 +19,10 @@ namespace BRIVETO.Utility {
             return (nowDatetime - dateSince1970).TotalMilliseconds;
         }
 
-        /// <summary>
-        /// For example "2024-05-01T10:00:00Z" (a battle log id, a maintenance date) gives
-        /// 1714557600000.
-        /// </summary>
-        public static double TotalTicks(string dateStr) {
+        // A date without a zone counts as UTC; a string that is no date gives 0.
+        public static double TotalTicks(string timeStr) {
             DateTime date;
-            if (!DateTime.TryParse(dateStr, CultureInfo.InvariantCulture,
-                DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date))
+            if (!DateTime.TryParse(timeStr, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out date))
                 return 0;
 
             return (date - dateSince1970).TotalMilliseconds;
