@@ -4,7 +4,6 @@ using UnityEngine;
 using Ionic.Zlib;
 using PlayFab;
 using PlayFab.ServerModels;
-using BRIVETO.Firebase;
 using BRIVETO.Json;
 using BRIVETO.PlayFab;
 using BRIVETO.Utility;

@@ -19,8 +19,6 @@ using PlayFab.ClientModels;
 using BRIVETO.Json;
 using BRIVETO.Data;
 using BRIVETO.PlayFab;
-using BRIVETO.Spine;
-using BRIVETO.Player;
 using BRIVETO.Toast;
 using BRIVETO.Tutorial;
 

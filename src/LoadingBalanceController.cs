@@ -8,9 +8,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using BRIVETO.PlayFab;
-using BRIVETO.PlayFab.ClanModels;
-using BRIVETO.Player;
-using BRIVETO.Analytics;
 using BRIVETO.Json;
 using UnityEngine.Events;
 using BRIVETO.Action;

@@ -1,5 +1,4 @@
 using BRIVETO;
-using BRIVETO.Login;
 using BRIVETO.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
