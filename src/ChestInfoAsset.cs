@@ -2,7 +2,6 @@ using UnityEngine;
 using Sirenix.OdinInspector;
 using BRIVETO.Json;
 using BRIVETO.Utility;
-using BRIVETO.DataModel;
 
 public class ChestInfoAsset : SerializedScriptableObject
 {

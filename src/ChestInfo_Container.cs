@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Sirenix.OdinInspector;
-using BRIVETO.DataModel;
 using BRIVETO.Json;
 using BRIVETO.Utility;
 

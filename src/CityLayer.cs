@@ -3,14 +3,18 @@
  * conquer, clan boss, arena, training camp, decks, shop, research, caravan, clan, chat, inbox,
  * leaderboard, battle logs, settings); each screen's job wires its own button in the view. It plays
  * the city music, opens the daily bonus popup, and sends the player to set up the defence army.
+ * The shop's selections are bought here: cash packs from the store, chests shown with their odds
+ * and then opened, everything else from the server for gold or diamonds.
  */
 using BRIVETO.Sound;
+using BRIVETO.Toast;
 using UnityEngine;
 
 public class CityLayer : Layer
 {
     [SerializeField] private AudioAsset _musicBG;
     [SerializeField] private GameObject _popupDailyRef;
+    [SerializeField] private GameObject _popupShopRef;
 
     protected override void OnStart()
     {
@@ -31,5 +35,78 @@ public class CityLayer : Layer
         var bundle = new Bundle_StageInfo();
         bundle._type = StageInfoType.Defensive;
         _baseController.LoadScene(SceneType.StageInfo, true, new BundleData(bundle));
+    }
+
+    public void OnShopClick()
+    {
+        Instantiate(_popupShopRef).GetComponent<Popup_Shop>().Show(OnShopItemSelected);
+    }
+
+    public void OnCaravanClick()
+    {
+        Popup_Caravan.Create(OnSetupDefendArmy);
+    }
+
+    /// <summary>
+    /// A bought item leaves its shelf, on which the shop popup rebuilds from the new shop data.
+    /// The free chest already claimed (priced -1) is offered again for diamonds.
+    /// </summary>
+    private void OnShopItemSelected(ShopItemUI itemUI, ShopItemModel item)
+    {
+        ShopManager shopManager = ShopManager.Instance;
+        if (item._priceType == KEYS.PRICE_TYPE.CASH)
+        {
+            IAPManager.Instance.BuyProduct(item._packId, message => Toast.Message(message));
+            return;
+        }
+        if (item._price < 0)
+        {
+            Popup_Confirm.Show("shop.free_chest.reset_title", "shop.free_chest.reset", "sync.button.yes", Color.white, result =>
+            {
+                if (result == PopupResult.CONFIRM)
+                {
+                    shopManager.ResetFreeChest(success => RemoveShopItem(itemUI, success));
+                }
+            });
+            return;
+        }
+        string message;
+        if (!Player.Default.CanBuy(item, out message))
+        {
+            Toast.Message(message);
+            return;
+        }
+        if (item._itemFlag != ShopItemFlag.Chest)
+        {
+            shopManager.Buy(item, items => RemoveShopItem(itemUI, items != null));
+            return;
+        }
+        Popup_ChestInfo.Create(item, result =>
+        {
+            if (result != PopupResult.CONFIRM)
+            {
+                return;
+            }
+            Popup_OpenChest popup = Instantiate(Popup_OpenChest.LoadPrefab()).GetComponent<Popup_OpenChest>();
+            popup.Show(item._itemId);
+            shopManager.Buy(item, rewards =>
+            {
+                if (rewards == null)
+                {
+                    popup.Close();
+                    return;
+                }
+                popup.OpenChest(rewards, null);
+                RemoveShopItem(itemUI, true);
+            });
+        });
+    }
+
+    private static void RemoveShopItem(ShopItemUI itemUI, bool bought)
+    {
+        if (bought && itemUI != null)
+        {
+            itemUI.Remove();
+        }
     }
 }

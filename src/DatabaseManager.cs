@@ -18,6 +18,7 @@ public class DatabaseManager : IManager
     const string PLAYER_LEVEL_ASSET = "PlayerLevelData_Container";
     const string CARD_UPGRADE_ASSET = "CardUpgradeData_Container";
     const string CAMPAIGN_HARD_ASSET = "CampaignData_Container_Hard";
+    const string CHEST_INFO_ASSET = "ChestInfo_Container";
 
     [SerializeField, ReadOnly]
     private int _battleDataVersion;
@@ -26,6 +27,7 @@ public class DatabaseManager : IManager
     private CardUpgradeData_Container _cardUpgrades;
     private CampaignData_Container _campaignDataNormal;
     private CampaignData_Container _campaignDataHard;
+    private ChestInfo_Container _chestInfo;
 
     public int BattleDataVersion
     {
@@ -73,6 +75,21 @@ public class DatabaseManager : IManager
                 _campaignDataHard = Resources.Load<CampaignData_Container>(CAMPAIGN_HARD_ASSET);
             }
             return _campaignDataHard;
+        }
+    }
+
+    /// <summary>
+    /// The chests: each group's look and, by chest id ("Chest.Free.0"), its gold and cards.
+    /// </summary>
+    public ChestInfo_Container ChestInfo
+    {
+        get
+        {
+            if (_chestInfo == null)
+            {
+                _chestInfo = Resources.Load<ChestInfo_Container>(CHEST_INFO_ASSET);
+            }
+            return _chestInfo;
         }
     }
 

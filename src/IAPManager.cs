@@ -1,7 +1,8 @@
 /*
  * The in-app store. InitializePurchasing lists, once, the products of the IAPProductCatalog
  * resource ({"products": [{"id": ...}]}) with Unity IAP. A purchase the store reports paid goes to
- * the listener set by SetPurchasedListener; a failed one is only logged.
+ * the listener set by SetPurchasedListener; a failed one is logged and its message phrase goes to
+ * the failure listener of BuyProduct.
  */
 using System;
 using BRIVETO.Json;
@@ -17,6 +18,7 @@ public class IAPManager : IStoreListener
     private IStoreController _storeController;
     private bool _initializing;
     private Action<Product> _purchasedListener;
+    private Action<string> _failedListener;
 
     public static IAPManager Instance
     {
@@ -63,6 +65,31 @@ public class IAPManager : IStoreListener
         UnityPurchasing.Initialize(this, builder);
     }
 
+    /// <summary>
+    /// The store's price of the product in the player's currency; empty before the store is
+    /// initialized or for a product it does not sell.
+    /// </summary>
+    public string GetLocalizePrice(string productId)
+    {
+        Product product = _storeController != null ? _storeController.products.WithID(productId) : null;
+        return product != null ? product.metadata.localizedPriceString : string.Empty;
+    }
+
+    /// <summary>
+    /// Asks the store to buy the product. A paid one goes to the purchased listener; a failure
+    /// gives failed the message phrase to show.
+    /// </summary>
+    public void BuyProduct(string productId, Action<string> failed)
+    {
+        _failedListener = failed;
+        if (_storeController == null)
+        {
+            Fail("shop.iap.not_ready");
+            return;
+        }
+        _storeController.InitiatePurchase(productId);
+    }
+
     public void OnInitialized(IStoreController controller, IExtensionProvider extensions)
     {
         _initializing = false;
@@ -88,5 +115,16 @@ public class IAPManager : IStoreListener
     public void OnPurchaseFailed(Product product, PurchaseFailureReason reason)
     {
         Debug.LogWarning("IAP purchase failed: " + (product != null ? product.definition.id : "unknown product") + ", " + reason);
+        Fail(reason == PurchaseFailureReason.UserCancelled ? "shop.iap.cancelled" : "shop.iap.failed");
+    }
+
+    private void Fail(string phrase)
+    {
+        Action<string> failed = _failedListener;
+        _failedListener = null;
+        if (failed != null)
+        {
+            failed(phrase);
+        }
     }
 }

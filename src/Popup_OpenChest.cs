@@ -63,7 +63,7 @@ public class Popup_OpenChest : Popup
     private bool _opened;
 
     private static Popup_OpenChest _default;
-    public Popup_OpenChest Default { get => _default; }
+    public static Popup_OpenChest Default { get => _default; }
 
     /// <summary>
     /// Snapshot of player resources taken by CacheResources, before the rewards are counted in.
@@ -293,8 +293,11 @@ public class Popup_OpenChest : Popup
             RewardItemData reward = _summary[i];
             var card = Instantiate(cardSummaryRef).GetComponent<Card_Summary>();
             var asset = Resources.Load<CardAsset>("CardAsset/" + reward.Id);
-            card.imgCard.sprite = asset.cardIcon;
-            card.imgMask.sprite = asset.cardIcon;
+            if (asset != null)
+            {
+                card.imgCard.sprite = asset.cardIcon;
+                card.imgMask.sprite = asset.cardIcon;
+            }
             if (reward.Id.Contains("Resource"))
             {
                 card.txtNumber.text = "+" + reward.Qty;

@@ -71,7 +71,7 @@ public class Popup_Shop : Popup {
 
 	protected override void Awake()
 	{
-		base.Start();
+		base.Awake();
 
 		_hudDisplayFlag = MainHudDisplayFlag.ShowOnlyResource;
 

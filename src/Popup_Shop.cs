@@ -337,6 +337,7 @@ public class Popup_Shop : Popup {
 		ClearItem(_chestContent);
 		ClearItem(_cardContent);
 		ClearItem(_specialContent);
+		ClearItem(_freeChestContent);
 
         // One prefab, loaded from Resources by the first special item's pack id, is used for every
         // special item.
@@ -351,6 +352,7 @@ public class Popup_Shop : Popup {
         FillItem(goldShop, _goldItemRef, _goldContent);
         FillItem(chestShop, _chestItemRef, _chestContent);
         FillItem_Daily(dailyShop, _cardContent);
+        FillItem_Free(freeShop, _freeChestItemRef, _freeChestContent);
        
 
         // Both times are in milliseconds, so 0.001 gives seconds; a refresh 90,000 ms ahead gives

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Sirenix.OdinInspector;
-using BRIVETO.DataModel;
 using BRIVETO.Json;
 using BRIVETO.Utility;
 
