@@ -1,6 +1,7 @@
 /*
  * What a chest on sale holds: its gold (with its variation), its cards and how many of them are
  * at least rare, epic or legendary, each as guaranteed plus the chance of one more, and its price.
+ * The display shown last is the default one, which HideDefault hides (a touch on the city map).
  */
 using System.Globalization;
 using TMPro;
@@ -16,11 +17,23 @@ public class ChestInfoDisplay : MonoBehaviour
     [SerializeField] private TextMeshProUGUI _txtLegend;
     [SerializeField] private TextMeshProUGUI _txtPrice;
 
+    private static ChestInfoDisplay _default;
+
+    public static void HideDefault()
+    {
+        if (_default != null)
+        {
+            _default.gameObject.SetActive(false);
+        }
+    }
+
     /// <summary>
     /// A chest without info shows only its name and price.
     /// </summary>
     public void UpdateDisplay(ShopItemModel model)
     {
+        _default = this;
+        gameObject.SetActive(true);
         ChestInfo_Container chestInfo = DataManagement.Instance.DatabaseManager.ChestInfo;
         ChestInfoGroupAsset group = chestInfo != null ? chestInfo.GetChestInfoGroup(model._itemId) : null;
         ChestInfoAsset info = group != null ? chestInfo.GetChestInfo(model._itemId) : null;

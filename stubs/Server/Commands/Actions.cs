@@ -35,6 +35,23 @@ namespace Server
             context.AddAction("Update.Card", cardId, card);
         }
 
+        // Adds copies of a card: a card not held yet comes at level 1.
+        public static void AddCards(CommandContext context, string cardId, int quantity)
+        {
+            JToken card = context.Player.GetRecord(cardId);
+            int level = (int?)card?["Lvl"] ?? 1;
+            int held = (int?)card?["Qty"] ?? 0;
+            SetCard(context, cardId, level, held + quantity);
+        }
+
+        // Update.Slot, Value the slot's whole record ({ChestId, ArrivalDate, Interval, Damaged,
+        // DefenceLogs}); an emptied slot is {}.
+        public static void SetSlot(CommandContext context, string slotId, JObject slot)
+        {
+            context.Player.SetRecord(slotId, slot);
+            context.AddAction("Update.Slot", slotId, slot);
+        }
+
         // Update.Exp, Value the exp gained. The stored level follows the client's ProfileData.AddExp:
         // at most one level per gain, at the ReqExp of title data "PlayerLevel" ("Player.Level.N").
         public static void AddExp(CommandContext context, int exp)
