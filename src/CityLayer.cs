@@ -15,6 +15,7 @@ public class CityLayer : Layer
     [SerializeField] private AudioAsset _musicBG;
     [SerializeField] private GameObject _popupDailyRef;
     [SerializeField] private GameObject _popupShopRef;
+    [SerializeField] private GameObject _popupResearchRef;
 
     protected override void OnStart()
     {
@@ -24,6 +25,11 @@ public class CityLayer : Layer
     public void ShowDailyPopup()
     {
         Instantiate(_popupDailyRef).GetComponent<Popup>().Show();
+    }
+
+    public void ShowResearchPopup()
+    {
+        Instantiate(_popupResearchRef).GetComponent<Popup>().Show();
     }
 
     /// <summary>
