@@ -1,0 +1,91 @@
+using System;
+using System.IO;
+using BRIVETO.PlayFab;
+using Engine;
+using Firebase.Database;
+using Server;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Issue 18: the shop, reached from the City: a daily card bought with gold, a cash pack unpaid.
+[Collection("Server")]
+public class ShopTests : IDisposable
+{
+    readonly string _folder = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N"));
+    readonly Engine.Player _player;
+
+    public ShopTests()
+    {
+        Runtime.DataDir = _folder;
+        Runtime.Reset();
+        GameServer.Open(Path.Combine(_folder, "server"));
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        _player = new Engine.Player(new StringWriter());
+    }
+
+    public void Dispose()
+    {
+        // The ping listener of the reached City would outlive this test.
+        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
+        {
+            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
+            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
+        }
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        Runtime.Reset();
+        Runtime.DataDir = null;
+        Directory.Delete(_folder, true);
+    }
+
+    void OpenShop()
+    {
+        _player.Start(null);
+        _player.Run("wait 3");
+        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
+        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
+        _player.Run("wait 3");
+        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        _player.Run("click CityLayer/ButtonShop");
+        Assert.NotNull(Engine.Player.Find("GameCanvas/PopupNode/Popup_Shop*"));
+    }
+
+    static int Copies(string cardId)
+    {
+        CardProgressData card = Player.GetData<CardProgressData>(cardId);
+        return card == null ? 0 : card.Qty;
+    }
+
+    [Fact]
+    public void BuyingADailyCardWithGoldAddsTheCardAndTakesItsPrice()
+    {
+        OpenShop();
+        int gold = Player.Default.Gold;
+        int copies = Copies("Card.Inf.Swordsman");
+
+        // The first daily item is the seed's five swordsman cards for 100 gold.
+        _player.Run("click GameCanvas/PopupNode/Popup_Shop*/Pages/Content/Cards/Daily/ItemCard*");
+        _player.Run("click GameCanvas/PopupNode/ShopDetailCard*/ButtonBuy");
+        _player.Run("wait 1");
+
+        Assert.Equal(gold - 100, Player.Default.Gold);
+        Assert.Equal(copies + 5, Copies("Card.Inf.Swordsman"));
+        ShopItemModel bought = DataManagement.Instance.ShopManager.GetShop(KEYS.SHOP.DAILY).Items[0];
+        Assert.True(bought._purchased);
+    }
+
+    [Fact]
+    public void ACashPackIsRefusedAsUnpaid()
+    {
+        OpenShop();
+        int diamonds = Player.Default.Diamond;
+
+        _player.Run("click GameCanvas/PopupNode/Popup_Shop*/Pages/Content/Diamond/ItemDiamond*");
+        _player.Run("wait 1");
+
+        Assert.Equal("The purchase was not paid.", Engine.Player.Find("Toast/Text").GetComponent<Text>().text);
+        Assert.Equal(diamonds, Player.Default.Diamond);
+    }
+}
