@@ -1,26 +1,11 @@
 /*
- * The card of a shop offer: Setup reads the offered card's display data (rarity, name, icon) into
- * Data, and RefreshUI draws it.
+ * The card of a shop offer: Setup shows the offered card (its display data in Data, its icon and
+ * level as CardDisplay draws them).
  */
-using UnityEngine;
-using UnityEngine.UI;
-
-public class CardDisplay_Shop : MonoBehaviour
+public class CardDisplay_Shop : CardDisplay
 {
-    [SerializeField] private Image _imgCard;
-
-    public CardDisplayModel Data { get; private set; }
-
     public void Setup(ShopItemModel model)
     {
-        Data = CardDisplayModel.Create(model._itemId);
-    }
-
-    public void RefreshUI()
-    {
-        if (Data != null)
-        {
-            _imgCard.sprite = Data.cardIcon;
-        }
+        Setup(model._itemId);
     }
 }
