@@ -12,8 +12,9 @@ public class AttributesCompoment : MonoBehaviour
 
     string                  formatUpgrade   = "{0}{1} <color=green>+ {2}";
     string                  formatInfo      = "{0}{1}";
+    string                  formatTech      = " <color=orange>(+{0}{1})</color>";
     
-    public void Setup(CardAttribute att, int level, bool upgrading = false)
+    public void Setup(AttributeData att, int level, bool upgrading = false)
     {
         float   value   = att.baseValue;
         float   grown   = att.Format.grownRate;
@@ -41,6 +42,22 @@ public class AttributesCompoment : MonoBehaviour
         {
             txtValue.text                                               = string.Format(formatInfo, curVal, suffix);
         }
+    }
+
+    /// <summary>
+    /// A card's row (as Setup) followed by what the player's tech of that row adds, in orange, when
+    /// researched: a 2% tech at level 3 adds "(+6%)".
+    /// </summary>
+    public void SetupCard(AttributeData att, int level, TechModel tech, bool upgrading = false)
+    {
+        Setup(att, level, upgrading);
+        if (tech == null || tech.Level <= 0 || tech.Asset.AttributeAsset == null || tech.Asset.AttributeAsset.attributes.Count == 0)
+        {
+            return;
+        }
+        AttributeData techAtt = tech.Asset.AttributeAsset.attributes[0];
+        float bonus = (float)Math.Round((decimal)(techAtt.baseValue * tech.Level), 1, MidpointRounding.AwayFromZero);
+        txtValue.text += string.Format(formatTech, bonus, techAtt.Format.suffix);
     }
 
     /// <summary>

@@ -117,6 +117,29 @@ public static class GameUtils
     }
 
     /// <summary>
+    /// The card ids of an army's slots, in the deck screen's order: infantry, skirmisher,
+    /// cavalry, general, advisor, and a sixth slot the army has none for. An empty slot, or no
+    /// army at all, gives an empty id.
+    /// </summary>
+    public static string[] GetCardDeck(ArmyData_Server army)
+    {
+        string[] ids = { string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty };
+        if (army != null)
+        {
+            ICharData[] slots = { army.Inf, army.Skr, army.Cav, army.Gen, army.Adv };
+            for (int i = 0; i < slots.Length; i++)
+            {
+                CharacterAsset asset = slots[i] == null || slots[i].IsEmpty() ? null : CharacterAsset.LoadCharacter(slots[i].CharId);
+                if (asset != null)
+                {
+                    ids[i] = asset._cardId;
+                }
+            }
+        }
+        return ids;
+    }
+
+    /// <summary>
     /// The id of the upgrade step that brings a card of this rarity to level, e.g.
     /// "CardUpgrade.Rare.3"; empty below level 1.
     /// </summary>

@@ -194,7 +194,8 @@ public class Popup_ManageCard : Popup
             if (string.IsNullOrEmpty(id))
             {
                 // An empty id hides the slot through its CanvasGroup and stops it taking taps;
-                // Setup is not called.
+                // Setup empties it, so it keeps no card of the previous deck.
+                _equipedCards[i].Setup(id);
                 _equipedCards[i].GetComponent<CanvasGroup>().alpha = 0;
                 _equipedCards[i].GetComponent<CanvasGroup>().blocksRaycasts = false;
             }
@@ -218,6 +219,8 @@ public class Popup_ManageCard : Popup
         // Groups 0–2 are troops and use the troop prefab; 3 and 4 use the hero prefab.
         var cardRef = groupIndex <= 2 ? cardFullTroopRef : cardFullHeroRef;
         var cardIds = AllCardIds[groupIndex];
+        // The previous deck's list goes first, so a deck switch does not stack the lists.
+        foreach (Transform child in _cardGroups[groupIndex]) Destroy(child.gameObject);
         var cards = new List<CardDisplay>();
         foreach (var asset in cardIds)
         {
@@ -357,8 +360,8 @@ public class Popup_ManageCard : Popup
 
             popupUpgrade.ShowWithCardInfo(card.CardId, allowUpgrade, -1, isInDeck, (result) =>
             {
-                // UPGRADE plays the effect on the tapped view; EQUIP swaps the tapped card into
-                // its slot.
+                // CONFIRM (an upgrade done) plays the effect on the tapped view; EQUIP swaps the
+                // tapped card into its slot.
                 if (result == PopupResult.CONFIRM)
                 {
                     ((CardDisplay_Full)card).ShowUpgradeEffect();

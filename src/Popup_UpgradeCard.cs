@@ -196,7 +196,7 @@ public class Popup_UpgradeCard : Popup {
 		}
 		else
 		{
-			var diamond = CurrencyConverter.GoldToDiamond(_qtyNeed);
+			var diamond = Converter.GoldToDiamond(_qtyNeed);
 			Popup_Confirm.ShowWithMissingGold (_qtyNeed, (result) => {
 				if (result == PopupResult.CONFIRM) {
 					if (Player.Default.Diamond >= diamond)

@@ -49,7 +49,7 @@ public class SyncMasterdataController
         // fields that get exported.
         strategy.IgnoreTags.Add("Server");
 
-        var currentHash = JsonWriter.Serialize(dataObj, strategy).CalculateMD5Hash();
+        var currentHash = StringUtils.CalculateMD5Hash(JsonWriter.Serialize(dataObj, strategy));
 
         // Version rises only when the serialized content changes; an unchanged hash returns false
         // and leaves the stored data alone.
