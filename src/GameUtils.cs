@@ -124,16 +124,19 @@ public static class GameUtils
     public static string[] GetCardDeck(ArmyData_Server army)
     {
         string[] ids = { string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty };
-        if (army != null)
+        if (army == null)
         {
-            ICharData[] slots = { army.Inf, army.Skr, army.Cav, army.Gen, army.Adv };
-            for (int i = 0; i < slots.Length; i++)
+            return ids;
+        }
+
+        ICharData[] slots = { army.Inf, army.Skr, army.Cav, army.Gen, army.Adv };
+        CardAsset[] cards = Resources.LoadAll<CardAsset>(Define.CardAssetFolder);
+        for (int i = 0; i < slots.Length; i++)
+        {
+            CardAsset card = slots[i] == null || slots[i].IsEmpty() ? null : Array.Find(cards, c => c.CharId == slots[i].CharId);
+            if (card != null)
             {
-                CharacterAsset asset = slots[i] == null || slots[i].IsEmpty() ? null : CharacterAsset.LoadCharacter(slots[i].CharId);
-                if (asset != null)
-                {
-                    ids[i] = asset._cardId;
-                }
+                ids[i] = card.CardId;
             }
         }
         return ids;

@@ -49,7 +49,7 @@ public class RepliesServerTests : IDisposable
         Execute("Cmd.Player.Init");
 
         GameServer server = GameServer.Current;
-        JObject step = (JObject)JObject.Parse(server.TitleData["CardUpgrade"])["2"];
+        JObject step = (JObject)JObject.Parse(server.TitleData["CardUpgrade"])["CardUpgrade.Common.2"];
         JToken start = server.NewPlayer["ReadOnlyData"]["Profile"]["Profile.Default"];
         JToken card = server.NewPlayer["ReadOnlyData"]["Card"]["Card.Inf.Swordsman"];
 

@@ -79,7 +79,7 @@ public class RepliesTests : IDisposable
         int level = profile.Level;
         CardProgressData card = Player.GetData<CardProgressData>(CardId);
         int quantity = card.Qty;
-        JToken step = JObject.Parse(GameServer.Current.TitleData["CardUpgrade"])[(card.Lvl + 1).ToString()];
+        JToken step = JObject.Parse(GameServer.Current.TitleData["CardUpgrade"])["CardUpgrade.Common." + (card.Lvl + 1)];
 
         object reply = Push(CMD.CARD.UPGRADE, new Dictionary<string, string> { { "Id", CardId } });
         Assert.True(new BRIVETO.Json.JsonReader(reply).GetBool("Success"));
