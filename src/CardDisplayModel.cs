@@ -11,7 +11,6 @@ public class CardDisplayModel
     public string id;
     public string charId;
     public string name;
-    public string shortName;
     public string desc;
     public CardRarity rarity;
     public CharType charType;
@@ -44,7 +43,6 @@ public class CardDisplayModel
         model.id = asset.CardId;
         model.charId = asset.CharId;
         model.name = asset.displayName;
-        model.shortName = asset.shortName;
         model.desc = asset.Description;
         model.rarity = asset.Rarity;
         model.charType = asset.CharType;

@@ -16,6 +16,7 @@ public class CityLayer : Layer
     [SerializeField] private GameObject _popupDailyRef;
     [SerializeField] private GameObject _popupShopRef;
     [SerializeField] private GameObject _popupResearchRef;
+    [SerializeField] private GameObject _popupManageCardRef;
 
     protected override void OnStart()
     {
@@ -30,6 +31,15 @@ public class CityLayer : Layer
     public void ShowResearchPopup()
     {
         Instantiate(_popupResearchRef).GetComponent<Popup>().Show();
+    }
+
+    /// <summary>
+    /// The decks, opened on attack deck 1. Given a callback, the popup stores the deck on its
+    /// close; the city has nothing more to do with it.
+    /// </summary>
+    public void ShowDecksPopup()
+    {
+        Instantiate(_popupManageCardRef).GetComponent<Popup_ManageCard>().Show(true, (deckId, army) => { });
     }
 
     /// <summary>
