@@ -222,7 +222,7 @@ public class ArmyPreview : MonoBehaviour
         // to choose the graphic variant.
         float randValue = RandomValueAsset.GetCacheValue(node.RandomIndex, 1) / 1000f;
 
-        // Blue gets blue graphics; every other team gets red.
+        // The player gets blue graphics; the enemy gets red.
         if (_team == Team.Player)
         {
             charGraphicRef = charAsset.GenerateGraphicBlue(randValue);
@@ -248,7 +248,7 @@ public class ArmyPreview : MonoBehaviour
         charView.Team = team;
         charView.Side = side;
 
-        // The name ends in " (P)" for Blue and " (E)" for other teams.
+        // The name ends in " (P)" for the player and " (E)" for the enemy.
         charView.gameObject.name = charAsset.name + (team == Team.Player ? " (P)" : " (E)");
 
         // Units added while the army is running start the Run animation at half speed.

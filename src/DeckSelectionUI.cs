@@ -108,6 +108,7 @@ public class DeckSelectionUI : MonoBehaviour
         {
             _deck1.transform.position = _deckPair2_1.position;
             _deck2.transform.position = _deckPair2_2.position;
+            _deck2.gameObject.SetActive(true);
             _deck3.gameObject.SetActive(false);
         }
         else
@@ -115,6 +116,8 @@ public class DeckSelectionUI : MonoBehaviour
             _deck1.transform.position = _deckPair3_1.position;
             _deck2.transform.position = _deckPair3_2.position;
             _deck3.transform.position = _deckPair3_3.position;
+            _deck2.gameObject.SetActive(true);
+            _deck3.gameObject.SetActive(true);
         }
 
         TriggerDeckAnimation(deckAmount);

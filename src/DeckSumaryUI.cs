@@ -3,7 +3,6 @@
  * card slots from the army's Inf, Skr, Cav, Gen and Adv entries. OnClick raises the stored model
  * to every registered listener.
  */
-using BRIVETO.Import;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -107,6 +107,24 @@ public static class GameUtils
     }
 
     /// <summary>
+    /// Shows a battle entry in a preview army: its quantity of units (one for a general) in its
+    /// class's group, each taking the cells of its character's formation unit.
+    /// </summary>
+    public static void AddBattlePreviewChar(CharData_Battle charData, ArmyPreview armyPreview)
+    {
+        CharacterAsset charAsset = CharacterAsset.LoadCharacter(charData._charId);
+        if (charAsset == null)
+        {
+            Debug.LogWarning("Null asset: " + charData._charId);
+            return;
+        }
+
+        int amount = charData._charType == CharType.General ? 1 : charData._quantity;
+        int groupId = GetGroupId(charData._charClass);
+        armyPreview.AddChar(groupId, amount, charAsset._formUnit, charData._charId, charAsset);
+    }
+
+    /// <summary>
     /// Sets the quantity of the three troop slots to zero; the general and advisor keep theirs.
     /// </summary>
     public static void ClearArmyTroopsQuantity(ArmyData_Server army)

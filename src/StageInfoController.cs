@@ -103,7 +103,7 @@ public class StageInfoController : BaseController
         LoadingEffect.Default.FadeOut();
     }
 
-    public BattlePreview Battle { get { return _battle; } }
+    public virtual BattlePreview Battle { get { return _battle; } }
 
     public void StartBattle()
     {

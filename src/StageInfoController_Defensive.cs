@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Defence-only preview. The player is always on the right, and no deck selection is wired up.
 /// </summary>
-public class StageInfoController_Defensive : BaseController
+public class StageInfoController_Defensive : StageInfoController
 {
     [SerializeField] BattlePreview _battle;
     [SerializeField] StageInfo_CardBar _cardBar;
@@ -20,7 +20,6 @@ public class StageInfoController_Defensive : BaseController
 
     protected override void OnAwake(BundleData bundleData)
     {
-        base.OnAwake(bundleData);
         _dataMan = DataManagement.Instance;
         _battleDataMan = _dataMan.BattleDataManager;
 
@@ -54,5 +53,5 @@ public class StageInfoController_Defensive : BaseController
         LoadingEffect.Default.FadeOut();
     }
 
-    public BattlePreview Battle { get { return _battle; } }
+    public override BattlePreview Battle { get { return _battle; } }
 }

@@ -1,0 +1,185 @@
+/*
+ * The pre-battle screen of an attack (campaign or arena): the enemy army read from the battle
+ * data manager, laid out at once, and one of the player's attack decks ("Army.Attack.N", as many
+ * as the profile allows) with the unit counts it was last saved with. The deck button opens the
+ * deck selection; another deck takes the place of the current one's units. A tap on a card adds
+ * or removes one unit; the counter shows the army size used against the player level's limit,
+ * and a full army takes no more units. Fight saves the deck's counts (Player.SetArmySetup, which
+ * sends Cmd.Army.Update), hands both armies and the player's techs to the battle data manager
+ * and starts the battle; an army over its limit is refused with a toast. Retreat goes back.
+ */
+using System.Collections.Generic;
+using BRIVETO.Data;
+using BRIVETO.Toast;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class StageInfoLayer_Offensive : StageInfoLayer
+{
+    [SerializeField] private TMProUGUIText _txtPlayerUnit;
+    [SerializeField] private Button _btnFight;
+
+    private DeckSelectionUI _deckSelectionUI;
+    private string _currentDeckId;
+
+    // ===================================================================== //
+    #region MonoBehaviour
+
+    protected override void OnStart()
+    {
+        base.OnStart();
+
+        LoadEnemyArmy();
+
+        _deckSelectionUI.SetAutoDestroy(false);
+        _deckSelectionUI.SetDeckSelectedListener(OnDeckSelected);
+        _deckSelectionUI.gameObject.SetActive(false);
+
+        SelectDeck(KEYS.ARMY.ATK_1);
+    }
+    #endregion
+
+    public void SetDeckSelectionUI(DeckSelectionUI deckSelectionUI)
+    {
+        _deckSelectionUI = deckSelectionUI;
+    }
+
+    // ===================================================================== //
+    #region BUTTON EVENT METHODS
+
+    public void OnDecksClick()
+    {
+        _deckSelectionUI.gameObject.SetActive(true);
+        _deckSelectionUI.SetArmyDatas(GetDeckModels());
+    }
+
+    public void OnStartClick()
+    {
+        if (_charSizeQuantity > _charSizeTotal)
+        {
+            Toast.Message("stageinfo.army_over_size");
+            return;
+        }
+
+        Player.Default.SetArmySetup(_currentDeckId, new ArmyData_Server(_playerArmyData));
+
+        ConstList<TechData> researchList = _researchManager.Player_GetAllTechData();
+        List<TechData> playerEssence = new List<TechData>();
+        GameUtils.Fill_TechData_Valid(researchList, ref playerEssence);
+        _battleDataMan.SetTechData(playerEssence, Team.Player);
+
+        _battleDataMan.SetArmyData(_playerArmyData, Team.Player);
+        _battleDataMan.SetArmyData(_enemyArmyData, Team.Enemy);
+        _battleDataMan.LimitRound = 0;
+
+        _controller.StartBattle();
+    }
+
+    public void OnRetreatClick()
+    {
+        _controller.Back();
+    }
+    #endregion
+
+    // ===================================================================== //
+    #region NOTIFY
+
+    protected override void NotifyUnitChanged()
+    {
+        base.NotifyUnitChanged();
+
+        _cardBar.SetCardOverSize(_charSizeQuantity >= _charSizeTotal);
+        _btnFight.interactable = _charSizeQuantity > 0;
+        _txtPlayerUnit.text = _charSizeQuantity + "/" + _charSizeTotal;
+    }
+    #endregion
+
+    // ===================================================================== //
+    #region HELPER METHODS
+
+    private void OnDeckSelected(DeckModel deckModel)
+    {
+        if (deckModel != null)
+        {
+            SelectDeck(deckModel._deckId);
+        }
+    }
+
+    /// <summary>
+    /// Takes the current deck's units off the field, then lays out the deck deckId: its cards in
+    /// the card bar and, through them, the unit counts it was saved with.
+    /// </summary>
+    private void SelectDeck(string deckId)
+    {
+        List<CharData_Battle> current = new List<CharData_Battle>(_playerArmyData.charDatas);
+        for (int i = 0; i < current.Count; i++)
+        {
+            ChangePlayerChar(current[i]._charId, current[i]._level, current[i]._quantity, 0);
+        }
+        _charSizeQuantity = 0;
+
+        _currentDeckId = deckId;
+        ArmyData_Server deck = Player.Default.GetArmySetup(deckId);
+
+        // The screen works on a copy, since selecting an army clears its troop counts.
+        OnPlayerArmySelected(new ArmyData_Server((IArmyData)deck));
+        SetTroopCount(deck.Inf);
+        SetTroopCount(deck.Skr);
+        SetTroopCount(deck.Cav);
+        NotifyUnitChanged();
+    }
+
+    private void SetTroopCount(CharData_Server charData)
+    {
+        if (charData != null && !charData.IsEmpty())
+        {
+            CardBattle card = _cardBar.Player_GetCard(charData.CharId);
+            if (card != null)
+            {
+                card.SetTroopCount(charData.Quantity);
+            }
+        }
+    }
+
+    private List<DeckModel> GetDeckModels()
+    {
+        string[] deckIds = { KEYS.ARMY.ATK_1, KEYS.ARMY.ATK_2, KEYS.ARMY.ATK_3 };
+        int deckCount = Player.Default.Profile.MaxAttackDeck;
+
+        List<DeckModel> deckModels = new List<DeckModel>();
+        for (int i = 0; i < deckCount; i++)
+        {
+            deckModels.Add(new DeckModel(i + 1, deckIds[i], Player.Default.GetArmySetup(deckIds[i])));
+        }
+        return deckModels;
+    }
+
+    /// <summary>
+    /// Copies the enemy army of the battle data manager into _enemyArmyData, a general counting
+    /// as one, shows its cards and lays its units out.
+    /// </summary>
+    private void LoadEnemyArmy()
+    {
+        ArmyData_Battle armyData = _battleDataMan.GetArmyData(Team.Enemy);
+        _cardBar.Enemy_LoadArmy(armyData);
+
+        _enemyArmyData.charDatas.Clear();
+        for (int i = 0; i < armyData.charDatas.Count; i++)
+        {
+            CharData_Battle charData = armyData.charDatas[i];
+            int amount = charData._charType == CharType.General ? 1 : charData._quantity;
+            int addedQuantity = 0;
+            GameUtils.UpdateBattleHero(charData._charId, charData._charType, charData._charClass, charData._level, amount, ref _enemyArmyData.charDatas, ref addedQuantity);
+        }
+
+        CharData_Battle advisorData = armyData.advisorData;
+        SetAdvisor(Team.Enemy, advisorData != null ? advisorData._charId : string.Empty, advisorData != null ? advisorData._level : 0);
+
+        ArmyPreview enemyArmy = _battle.GetArmyByTeam(Team.Enemy);
+        for (int i = 0; i < _enemyArmyData.charDatas.Count; i++)
+        {
+            GameUtils.AddBattlePreviewChar(_enemyArmyData.charDatas[i], enemyArmy);
+        }
+    }
+    #endregion
+}
