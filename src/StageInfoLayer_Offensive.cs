@@ -33,7 +33,6 @@ public class StageInfoLayer_Offensive : StageInfoLayer
 
         _deckSelectionUI.SetAutoDestroy(false);
         _deckSelectionUI.SetDeckSelectedListener(OnDeckSelected);
-        _deckSelectionUI.gameObject.SetActive(false);
 
         SelectDeck(KEYS.ARMY.ATK_1);
     }
