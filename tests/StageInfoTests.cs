@@ -1,0 +1,111 @@
+using System;
+using System.IO;
+using System.Linq;
+using BRIVETO.PlayFab;
+using Engine;
+using Firebase.Database;
+using Server;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Issue 10: the army setup before a battle, for a campaign stage.
+[Collection("Server")]
+public class StageInfoTests : IDisposable
+{
+    readonly string _folder = Path.Combine(Path.GetTempPath(), "stageinfo-tests-" + Guid.NewGuid().ToString("N"));
+    readonly Engine.Player _player;
+
+    public StageInfoTests()
+    {
+        Runtime.DataDir = _folder;
+        Runtime.Reset();
+        GameServer.Open(Path.Combine(_folder, "server"));
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        _player = new Engine.Player(new StringWriter());
+    }
+
+    public void Dispose()
+    {
+        // The ping listener of the reached City would outlive this test.
+        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
+        {
+            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
+            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
+        }
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        Runtime.Reset();
+        Runtime.DataDir = null;
+        Directory.Delete(_folder, true);
+    }
+
+    static int Units(string chars, string name)
+    {
+        GameObject node = Engine.Player.Find(chars);
+        return node.transform.Cast<Transform>().Count(t => t.gameObject.activeSelf && t.name == name);
+    }
+
+    const string PLAYER_UNITS = "Battle/LeftArmy/Chars";
+    const string ENEMY_UNITS = "Battle/RightArmy/Chars";
+    const string LAYER = "StageInfoCanvas/StageInfoLayer_Offensive";
+    const string SWORDSMAN_CARD = "StageInfoCanvas/CardBar/PlayerCards/Troop.Inf.Swordsman";
+
+    [Fact]
+    public void ACampaignStageLaysOutBothArmiesAndRefusesACardOverTheSizeLimit()
+    {
+        // A new player reaches the City: level 1 (army size 30), attack deck 1 of 20 swordsmen.
+        _player.Start(null);
+        _player.Run("wait 3");
+        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
+        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
+        _player.Run("wait 3");
+        Assert.Equal("City", SceneManager.GetActiveScene().name);
+
+        // Stage 0-2 confirmed, as the campaign's stage popup does it.
+        Runtime.Run(() =>
+        {
+            ChapterAsset chapter = DataManagement.Instance.DatabaseManager.CampaignDataNormal.Get("Campaign.0");
+            StageData_Editor stage = chapter.Stages.Find(s => s.StageId == "Campaign.0.2");
+            BattleDataManager battleData = DataManagement.Instance.BattleDataManager;
+            battleData.SetEnviroment(stage.Environment);
+            battleData.SetHintRef(stage.HintRef);
+            battleData.SetArmyData(new ArmyData_Battle(stage.Army), Team.Enemy);
+            battleData.DefenderId = stage.StageId;
+            battleData.BattleType = BattleType.Campaign;
+            battleData.CampaignId = chapter.ChapterId;
+            battleData.StageId = stage.StageId;
+            BaseController.Controller.LoadScene(SceneType.StageInfo);
+        });
+        _player.Run("wait 2");
+        Assert.Equal("StageInfo", SceneManager.GetActiveScene().name);
+
+        // The deck's swordsmen on the left, the stage's 16 swordsmen and 6 archers on the right.
+        Assert.Equal(20, Units(PLAYER_UNITS, "Troop.Inf.Swordsman (P)"));
+        Assert.Equal(16, Units(ENEMY_UNITS, "Troop.Inf.Swordsman (E)"));
+        Assert.Equal(6, Units(ENEMY_UNITS, "Troop.Skr.Archer (E)"));
+        Assert.Equal("20/30", Engine.Player.Find(LAYER + "/TxtPlayerUnit").GetComponent<TextMeshProUGUI>().text);
+
+        // Ten more fill the army; the next one is refused.
+        for (int i = 0; i < 10; i++)
+        {
+            _player.Run("click " + SWORDSMAN_CARD + "/ButtonAdd");
+        }
+        Assert.Equal(30, Units(PLAYER_UNITS, "Troop.Inf.Swordsman (P)"));
+        Assert.Equal("30/30", Engine.Player.Find(LAYER + "/TxtPlayerUnit").GetComponent<TextMeshProUGUI>().text);
+        Assert.NotNull(Engine.Player.Find(SWORDSMAN_CARD + "/OverSize"));
+
+        _player.Run("click " + SWORDSMAN_CARD + "/ButtonAdd");
+        _player.Run("frames 2");
+        Assert.Equal(30, Units(PLAYER_UNITS, "Troop.Inf.Swordsman (P)"));
+        Assert.Equal("x30", Engine.Player.Find(SWORDSMAN_CARD + "/TroopCount").GetComponent<TextMeshProUGUI>().text);
+
+        // One taken away leaves room again.
+        _player.Run("click " + SWORDSMAN_CARD + "/ButtonRemove");
+        _player.Run("frames 2");
+        Assert.Equal(29, Units(PLAYER_UNITS, "Troop.Inf.Swordsman (P)"));
+        Assert.Null(Engine.Player.Find(SWORDSMAN_CARD + "/OverSize"));
+    }
+}
