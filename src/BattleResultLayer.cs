@@ -96,7 +96,7 @@ public class BattleResultLayer : Popup
                 {
                     itemObject = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(_rewardChestRef.gameObject);
                     itemObject.SetActive(true);
-                    itemObject.GetComponent<ChestController>().LoadChest(item.Id);
+                    itemObject.GetComponent<ChestAnimation>().LoadChest(item.Id);
                 }
                 else if (item.Id.Contains("Resource") || item.Id.Contains("Card") || item.Id.Contains("Glory"))
                 {

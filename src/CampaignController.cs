@@ -19,9 +19,11 @@ using TMPro;
 using PlayFab.ClientModels;
 using UnityEngine.UI;
 using BRIVETO.Json;
+using BRIVETO.Data;
 using PlayFab;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
+using BRIVETO.Tutorial;
 using BRIVETO.Utility;
 using Sirenix.OdinInspector;
 

@@ -201,6 +201,55 @@ public static class GameUtils
     }
 
     /// <summary>
+    /// Sums each side's casualties by the unit groups of CasualtiesData; a general counts under
+    /// General, troops under their class.
+    /// </summary>
+    public static void Fill_CasualtiesData(BattleResultData resultData, ref CasualtiesData atkCasualties, ref CasualtiesData defCasualties)
+    {
+        Fill_CasualtiesData(resultData._atkCasualtyModels, atkCasualties);
+        Fill_CasualtiesData(resultData._defCasualtyModels, defCasualties);
+    }
+
+    private static void Fill_CasualtiesData(List<CasualtyModel> models, CasualtiesData casualties)
+    {
+        foreach (CasualtyModel model in models)
+        {
+            CharType charType = CharType.Troop;
+            CharClass charClass = CharClass.None;
+            string name = null;
+            ParseCharId(model.CharId, ref charType, ref charClass, ref name);
+            if (charType == CharType.General)
+                casualties.General += model.Quantity;
+            else if (charClass == CharClass.Inf)
+                casualties.Inf += model.Quantity;
+            else if (charClass == CharClass.Skr)
+                casualties.Skr += model.Quantity;
+            else if (charClass == CharClass.Cav)
+                casualties.Cav += model.Quantity;
+        }
+    }
+
+    /// <summary>
+    /// The player's techs that apply to a card of this type and class.
+    /// </summary>
+    public static List<TechModel> GetPlayer_TechModels(CharType charType, CharClass charClass)
+    {
+        ResearchManager research = DataManagement.Instance.ResearchManager;
+        List<string> techIds = new List<string>();
+        if (charType == CharType.General)
+            techIds = research.Player_TechIds_Gen;
+        else if (charType == CharType.Advisor)
+            techIds = research.Player_TechIds_Adv;
+        else if (charClass == CharClass.Inf)
+            techIds = research.Player_TechIds_Inf;
+        else if (charClass == CharClass.Skr)
+            techIds = research.Player_TechIds_Skr;
+        else if (charClass == CharClass.Cav)
+            techIds = research.Player_TechIds_Cav;
+        return research.Player_GetTechModels(techIds);
+    }
+
+    /// <summary>
     /// A display name may carry a suffix after '#' that keeps it unique; this gives the name
     /// without it: "Tom#X1Y2" gives "Tom".
     /// </summary>
