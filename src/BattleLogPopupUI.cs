@@ -4,6 +4,7 @@
  * (the replay tag brings the player back to the City afterwards); the file is read from the device
  * when kept there, else from the server.
  */
+using System;
 using BRIVETO.Toast;
 using TMPro;
 using UnityEngine;
@@ -38,8 +39,8 @@ public class BattleLogPopupUI : Popup
         _txtOpponent.text = opponent == null ? string.Empty : opponent.DisplayName;
         _txtResult.text = model.IsWin ? "Victory" : "Defeat";
         _txtGlory.text = model.DeltaGp > 0 ? "+" + model.DeltaGp : model.DeltaGp.ToString();
-        _txtAtkCasualties.text = Mathf.RoundToInt(result.AtkCasualties * 100) + "%";
-        _txtDefCasualties.text = Mathf.RoundToInt(result.DefCasualties * 100) + "%";
+        _txtAtkCasualties.text = Math.Round(result.AtkCasualties * 100) + "%";
+        _txtDefCasualties.text = Math.Round(result.DefCasualties * 100) + "%";
         _txtDate.text = BattleLogItem.FormatDate(model.Data.AttackDate);
         _btnReplay.gameObject.SetActive(!string.IsNullOrEmpty(result.ReplayId));
     }
