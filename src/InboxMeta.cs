@@ -1,7 +1,8 @@
 /*
  * The listing of one inbox entry, as stored under Inbox/<player id>/<key> or sent with a news item:
  * its type and status strings, the key of its body under MailData or MailServer, its time and
- * title. _key is the entry's own key, set by InboxManager after parsing.
+ * title, and the text of a plain message, which has no body to load. _key is the entry's own key,
+ * set by InboxManager after parsing.
  */
 using System;
 using BRIVETO.Json;
@@ -28,4 +29,7 @@ public class InboxMeta
 
     [JsonHeader("Title")]
     public string _title;
+
+    [JsonHeader("Content")]
+    public string _content;
 }

@@ -31,7 +31,7 @@ public class Popup_InboxMessage : Popup
         Show();
 
         txtTitle.text = model.Meta._title;
-        _txtContent.text = string.Empty;
+        _txtContent.text = model.Meta._content;
         _btnAction.interactable = false;
         Refresh();
 
@@ -46,7 +46,8 @@ public class Popup_InboxMessage : Popup
                 txtTitle.text = model.Data._title;
                 _txtContent.text = model.Data._content;
             }
-            _btnAction.interactable = loaded;
+            // A plain message has no body; its listing holds its text.
+            _btnAction.interactable = loaded || model.Type == InboxType.Message;
             Refresh();
         });
     }
