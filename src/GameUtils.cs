@@ -107,6 +107,24 @@ public static class GameUtils
     }
 
     /// <summary>
+    /// Shows a battle entry in a preview army: its quantity of units (one for a general) in its
+    /// class's group, each taking the cells of its character's formation unit.
+    /// </summary>
+    public static void AddBattlePreviewChar(CharData_Battle charData, ArmyPreview armyPreview)
+    {
+        CharacterAsset charAsset = CharacterAsset.LoadCharacter(charData._charId);
+        if (charAsset == null)
+        {
+            Debug.LogWarning("Null asset: " + charData._charId);
+            return;
+        }
+
+        int amount = charData._charType == CharType.General ? 1 : charData._quantity;
+        int groupId = GetGroupId(charData._charClass);
+        armyPreview.AddChar(groupId, amount, charAsset._formUnit, charData._charId, charAsset);
+    }
+
+    /// <summary>
     /// Sets the quantity of the three troop slots to zero; the general and advisor keep theirs.
     /// </summary>
     public static void ClearArmyTroopsQuantity(ArmyData_Server army)
@@ -114,6 +132,32 @@ public static class GameUtils
         ClearQuantity(army.Inf);
         ClearQuantity(army.Skr);
         ClearQuantity(army.Cav);
+    }
+
+    /// <summary>
+    /// The card ids of an army's slots, in the deck screen's order: infantry, skirmisher,
+    /// cavalry, general, advisor, and a sixth slot the army has none for. An empty slot, or no
+    /// army at all, gives an empty id.
+    /// </summary>
+    public static string[] GetCardDeck(ArmyData_Server army)
+    {
+        string[] ids = { string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty };
+        if (army == null)
+        {
+            return ids;
+        }
+
+        ICharData[] slots = { army.Inf, army.Skr, army.Cav, army.Gen, army.Adv };
+        CardAsset[] cards = Resources.LoadAll<CardAsset>(Define.CardAssetFolder);
+        for (int i = 0; i < slots.Length; i++)
+        {
+            CardAsset card = slots[i] == null || slots[i].IsEmpty() ? null : Array.Find(cards, c => c.CharId == slots[i].CharId);
+            if (card != null)
+            {
+                ids[i] = card.CardId;
+            }
+        }
+        return ids;
     }
 
     /// <summary>
