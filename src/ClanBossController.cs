@@ -4,7 +4,6 @@
  * clan manager reports that the clan was left, which is wired in OnAwake.
  */
 using UnityEngine;
-using BRIVETO.Player;
 using BRIVETO.PlayFab;
 using BRIVETO.Toast;
 using TMPro;
@@ -13,7 +12,6 @@ using UnityEngine.UI;
 using BRIVETO.Json;
 using BRIVETO.Data;
 using PlayFab;
-using BRIVETO.Spine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 

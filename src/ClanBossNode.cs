@@ -34,7 +34,7 @@ public class ClanBossNode : MonoBehaviour
         _txtName.text = name;
         _txtLevel.text = level.ToString();
         _sliHp.value = hp;
-        _txtHp.text = Mathf.RoundToInt(hp * 100f) + "%";
+        _txtHp.text = Mathf.FloorToInt(hp * 100f + 0.5f) + "%";
     }
 
     public void OnClick()

@@ -109,7 +109,7 @@ public class Popup_ClanSetting : Popup
 
     private void RefreshType()
     {
-        _type = Mathf.Clamp(_type, 0, TYPE_NAMES.Length - 1);
+        _type = Mathf.Max(0, Mathf.Min(_type, TYPE_NAMES.Length - 1));
         _txtType.text = TYPE_NAMES[_type];
     }
 }
