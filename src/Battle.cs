@@ -1246,7 +1246,7 @@ public class Battle : MonoBehaviour
                 _controller.Send_StartBattle_Conquer(army);
                 break;
             case BattleType.ClanBoss:
-                _controller.Send_StartBattle_ClanBoss(army, Player.Default.FirebaseProfile.ClanId);
+                _controller.Send_StartBattle_ClanBoss(army, Player.Default.Profile.ClanId);
                 break;
         }
     }
