@@ -1,5 +1,6 @@
 // Stand-in for Unity's WWW: a GET (or, with a body, a POST) answered on a later frame by the game
-// server stand-in from its web files (by URL path), else 404; no outside address is called.
+// server stand-in from its web files (by URL path), else 404; a POST naming a command runs it as
+// the cloud function. No outside address is called.
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
@@ -17,7 +18,8 @@ namespace UnityEngine
             this.url = url;
             Engine.MainThread.Post(() =>
             {
-                Server.WebAnswer answer = Engine.ServerLink.Server.Web.Answer(url);
+                Server.GameServer server = Engine.ServerLink.Server;
+                Server.WebAnswer answer = postData == null ? server.Web.Answer(url) : server.Web.Post(server, url, postData);
                 bytes = answer.Body;
                 error = answer.Code < 400 ? null : answer.Code + (answer.Code == 404 ? " Not Found" : string.Empty);
                 isDone = true;
