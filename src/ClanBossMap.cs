@@ -90,9 +90,9 @@ public class ClanBossMap : MonoBehaviour
             {
                 string stageId = clanBossData.StageId;
                 BossBaseData bossBaseData = _clanBossClient.GetBossData(stageId);
-                // Damage is used as the fraction of health already dealt; 0.3 gives remainHp 0.7,
-                // and a boss with no client data shows full health.
-                double percent = bossBaseData == null ? 0.0 : bossBaseData.Damage;
+                // Damage over the boss's health is the fraction already dealt; 1500 of 5000 gives
+                // remainHp 0.7, and a boss with no client data shows full health.
+                double percent = bossBaseData == null ? 0.0 : bossBaseData.Damage / clanBossData.BossData.Hp;
                 double remainHp = 1.0 - percent;
                 string charId = clanBossData.CharId;
                 int level = clanBossData.Level;
