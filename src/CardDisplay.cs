@@ -1,17 +1,20 @@
 /*
- * One card shown in a list: Setup takes the card id and shows the card's icon and name; a tap
- * raises OnSelected with this display.
+ * One card on screen: its icon and level, from the player's progress on it (Data). Setup shows a
+ * card by id; an empty id leaves the view empty, with no Data and an empty CardId. A tap on
+ * btnSelect raises OnSelected with this view.
  */
 using System;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 public class CardDisplay : MonoBehaviour
 {
-    [SerializeField] private Image _imgIcon;
-    [SerializeField] private Text _txtName;
+    public Image imgCard;
+    public TextMeshProUGUI txtLevel;
+    public TriggerButton btnSelect;
 
-    public event Action<CardDisplay> OnSelected;
+    public Action<CardDisplay> OnSelected;
 
     public CardDisplayModel Data { get; private set; }
 
@@ -20,22 +23,35 @@ public class CardDisplay : MonoBehaviour
         get { return Data != null ? Data.id : string.Empty; }
     }
 
-    public void Setup(string cardId)
+    protected virtual void Awake()
     {
-        Data = CardDisplayModel.Create(cardId);
-        CardAsset asset = CardAsset.Load(cardId);
-        if (asset != null)
+        btnSelect.OnButtonClicked.AddListener(() =>
         {
-            _imgIcon.sprite = asset.cardIcon;
-            _txtName.text = asset.displayName;
-        }
+            if (OnSelected != null)
+            {
+                OnSelected(this);
+            }
+        });
     }
 
-    public void OnClick()
+    public void Setup(string cardId)
     {
-        if (OnSelected != null)
+        Data = string.IsNullOrEmpty(cardId) ? null : CardDisplayModel.Create(cardId);
+        RefreshUI();
+    }
+
+    /// <summary>
+    /// Shows Data as it is now, so a change to it (a level, canSelect) shows after this call.
+    /// </summary>
+    public virtual void RefreshUI()
+    {
+        if (Data == null)
         {
-            OnSelected(this);
+            imgCard.sprite = null;
+            txtLevel.text = string.Empty;
+            return;
         }
+        imgCard.sprite = Data.cardIcon;
+        txtLevel.text = Data.Unlocked ? Data.level.ToString() : string.Empty;
     }
 }

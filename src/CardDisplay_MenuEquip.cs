@@ -1,32 +1,39 @@
 /*
- * The menu shown under a tapped card in a card selection: the card again and its use button,
- * usable when the card may be picked. One menu is open at a time; Close removes it.
+ * The menu a card picker lays over the tapped card: the card again and a use button, which works
+ * only when Data.canSelect. One menu is open at a time; Close removes it.
  */
-using UnityEngine;
-using UnityEngine.UI;
-
 public class CardDisplay_MenuEquip : CardDisplay
 {
-    private static CardDisplay_MenuEquip _open;
+    public TriggerButton btnUse;
 
-    public Button btnUse;
+    private static CardDisplay_MenuEquip _current;
 
-    private void Awake()
+    protected override void Awake()
     {
-        _open = this;
+        base.Awake();
+        _current = this;
+    }
+
+    private void OnDestroy()
+    {
+        if (_current == this)
+        {
+            _current = null;
+        }
+    }
+
+    public override void RefreshUI()
+    {
+        base.RefreshUI();
+        btnUse.interactable = Data != null && Data.canSelect;
     }
 
     public static void Close()
     {
-        if (_open != null)
+        if (_current != null)
         {
-            Destroy(_open.gameObject);
-            _open = null;
+            Destroy(_current.gameObject);
+            _current = null;
         }
-    }
-
-    public void RefreshUI()
-    {
-        btnUse.interactable = Data.canSelect;
     }
 }

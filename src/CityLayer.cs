@@ -17,6 +17,7 @@ public class CityLayer : Layer
     [SerializeField] private GameObject _popupDailyRef;
     [SerializeField] private GameObject _popupShopRef;
     [SerializeField] private GameObject _popupResearchRef;
+    [SerializeField] private GameObject _popupManageCardRef;
     [SerializeField] private GameObject _popupClanRef;
     [SerializeField] private Sidebar_Chat _sidebarChat;
     [SerializeField] private HudItem_Chat _hudItemChat;
@@ -60,6 +61,15 @@ public class CityLayer : Layer
         {
             Toast.Message("clan.boss.need_clan");
         }
+    }
+
+    /// <summary>
+    /// The decks, opened on attack deck 1. Given a callback, the popup stores the deck on its
+    /// close; the city has nothing more to do with it.
+    /// </summary>
+    public void ShowDecksPopup()
+    {
+        Instantiate(_popupManageCardRef).GetComponent<Popup_ManageCard>().Show(true, (deckId, army) => { });
     }
 
     /// <summary>
