@@ -20,6 +20,8 @@ public class LogTests : IDisposable
     public void Dispose()
     {
         Engine.Runtime.Reset();
+        Engine.Runtime.ResourcesDir = null;
+        Engine.Runtime.DataDir = null;
         if (Directory.Exists(_dataDir))
             Directory.Delete(_dataDir, true);
     }
