@@ -17,6 +17,9 @@ public class CardDisplay_Full : CardDisplay
         if (Data == null)
         {
             txtName.PhraseName = string.Empty;
+            txtName.text = string.Empty;
+            progressBar.SetProgressWithoutAnim(0f);
+            progressBar.Text = string.Empty;
             return;
         }
         txtName.PhraseName = Data.name;
