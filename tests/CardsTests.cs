@@ -100,4 +100,22 @@ public class CardsTests : IDisposable
         // The slot shows the new level.
         Assert.Equal((level + 1).ToString(), Engine.Player.Find(Decks + "/Slots/Inf/Level").GetComponent<TMPro.TextMeshProUGUI>().text);
     }
+
+    [Fact]
+    public void DiamondsPayTheGoldMissingForAnUpgrade()
+    {
+        GameServer.Current.NewPlayer["ReadOnlyData"]["Profile"]["Profile.Default"]["Resource"]["Gold"] = 5;
+        OpenDecks();
+        int diamonds = Player.Default.Diamond;
+        CardUpgradeData step = DataManagement.Instance.DatabaseManager.GetCardUpgradeData(GameUtils.GetCardUpgradeId(CardRarity.Common, 2));
+
+        _player.Run("click " + Decks + "/Slots/Inf");
+        _player.Run("click " + Upgrade + "/ButtonUpgrade");
+        _player.Run("click GameCanvas/PopupNode/Popup_Confirm*/ButtonConfirm");
+        _player.Run("wait 1");
+
+        Assert.Equal(2, Player.GetData<CardProgressData>("Card.Inf.Swordsman").Lvl);
+        Assert.Equal(0, Player.Default.Gold);
+        Assert.Equal(diamonds - Converter.GoldToDiamond(step.GoldCost - 5), Player.Default.Diamond);
+    }
 }
