@@ -22,9 +22,11 @@ public class CardDisplay_Simple : MonoBehaviour
         if (cardAsset != null)
         {
             _imgIcon.sprite = cardAsset.cardIcon;
-            if (!string.IsNullOrEmpty(cardAsset.shortName))
+            // The short name when the card has one, else its full name.
+            string phrase = string.IsNullOrEmpty(cardAsset.shortName) ? cardAsset.displayName : cardAsset.shortName;
+            if (!string.IsNullOrEmpty(phrase))
             {
-                name = Translator.Default.GetTranslation(cardAsset.shortName);
+                name = Translator.Default.GetTranslation(phrase);
             }
         }
         _txtName.text = name;

@@ -3,11 +3,16 @@
  * prefab, with the character's graphic (and its Animator) as a child. It keeps the unit's uid,
  * its formation node and its side.
  */
+using System;
 using Formation;
 using UnityEngine;
 
 public class CharacterPreview : MonoBehaviour
 {
+    /// <summary>
+    /// The Animator of the graphic, set when the unit is made.
+    /// </summary>
+    [NonSerialized]
     public Animator _animator;
 
     public int CharId { get; set; }
