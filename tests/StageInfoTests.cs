@@ -107,5 +107,15 @@ public class StageInfoTests : IDisposable
         _player.Run("frames 2");
         Assert.Equal(29, Units(PLAYER_UNITS, "Troop.Inf.Swordsman (P)"));
         Assert.Null(Engine.Player.Find(SWORDSMAN_CARD + "/OverSize"));
+
+        // Fight keeps the deck's new count and hands both armies to the battle.
+        _player.Run("click " + LAYER + "/ButtonFight");
+        _player.Run("wait 2");
+        Assert.Equal("BattleArena", SceneManager.GetActiveScene().name);
+        Assert.Equal(29, Player.Default.GetArmySetup(KEYS.ARMY.ATK_1).Inf.Qty);
+        BattleDataManager battle = DataManagement.Instance.BattleDataManager;
+        Assert.Equal(29, battle.GetArmyData(Team.Player).charDatas.Find(c => c._charId == "Troop.Inf.Swordsman")._quantity);
+        Assert.Equal(16, battle.GetArmyData(Team.Enemy).charDatas.Find(c => c._charId == "Troop.Inf.Swordsman")._quantity);
+        Assert.Equal(6, battle.GetArmyData(Team.Enemy).charDatas.Find(c => c._charId == "Troop.Skr.Archer")._quantity);
     }
 }
