@@ -6,41 +6,8 @@ using System.Collections.Generic;
 
 namespace BRIVETO.Action
 {
-    public class ParallelAction : ActionTask
+    public class ParallelAction : GroupAction
     {
-        private readonly List<ActionTask> _children = new List<ActionTask>();
-
-        public ParallelAction AddChild(ActionTask child)
-        {
-            _children.Add(child);
-            return this;
-        }
-
-        public override float Value
-        {
-            get
-            {
-                float value = 0f;
-                foreach (ActionTask child in _children)
-                {
-                    value += child.Value;
-                }
-                return value;
-            }
-        }
-
-        public override float ValueDone
-        {
-            get
-            {
-                float value = 0f;
-                foreach (ActionTask child in _children)
-                {
-                    value += child.ValueDone;
-                }
-                return value;
-            }
-        }
 
         protected override void OnStart()
         {

@@ -8,9 +8,8 @@ using System.Collections.Generic;
 
 namespace BRIVETO.Action
 {
-    public class SeriesAction : ActionTask
+    public class SeriesAction : GroupAction
     {
-        private readonly List<ActionTask> _children = new List<ActionTask>();
         private readonly bool _stopOnFailure;
         private int _current;
         private bool _failed;
@@ -18,38 +17,6 @@ namespace BRIVETO.Action
         public SeriesAction(bool stopOnFailure = false)
         {
             _stopOnFailure = stopOnFailure;
-        }
-
-        public SeriesAction AddChild(ActionTask child)
-        {
-            _children.Add(child);
-            return this;
-        }
-
-        public override float Value
-        {
-            get
-            {
-                float value = 0f;
-                foreach (ActionTask child in _children)
-                {
-                    value += child.Value;
-                }
-                return value;
-            }
-        }
-
-        public override float ValueDone
-        {
-            get
-            {
-                float value = 0f;
-                foreach (ActionTask child in _children)
-                {
-                    value += child.ValueDone;
-                }
-                return value;
-            }
         }
 
         protected override void OnStart()
