@@ -1,7 +1,8 @@
 /*
- * One boss stage on the clan boss map: the stage id it stands for, and the boss's name, level and
- * remaining health (a fraction of its whole). A tap tells the selected listeners the stage id.
+ * One boss stage on the clan boss map: the stage id it stands for, and the boss's name (a phrase),
+ * level and remaining health (a fraction of its whole). A tap tells the selected listeners the stage id.
  */
+using BRIVETO.Localization;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -31,7 +32,7 @@ public class ClanBossNode : MonoBehaviour
     public void SetData(string name, int level, double remainHp)
     {
         float hp = Mathf.Clamp01((float)remainHp);
-        _txtName.text = name;
+        _txtName.text = Translator.Default.GetTranslation(name);
         _txtLevel.text = level.ToString();
         _sliHp.value = hp;
         _txtHp.text = Mathf.FloorToInt(hp * 100f + 0.5f) + "%";

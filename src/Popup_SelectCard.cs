@@ -21,7 +21,7 @@ public class Popup_SelectCard : Popup
 
     public void Show(Action<CardDisplay> callback = null)
     {
-        Show();
+        base.Show();
         _callback = callback;
     }
 

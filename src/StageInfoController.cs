@@ -118,11 +118,12 @@ public class StageInfoController : BaseController
             _replayManager.ReplayMode = ReplayMode.None;
         }
 
-        // Campaign and arena share one battle scene. Any other type does nothing here.
+        // Campaign, arena and clan boss share one battle scene. Any other type does nothing here.
         switch (_battleType)
         {
             case BattleType.Campaign:
             case BattleType.Arena:
+            case BattleType.ClanBoss:
                 LoadScene(SceneType.BattleArena);
                 break;
             case BattleType.Training:
@@ -140,6 +141,9 @@ public class StageInfoController : BaseController
             case BattleType.Arena:
             case BattleType.Training:
                 LoadScene(SceneType.City);
+                break;
+            case BattleType.ClanBoss:
+                LoadScene(SceneType.ClanBoss);
                 break;
             // Campaign returns to its campaign screen with { campaignId, true }. Other unlisted
             // types stay on this screen.

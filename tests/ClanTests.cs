@@ -1,0 +1,143 @@
+using System;
+using System.IO;
+using System.Linq;
+using BRIVETO.PlayFab;
+using Engine;
+using Firebase.Database;
+using Server;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Issues 21, 22 and 23, from the City: joining and leaving a seeded clan, donating to a seeded
+// card request, and a boss fight's damage on the clan boss map.
+[Collection("Server")]
+public class ClanTests : IDisposable
+{
+    const string Wolves = "C1A0000000000001";
+    const string Lotus = "C1A0000000000002";
+
+    readonly string _folder = Path.Combine(Path.GetTempPath(), "clan-tests-" + Guid.NewGuid().ToString("N"));
+    readonly Engine.Player _player;
+
+    public ClanTests()
+    {
+        Runtime.DataDir = _folder;
+        Runtime.Reset();
+        GameServer.Open(Path.Combine(_folder, "server"));
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        _player = new Engine.Player(new StringWriter());
+    }
+
+    public void Dispose()
+    {
+        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
+        {
+            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
+            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
+        }
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        Runtime.Reset();
+        Runtime.DataDir = null;
+        Directory.Delete(_folder, true);
+    }
+
+    void ReachCity()
+    {
+        _player.Start(null);
+        _player.Run("wait 3");
+        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
+        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
+        _player.Run("wait 3");
+        Assert.Equal("City", SceneManager.GetActiveScene().name);
+    }
+
+    // The player's glory, as the server reads it for a clan's requirement.
+    static void SetGlory(int glory)
+    {
+        GameServer.Current.FindById(Player.Default.PlayerId).Statistics["GloryPoint"] = glory;
+    }
+
+    [Fact]
+    public void JoiningASeededClanMakesItThePlayersClanAndLeavingClearsIt()
+    {
+        ReachCity();
+        ClanManager clans = DataManagement.Instance.ClanManager;
+        string joined = null;
+        bool left = false;
+        clans.SetClanJoinedListener(id => joined = id);
+        clans.SetClanLeavedListener(() => left = true);
+
+        ClanAction.Join(Lotus);
+        _player.Run("wait 1");
+        Assert.Equal(Lotus, joined);
+        Assert.Equal(Lotus, clans.ClanId);
+        Assert.Equal(Lotus, Player.Default.Profile.ClanId);
+        Assert.Equal("Red Lotus", clans.ClanInfo.Name);
+        Assert.Equal(ClanRole.Member, clans.MyInfo.Role);
+
+        ClanAction.Leave();
+        _player.Run("wait 1");
+        Assert.True(left);
+        Assert.False(clans.HasClan);
+        Assert.Null(clans.ClanInfo);
+        Assert.Equal(string.Empty, Player.Default.Profile.ClanId);
+    }
+
+    [Fact]
+    public void DonatingOneCardToASeededRequestAddsADonationTakesTheCardAndGivesTheReward()
+    {
+        ReachCity();
+        SetGlory(1000);
+        ClanAction.Join(Wolves);
+        _player.Run("wait 1");
+        int gold = Player.Default.Gold;
+        int cards = Player.GetData<CardProgressData>("Card.Inf.Swordsman").Qty;
+
+        _player.Run("click CityLayer/ButtonChat");
+        _player.Run("click CityLayer/Sidebar_Chat/Content/ClanRequestCard_ItemUI*/ButtonDonate");
+        _player.Run("wait 1");
+
+        var donations = (Newtonsoft.Json.Linq.JObject)GameServer.Current.Database.Get("Clans/CardRequest/" + Wolves + "/-Seed00000000000004/Content/Donations");
+        Assert.Equal(2, donations.Count);
+        Assert.Contains(donations.Properties(), d => (string)d.Value["Donator"] == Player.Default.PlayerId);
+        var request = (ChatContentRequestCard)DataManagement.Instance.ClanManager.ClanDonation.Requests.Single().Content;
+        Assert.Equal(2, request.CardDonated);
+        Assert.Equal(cards - 1, Player.GetData<CardProgressData>("Card.Inf.Swordsman").Qty);
+        Assert.Equal(gold + 10, Player.Default.Gold);
+    }
+
+    [Fact]
+    public void ABossFightsDamageIsStoredForTheClansStageAndLowersItsHealthOnTheMap()
+    {
+        ReachCity();
+        SetGlory(1000);
+        ClanAction.Join(Wolves);
+        _player.Run("wait 1");
+
+        var end = new CloudScriptCommand
+        {
+            CommandKey = CMD.CLAN_BOSS.END,
+            Parameters = new System.Collections.Generic.Dictionary<string, string>
+            {
+                { "Target", "ClanBoss.Stage.1" }, { "ClanId", Wolves }, { "EventCode", "ClanBoss.2024" }, { "Damage", "1500" }
+            }
+        };
+        PlayFabClient.PushCommand(end);
+        _player.Run("wait 1");
+
+        _player.Run("click CityLayer/ButtonClanBoss");
+        _player.Run("wait 3");
+        Assert.Equal("ClanBoss", SceneManager.GetActiveScene().name);
+        Assert.Equal(1500, DataManagement.Instance.ClanManager.ClanBossClient.GetBossData("ClanBoss.Stage.1").Damage);
+        Assert.Equal("70%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss1/HpText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("100%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss2/HpText").GetComponent<UnityEngine.UI.Text>().text);
+
+        // With no boss attack left, a boss gives the toast instead of a fight.
+        Player.GetData<RenewResource>("RenewResource.BossAttack")._value = 0;
+        _player.Run("click ClanBossLayer/ClanBossMap/Boss2");
+        Assert.Equal("ClanBoss", SceneManager.GetActiveScene().name);
+        Assert.Equal("No boss attacks left", Engine.Player.Find("Toast/Text").GetComponent<UnityEngine.UI.Text>().text);
+    }
+}
