@@ -1,112 +1,130 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using BRIVETO.PlayFab;
 using Engine;
 using Firebase.Database;
 using Newtonsoft.Json.Linq;
-using PlayFab;
-using PlayFab.ClientModels;
 using Server;
+using UnityEngine.SceneManagement;
 using Xunit;
 
+// Issues 4 and 5 from the start: a new player registered by PlayFabClient.CreateNewUser, what it
+// stores on the server read back at the next start, and the database's writes heard in the City.
 [Collection("Server")]
 public class ServerTests : IDisposable
 {
     readonly string _folder = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
+    Engine.Player _player;
 
     public ServerTests()
     {
-        GameServer.Open(_folder);
+        Runtime.DataDir = _folder;
+        Runtime.Reset();
+        GameServer.Open(Path.Combine(_folder, "server"));
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
     }
 
     public void Dispose()
     {
+        StopPing();
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        Runtime.Reset();
+        Runtime.DataDir = null;
         Directory.Delete(_folder, true);
     }
 
-    static void Frames(int count)
+    // The ping listener of a reached City would outlive its scene (database listeners are not the
+    // engine's to reset).
+    static void StopPing()
     {
-        for (int i = 0; i < count; i++)
+        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
         {
-            Runtime.Frame();
+            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
+            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
         }
     }
 
-    static T Call<T>(Action<Action<T>, Action<PlayFabError>> call)
+    // A start from the Loading scene to the City; the licence is agreed on the first.
+    void ReachCity()
     {
-        T result = default(T);
-        PlayFabError error = null;
-        call(r => result = r, e => error = e);
-        Assert.Equal(default(T), result);
-        Frames(1);
-        Assert.Null(error);
-        return result;
-    }
-
-    static JObject Execute(string command, params string[] pairs)
-    {
-        var args = new Dictionary<string, string> { { "Command", command }, { "CommandId", "C1" }, { "Date", "0" } };
-        for (int i = 0; i < pairs.Length; i += 2)
+        _player = new Engine.Player(new StringWriter());
+        _player.Start(null);
+        _player.Run("wait 3");
+        if (Engine.Player.Find("PopupNode/Popup_EULA*") != null)
         {
-            args[pairs[i]] = pairs[i + 1];
+            _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
+            _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
+            _player.Run("wait 3");
         }
-        var request = new ExecuteCloudScriptRequest { FunctionName = "Execute", FunctionParameter = args };
-        return (JObject)Call<ExecuteCloudScriptResult>((ok, fail) => PlayFabClientAPI.ExecuteCloudScript(request, ok, fail)).FunctionResult;
+        Assert.Equal("City", SceneManager.GetActiveScene().name);
+    }
+
+    // The game quits and starts again on the same device; the server starts again from its state.
+    void Restart()
+    {
+        StopPing();
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        Runtime.Reset();
+        GameServer.Open(Path.Combine(_folder, "server"));
+        ReachCity();
     }
 
     [Fact]
-    public void ArmyUpdateIsStoredAndReadBackAtTheNextLogin()
+    public void ANewPlayersArmyPushedThroughPlayFabClientIsReadBackAtTheNextStart()
     {
-        var register = new RegisterPlayFabUserRequest { Username = "TESTER", Password = "123456", DisplayName = "Tester" };
-        string id = Call<RegisterPlayFabUserResult>((ok, fail) => PlayFabClientAPI.RegisterPlayFabUser(register, ok, fail)).PlayFabId;
-        Assert.True((bool)Execute("Cmd.Player.Init")["Success"]);
-        Assert.False((bool)Execute("Cmd.No.Such")["Success"]);
+        ReachCity();
+        string id = Player.Default.PlayerId;
+        Assert.Equal(id, GameServer.Current.FindByUsername(Player.Default.LoginId).PlayFabId);
 
-        string army = "{\"Inf\":{\"Id\":\"Troop.Inf.Swordsman\",\"Lvl\":2,\"Qty\":33}}";
-        JObject reply = Execute("Cmd.Army.Update", "Id", "Army.Attack.2", "ArmyData", army);
-        Assert.Equal("C1", (string)reply["CommandId"]);
-        Assert.Equal("Update.Army", (string)reply["Actions"][0]["Type"]);
-        Assert.Equal(33, (int)reply["Actions"][0]["Value"]["Inf"]["Qty"]);
+        var army = new ArmyData_Server { Inf = new CharData_Server { Id = "Troop.Inf.Swordsman", Lvl = 2, Qty = 33 } };
+        Player.Default.SetArmySetup("Army.Attack.2", army);
+        _player.Run("wait 1");
 
-        GameServer.Open(_folder);
-        var login = new LoginWithPlayFabRequest
-        {
-            Username = "TESTER",
-            Password = "123456",
-            InfoRequestParameters = new GetPlayerCombinedInfoRequestParams { GetUserReadOnlyData = true, GetUserData = true, GetPlayerProfile = true }
-        };
-        LoginResult result = Call<LoginResult>((ok, fail) => PlayFabClientAPI.LoginWithPlayFab(login, ok, fail));
-        Dictionary<string, UserDataRecord> data = result.InfoResultPayload.UserReadOnlyData;
-        Assert.Equal("Profile", data.Keys.First());
-        Assert.Equal(33, (int)JObject.Parse(data["Army"].Value)["Army.Attack.2"]["Inf"]["Qty"]);
-        JToken profile = JObject.Parse(data["Profile"].Value)["Profile.Default"];
-        Assert.Equal(id, (string)profile["Id"]);
-        Assert.Equal(GameServer.Current.NewPlayer["ReadOnlyData"]["Profile"]["Profile.Default"]["Resource"]["Gold"], profile["Resource"]["Gold"]);
+        Restart();
+        Assert.Equal(id, Player.Default.PlayerId);
+        ArmyData_Server stored = Player.GetData<ArmyData_Server>("Army.Attack.2");
+        Assert.NotSame(army, stored);
+        Assert.Equal("Troop.Inf.Swordsman", stored.Inf.Id);
+        Assert.Equal(33, stored.Inf.Qty);
     }
 
     [Fact]
-    public void ChildAddedHearsWritesFromClientAndServer()
+    public void MailWrittenOnTheServerReachesTheOpenInboxOfANewPlayer()
     {
-        var heard = new List<string>();
-        DatabaseReference inbox = FirebaseDatabase.DefaultInstance.RootReference.Child("Inbox").Child("P1");
-        inbox.LimitToLast(1).ChildAdded += (sender, e) => heard.Add(e.Snapshot.Key + "=" + e.Snapshot.GetRawJsonValue());
-        Frames(2);
-        Assert.Empty(heard);
+        ReachCity();
+        _player.Run("click CityLayer/ButtonInbox");
+        _player.Run("wait 1");
+        Assert.Empty(InboxManager.Instance.personalMetas);
 
-        DatabaseReference message = inbox.Push();
-        message.SetRawJsonValueAsync("{\"Title\":\"Hi\"}");
-        Assert.Empty(heard);
-        Frames(1);
-        Assert.Equal(new[] { message.Key + "={\"Title\":\"Hi\"}" }, heard);
+        GameServer.Current.Database.Set("Inbox/" + Player.Default.PlayerId + "/-Mail0001", JObject.Parse(
+            "{\"Type\": \"Message\", \"Status\": \"Unread\", \"Timestamp\": 1715000000000, \"Title\": \"Welcome\", \"Content\": \"Hello.\"}"));
+        _player.Run("wait 1");
+        Inbox_ItemUI item = Engine.Player.Find("CityLayer/Sidebar_Inbox/Messages").GetComponentsInChildren<Inbox_ItemUI>().Single();
+        Assert.Equal("Welcome", item.Model.Meta._title);
+        Assert.Equal("-Mail0001", item.Model.Meta._key);
+    }
 
-        string second = GameServer.Current.Database.PushKey();
-        GameServer.Current.Database.Set("Inbox/P1/" + second, new JObject { ["Title"] = "Again" });
-        Frames(1);
-        Assert.Equal(second + "={\"Title\":\"Again\"}", heard[1]);
+    [Fact]
+    public void TheProfileIsReadThroughTheDataFormatAndAPreferenceIsKeptForTheNextLogin()
+    {
+        var title = GameServer.Current.TitleData;
+        ServerDataReader.LoadFormat(title["DataFormat"]);
+        var record = (JObject)GameServer.Current.NewPlayer["ReadOnlyData"]["Profile"];
+        var profile = (ProfileData)ServerDataReader.LoadToDict("Profile", record.ToString())["Profile.Default"];
+        Assert.Equal((int)record["Profile.Default"]["Resource"]["Gold"], profile.Gold);
 
-        var read = inbox.GetValueAsync();
-        Frames(1);
-        Assert.Equal(2, read.Result.ChildrenCount);
+        Assert.Equal(1, profile.Level);
+
+        ReachCity();
+        Assert.Equal(string.Empty, Player.Prefs.GetString("Chapter.Current"));
+        Player.Prefs.SetString("Chapter.Current", "Campaign.2");
+        _player.Run("wait 1");
+
+        Restart();
+        Assert.Equal("Campaign.2", Player.Prefs.GetString("Chapter.Current"));
     }
 }
