@@ -49,6 +49,15 @@ public class CityLayer : Layer
     }
 
     /// <summary>
+    /// Settings is made by name through ResourceCache, so the runtime prefabs are registered first.
+    /// </summary>
+    public void ShowSettingsPopup()
+    {
+        ResourceCache.LoadAllObjects("Runtime");
+        SettingsPopup.ShowPopup();
+    }
+
+    /// <summary>
     /// The clan boss screen is for clan members; a player without a clan gets a toast.
     /// </summary>
     public void OnClanBossClick()

@@ -7,6 +7,7 @@
  * the first scene.
  */
 using System.Collections.Generic;
+using BRIVETO.DataCache;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -41,13 +42,13 @@ public class DebugModeLayer : Layer {
         _tglLogging.isOn = DebugConfigs.ShowLog;
         _tglDownload.isOn = DebugConfigs.DownloadMasterData;
         // Round trip: stored index 3 becomes BattleTraining in LoadConfig and maps back to 3 here,
-        // and indices 0 and 1 round-trip the same way.
+        // and indices 0, 1 and 2 (City) round-trip the same way.
         _ddJumpTo.value = ToSceneIndex(DebugConfigs.DebugScene); 
         _tglSkillDataAsset.isOn = DebugConfigs.ValueFromAsset;
 
         // The login field is only overwritten when a name is stored; otherwise it keeps its
         // current text.
-        string userName = PlayerPrefs.GetString("PlayFab.Username");
+        string userName = DataCache.GetString("PlayFab.Username", string.Empty);
         if(!string.IsNullOrEmpty(userName)){
             _txtLoginField.text = userName;
         }
@@ -98,7 +99,7 @@ public class DebugModeLayer : Layer {
         // An empty field leaves the previously stored name untouched, so clearing the field alone
         // does not remove it; OnClearUserClick does that.
         if(!string.IsNullOrEmpty(_txtLoginField.text)){
-            PlayerPrefs.SetString ("PlayFab.Username", _txtLoginField.text);
+            DataCache.SetString ("PlayFab.Username", _txtLoginField.text);
         }
         PlayerPrefs.Save();
     }
@@ -123,7 +124,7 @@ public class DebugModeLayer : Layer {
     public void OnClearUserClick(){
         // Writes an empty name and saves at once, then empties the field so that a later
         // SaveConfig, which skips empty text, cannot store the old name again.
-        PlayerPrefs.SetString ("PlayFab.Username", string.Empty);
+        DataCache.SetString ("PlayFab.Username", string.Empty);
         PlayerPrefs.Save ();
         Player.ClearDefaultData (true);
         _txtLoginField.text = string.Empty;
@@ -187,9 +188,13 @@ public class DebugModeLayer : Layer {
 
     private static int ToSceneIndex (SceneType type) {
         int result = 0;
-        // This is the inverse of ToSceneType for the three mapped scenes; any other type yields
+        // This is the inverse of ToSceneType: City is the "BattleTest" entry; any other type yields
         // -1.
         switch(type){
+        case SceneType.City:
+            result = 2;
+            break;
+
         case SceneType.BattleArena:
             result = 0;
             break;

@@ -40,6 +40,7 @@ public class Popup_EULA : Popup
     {
         // Saved before the callback runs, so the callback already sees IsAgreement as true.
         PlayerPrefs.SetInt(KEY_AGREEMENT, 1);
+        PlayerPrefs.Save();
 
         if (_callback != null)
         {

@@ -43,6 +43,8 @@ public static class ResourceCache
 
     public static void LoadAllObjects(string path)
     {
+        foreach (GameObject prefab in Resources.LoadAll<GameObject>(path))
+            ObjectDict[prefab.name] = prefab;
     }
 
     private static void LoadSpriteDict(Dictionary<string, Sprite> group, bool overwritten = false)
