@@ -64,28 +64,17 @@ public class StageInfoTests : IDisposable
         _player.Run("wait 3");
         Assert.Equal("City", SceneManager.GetActiveScene().name);
 
-        // Stage 0-2 confirmed, as the campaign's stage popup does it.
-        Runtime.Run(() =>
-        {
-            ChapterAsset chapter = DataManagement.Instance.DatabaseManager.CampaignDataNormal.Get("Campaign.0");
-            StageData_Editor stage = chapter.Stages.Find(s => s.StageId == "Campaign.0.2");
-            BattleDataManager battleData = DataManagement.Instance.BattleDataManager;
-            battleData.SetEnviroment(stage.Environment);
-            battleData.SetHintRef(stage.HintRef);
-            battleData.SetArmyData(new ArmyData_Battle(stage.Army), Team.Enemy);
-            battleData.DefenderId = stage.StageId;
-            battleData.BattleType = BattleType.Campaign;
-            battleData.CampaignId = chapter.ChapterId;
-            battleData.StageId = stage.StageId;
-            BaseController.Controller.LoadScene(SceneType.StageInfo);
-        });
+        // Stage 0-1 of the campaign map confirmed.
+        _player.Run("click CityLayer/ButtonCampaign");
+        _player.Run("wait 2");
+        _player.Run("click SlideView/CampaignNode/Chapter*/Stage.1");
+        _player.Run("click GameCanvas/PopupNode/Popup_Stage*/ButtonConfirm");
         _player.Run("wait 2");
         Assert.Equal("StageInfo", SceneManager.GetActiveScene().name);
 
-        // The deck's swordsmen on the left, the stage's 16 swordsmen and 6 archers on the right.
+        // The deck's swordsmen on the left, the stage's 12 swordsmen on the right.
         Assert.Equal(20, Units(PLAYER_UNITS, "Troop.Inf.Swordsman (P)"));
-        Assert.Equal(16, Units(ENEMY_UNITS, "Troop.Inf.Swordsman (E)"));
-        Assert.Equal(6, Units(ENEMY_UNITS, "Troop.Skr.Archer (E)"));
+        Assert.Equal(12, Units(ENEMY_UNITS, "Troop.Inf.Swordsman (E)"));
         Assert.Equal("20/30", Engine.Player.Find(LAYER + "/TxtPlayerUnit").GetComponent<TextMeshProUGUI>().text);
 
         // Ten more fill the army; the next one is refused.
@@ -115,7 +104,6 @@ public class StageInfoTests : IDisposable
         Assert.Equal(29, Player.Default.GetArmySetup(KEYS.ARMY.ATK_1).Inf.Qty);
         BattleDataManager battle = DataManagement.Instance.BattleDataManager;
         Assert.Equal(29, battle.GetArmyData(Team.Player).charDatas.Find(c => c._charId == "Troop.Inf.Swordsman")._quantity);
-        Assert.Equal(16, battle.GetArmyData(Team.Enemy).charDatas.Find(c => c._charId == "Troop.Inf.Swordsman")._quantity);
-        Assert.Equal(6, battle.GetArmyData(Team.Enemy).charDatas.Find(c => c._charId == "Troop.Skr.Archer")._quantity);
+        Assert.Equal(12, battle.GetArmyData(Team.Enemy).charDatas.Find(c => c._charId == "Troop.Inf.Swordsman")._quantity);
     }
 }

@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using BRIVETO.PlayFab;
+using Engine;
+using Firebase.Database;
+using Server;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Issue 9: the campaign map, reached from the City as the seed player (tutorial chapter won).
+[Collection("Server")]
+public class CampaignTests : IDisposable
+{
+    readonly string _folder = Path.Combine(Path.GetTempPath(), "campaign-tests-" + Guid.NewGuid().ToString("N"));
+    readonly Engine.Player _player;
+
+    public CampaignTests()
+    {
+        Runtime.DataDir = _folder;
+        Runtime.Reset();
+        GameServer.Open(Path.Combine(_folder, "server"));
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        BRIVETO.DataCache.DataCache.SetMasterKey(NetworkConfigs.ProfileId);
+        BRIVETO.DataCache.DataCache.SetString("PlayFab.Username", "SEEDPLAYER");
+        _player = new Engine.Player(new StringWriter());
+    }
+
+    public void Dispose()
+    {
+        // The ping listener of the reached City would outlive this test.
+        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
+        {
+            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
+            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
+        }
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        Runtime.Reset();
+        Runtime.DataDir = null;
+        Directory.Delete(_folder, true);
+    }
+
+    [Fact]
+    public void ConfirmingStageOneOfChapterOneFillsTheBattleDataAndLoadsStageInfo()
+    {
+        _player.Start(null);
+        _player.Run("wait 3");
+        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
+        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
+        _player.Run("wait 3");
+        _player.Run("click CityLayer/ButtonCampaign");
+        _player.Run("wait 2");
+        Assert.Equal("Campaign", SceneManager.GetActiveScene().name);
+
+        _player.Run("click SlideView/CampaignNode/Chapter*/Stage.1");
+        _player.Run("click GameCanvas/PopupNode/Popup_Stage*/ButtonConfirm");
+        _player.Run("wait 2");
+        Assert.Equal("StageInfo", SceneManager.GetActiveScene().name);
+
+        BattleDataManager battle = DataManagement.Instance.BattleDataManager;
+        Assert.Equal(BattleType.Campaign, battle.BattleType);
+        Assert.Equal("Campaign.1", battle.CampaignId);
+        Assert.Equal("Campaign.1.1", battle.StageId);
+        Assert.Equal("Campaign.1.1", battle.DefenderId);
+        Assert.NotNull(battle.Enviroment);
+        ArmyData_Battle enemy = battle.GetArmyData(Team.Enemy);
+        CharData_Battle swordsmen = Assert.Single(enemy.charDatas);
+        Assert.Equal("Troop.Inf.Swordsman", swordsmen._charId);
+        Assert.Equal(12, swordsmen._quantity);
+    }
+}
