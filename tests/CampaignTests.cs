@@ -4,10 +4,12 @@ using BRIVETO.PlayFab;
 using Engine;
 using Firebase.Database;
 using Server;
+using TMPro;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
-// Issue 9: the campaign map, reached from the City as the seed player (tutorial chapter won).
+// Issue 9: the campaign map, reached from the City.
 [Collection("Server")]
 public class CampaignTests : IDisposable
 {
@@ -21,8 +23,6 @@ public class CampaignTests : IDisposable
         GameServer.Open(Path.Combine(_folder, "server"));
         PlayFabClient.ClearCommand();
         Player.ClearDefaultData();
-        BRIVETO.DataCache.DataCache.SetMasterKey(NetworkConfigs.ProfileId);
-        BRIVETO.DataCache.DataCache.SetString("PlayFab.Username", "SEEDPLAYER");
         _player = new Engine.Player(new StringWriter());
     }
 
@@ -41,8 +41,7 @@ public class CampaignTests : IDisposable
         Directory.Delete(_folder, true);
     }
 
-    [Fact]
-    public void ConfirmingStageOneOfChapterOneFillsTheBattleDataAndLoadsStageInfo()
+    void ReachCampaign()
     {
         _player.Start(null);
         _player.Run("wait 3");
@@ -52,6 +51,15 @@ public class CampaignTests : IDisposable
         _player.Run("click CityLayer/ButtonCampaign");
         _player.Run("wait 2");
         Assert.Equal("Campaign", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void ConfirmingStageOneOfChapterOneFillsTheBattleDataAndLoadsStageInfo()
+    {
+        // The seed player, whose tutorial chapter is won.
+        BRIVETO.DataCache.DataCache.SetMasterKey(NetworkConfigs.ProfileId);
+        BRIVETO.DataCache.DataCache.SetString("PlayFab.Username", "SEEDPLAYER");
+        ReachCampaign();
 
         _player.Run("click SlideView/CampaignNode/Chapter*/Stage.1");
         _player.Run("click GameCanvas/PopupNode/Popup_Stage*/ButtonConfirm");
@@ -68,5 +76,22 @@ public class CampaignTests : IDisposable
         CharData_Battle swordsmen = Assert.Single(enemy.charDatas);
         Assert.Equal("Troop.Inf.Swordsman", swordsmen._charId);
         Assert.Equal(12, swordsmen._quantity);
+    }
+
+    [Fact]
+    public void WithChapterThreeUnwonHardStaysLockedAndALockedChapterOnlyToasts()
+    {
+        // A new player: the chapter after the tutorial one waits for it.
+        ReachCampaign();
+        Assert.Equal("0", Engine.Player.Find("GameCanvas/CampaignLayer/ChapterNumber").GetComponent<TextMeshProUGUI>().text);
+
+        _player.Run("click GameCanvas/CampaignLayer/ChapterIndicator");
+        Toggle hard = Engine.Player.Find("GameCanvas/CampaignLayer/ChaptersUI/Toggles/ToggleHard").GetComponent<Toggle>();
+        Assert.False(hard.interactable);
+        Assert.True(Engine.Player.Find("GameCanvas/CampaignLayer/ChaptersUI/Toggles/ToggleNormal").GetComponent<Toggle>().isOn);
+
+        _player.Run("click GameCanvas/CampaignLayer/ChaptersUI/Content/Item*");
+        Assert.Equal("Finish the previous chapter first", Engine.Player.Find("Toast/Text").GetComponent<Text>().text);
+        Assert.Equal("0", Engine.Player.Find("GameCanvas/CampaignLayer/ChapterNumber").GetComponent<TextMeshProUGUI>().text);
     }
 }
