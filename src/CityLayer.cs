@@ -48,6 +48,11 @@ public class CityLayer : Layer
         Instantiate(_popupClanRef).GetComponent<Popup>().Show();
     }
 
+    public void OnCampaignClick()
+    {
+        _baseController.LoadScene(SceneType.Campaign);
+    }
+
     /// <summary>
     /// Settings is made by name through ResourceCache, so the runtime prefabs are registered first.
     /// </summary>
