@@ -116,22 +116,25 @@ public class ClanTests : IDisposable
         ClanAction.Join(Wolves);
         _player.Run("wait 1");
 
-        var end = new CloudScriptCommand
-        {
-            CommandKey = CMD.CLAN_BOSS.END,
-            Parameters = new System.Collections.Generic.Dictionary<string, string>
-            {
-                { "Target", "ClanBoss.Stage.1" }, { "ClanId", Wolves }, { "EventCode", "ClanBoss.2024" }, { "Damage", "1500" }
-            }
-        };
-        PlayFabClient.PushCommand(end);
-        _player.Run("wait 1");
-
+        // City -> clan boss map -> the first boss's StageInfo -> the battle -> its result.
         _player.Run("click CityLayer/ButtonClanBoss");
         _player.Run("wait 3");
         Assert.Equal("ClanBoss", SceneManager.GetActiveScene().name);
-        Assert.Equal(1500, DataManagement.Instance.ClanManager.ClanBossClient.GetBossData("ClanBoss.Stage.1").Damage);
-        Assert.Equal("70%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss1/HpText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("100%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss1/HpText").GetComponent<UnityEngine.UI.Text>().text);
+        _player.Run("click ClanBossLayer/ClanBossMap/Boss1");
+        _player.Run("wait 3");
+        _player.Run("click StageInfoCanvas/StageInfoLayer_Offensive/ButtonFight");
+        _player.Run("wait 120");
+        int dealt = int.Parse(Engine.Player.Find("ClanBossResultLayer*/DamageDealt").GetComponent<TMPro.TextMeshProUGUI>().text.Replace(" ", ""));
+        Assert.True(dealt > 0);
+        Assert.Equal("x200", Engine.Player.Find("ClanBossResultLayer*/Rewards/RewardItemUI*/Quantity").GetComponent<TMPro.TextMeshProUGUI>().text);
+
+        _player.Run("click ClanBossResultLayer*/ButtonReturn");
+        _player.Run("wait 4");
+        Assert.Equal("ClanBoss", SceneManager.GetActiveScene().name);
+        Assert.Equal(dealt, (int)GameServer.Current.Database.Get("Clans/Boss/ClanBoss.2024/Data/" + Wolves + "/ClanBoss.Stage.1/Damage"));
+        Assert.Equal(dealt, DataManagement.Instance.ClanManager.ClanBossClient.GetBossData("ClanBoss.Stage.1").Damage);
+        Assert.Equal((int)Math.Floor(100.5 - dealt / 50.0) + "%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss1/HpText").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("100%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss2/HpText").GetComponent<UnityEngine.UI.Text>().text);
 
         // With no boss attack left, a boss gives the toast instead of a fight.
