@@ -19,6 +19,7 @@ public class CityLayer : Layer
     [SerializeField] private GameObject _popupResearchRef;
     [SerializeField] private GameObject _popupManageCardRef;
     [SerializeField] private GameObject _popupClanRef;
+    [SerializeField] private GameObject _popupLeaderboardRef;
     [SerializeField] private Sidebar_Chat _sidebarChat;
     [SerializeField] private HudItem_Chat _hudItemChat;
 
@@ -46,6 +47,11 @@ public class CityLayer : Layer
     public void ShowClanPopup()
     {
         Instantiate(_popupClanRef).GetComponent<Popup>().Show();
+    }
+
+    public void ShowLeaderboardPopup()
+    {
+        Instantiate(_popupLeaderboardRef).GetComponent<Popup>().Show();
     }
 
     /// <summary>

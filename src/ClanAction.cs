@@ -1,8 +1,9 @@
 /*
  * The clan requests of the local player, sent as cloud-script commands. A search by name answers
  * the clans whose name holds the text (all clans for an empty text), best score first; the
- * leaderboard is that list for an empty text. Join and Leave change the player's clan on the
- * server, whose Update.ClanId action then moves ClanManager to the new clan.
+ * leaderboard (Cmd.Leaderboard.GetClan) answers every clan in the same form. Join and Leave change
+ * the player's clan on the server, whose Update.ClanId action then moves ClanManager to the new
+ * clan.
  */
 using System;
 using System.Collections.Generic;
@@ -13,9 +14,19 @@ public static class ClanAction
 {
     public static void SearchNameAsync(string name, Action<List<ClanSearchInfo>> callback)
     {
+        LoadListAsync(CMD.CLAN.SEARCH, name, callback);
+    }
+
+    public static void GetLeaderboardAsync(Action<List<ClanSearchInfo>> callback)
+    {
+        LoadListAsync(CMD.LEADERBOARD.GET_CLAN, string.Empty, callback);
+    }
+
+    private static void LoadListAsync(string command, string name, Action<List<ClanSearchInfo>> callback)
+    {
         CloudScriptCommand cmd = new CloudScriptCommand()
         {
-            CommandKey = CMD.CLAN.SEARCH,
+            CommandKey = command,
             Parameters = new Dictionary<string, string>()
             {
                 { "Name", name ?? string.Empty }
@@ -38,11 +49,6 @@ public static class ClanAction
             }
         };
         Network.PushCommand(cmd, Network.Priority.Required);
-    }
-
-    public static void GetLeaderboardAsync(Action<List<ClanSearchInfo>> callback)
-    {
-        SearchNameAsync(string.Empty, callback);
     }
 
     public static void Join(string clanId)

@@ -4,7 +4,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Clan leaderboard row, built either from a clan search result or from one JSON entry.
+/// Clan leaderboard row, built either from a clan search result or from one JSON entry. Neither
+/// holds an earlier rank, so the rank change is 0.
 /// </summary>
 [Serializable]
 public class LeaderboardClanData : LeaderBoardBaseData
@@ -16,7 +17,7 @@ public class LeaderboardClanData : LeaderBoardBaseData
         ClanName = info.Name;
         ClanIconCode = info.IconCode;
         Point = info.ClanPoints;
-        PositionChanged = UnityEngine.Random.Range(-100, 100);
+        PositionChanged = 0;
         MemberCount = info.Total;
     }
 
@@ -31,7 +32,7 @@ public class LeaderboardClanData : LeaderBoardBaseData
         ClanName = reader.GetString("Name");
         ClanIconCode = reader.GetString("LogoId");
         Point = reader.GetInt("Points");
-        PositionChanged = UnityEngine.Random.Range(-100, 100);
+        PositionChanged = 0;
         MemberCount = reader.GetInt("Total");
     }
 

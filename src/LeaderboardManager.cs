@@ -1,8 +1,9 @@
 /*
  * Loads the single leaderboard and an event leaderboard through cloud commands. Each has its own
  * listener event and its own cached list, capped at 50 entries. Results reach callers only through
- * the listeners, never as return values. The event board is always fetched, while the single board
- * is fetched only while _cacheTimedOut is set and otherwise replayed from memory.
+ * the listeners and the single board's callback, never as return values. The event board is always
+ * fetched, while the single board is fetched only once its cache has timed out (at first and five
+ * minutes after the last load) and otherwise replayed from memory.
  */
 using System.Collections.Generic;
 
@@ -10,6 +11,7 @@ using BRIVETO;
 using BRIVETO.Json;
 using BRIVETO.PlayFab;
 
+using UnityEngine;
 using UnityEngine.Events;
 
 public class LeaderboardManager
@@ -26,7 +28,9 @@ public class LeaderboardManager
 	/// While this is true the single board is fetched; otherwise the cached list is sent to the
 	/// listeners again at once.
 	/// </summary>
-	private bool _cacheTimedOut = true;
+	private bool _cacheTimedOut { get { return Time.realtimeSinceStartup >= _cacheUntil; } }
+	private float _cacheUntil;
+	private const float CacheSeconds = 5 * 60;
 
 	public LeaderboardManager()
 	{
@@ -79,7 +83,7 @@ public class LeaderboardManager
 		Network.PushCommand(cmd, Network.Priority.Skippable);
 	}
 
-	public void LoadSingleListAsync()
+	public void LoadSingleListAsync(UnityAction<List<LeaderboardPlayerData>> callback)
 	{
 		if(_cacheTimedOut)
 		{
@@ -95,8 +99,10 @@ public class LeaderboardManager
 					{
 						_listSingle.Add(jsonData.Deserialize<LeaderboardPlayerData>(i));
 					}
+					_cacheUntil = Time.realtimeSinceStartup + CacheSeconds;
 
 					_onLeaderBoardLoaded.Invoke(_listSingle);
+					callback(_listSingle);
 				}
 			};
 			Network.PushCommand(cmd, Network.Priority.Skippable);
@@ -104,6 +110,7 @@ public class LeaderboardManager
 		else
 		{
 			_onLeaderBoardLoaded.Invoke(_listSingle);
+			callback(_listSingle);
 		}
 	}
 }

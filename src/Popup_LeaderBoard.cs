@@ -6,11 +6,18 @@ public class Popup_LeaderBoard : Popup
 {
     [SerializeField] protected Transform _playercontent;
     [SerializeField] protected GameObject _playerTab;
+    [SerializeField] private GameObject _popupLeaderboardClanRef;
 
     public override void Show()
     {
         base.Show();
         FillLeaderBoardDataSingle();
+    }
+
+    // The clan tab: the clans' ranking over this popup.
+    public void OnClanTabClick()
+    {
+        Instantiate(_popupLeaderboardClanRef).GetComponent<Popup>().Show();
     }
 
     void FillLeaderBoardDataSingle()

@@ -1,6 +1,6 @@
 /*
  * The world ranking of clans, opened from the clan screen: the clans by score, best first, from
- * ClanAction.GetLeaderboardAsync.
+ * ClanAction.GetLeaderboardAsync, one LeaderboardClan row each; also the clan tab of the leaderboard.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -8,7 +8,7 @@ using UnityEngine;
 public class Popup_LeaderBoardClan : Popup
 {
     [SerializeField] private Transform _content;
-    [SerializeField] private GameObject _clanItemUIRef;
+    [SerializeField] private GameObject _leaderboardClanRef;
 
     public override void Show()
     {
@@ -22,14 +22,10 @@ public class Popup_LeaderBoardClan : Popup
         {
             return;
         }
-        foreach (ClanSearchInfo info in clans)
+        for (int i = 0; i < clans.Count; i++)
         {
-            ClanItemUI item = Instantiate(_clanItemUIRef, _content, false).GetComponent<ClanItemUI>();
-            item.SetClainId(info.ClanId);
-            item.SetName(info.Name);
-            item.SetMemberQuantity(info.Total);
-            item.SetGloryPoint(info.ClanPoints);
-            item.SetIcon(info.IconCode);
+            LeaderboardClan row = Instantiate(_leaderboardClanRef, _content, false).GetComponent<LeaderboardClan>();
+            row.FillTabData(new LeaderboardClanData(clans[i]), i);
         }
     }
 }

@@ -5,11 +5,12 @@ using BRIVETO.PlayFab;
 using Engine;
 using Firebase.Database;
 using Server;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issues 21, 22 and 23, from the City: joining and leaving a seeded clan, donating to a seeded
-// card request, and a boss fight's damage on the clan boss map.
+// Issues 21, 22, 23 and 25, from the City: joining and leaving a seeded clan, donating to a seeded
+// card request, a boss fight's damage on the clan boss map, and the player leaderboard.
 [Collection("Server")]
 public class ClanTests : IDisposable
 {
@@ -142,5 +143,25 @@ public class ClanTests : IDisposable
         _player.Run("click ClanBossLayer/ClanBossMap/Boss2");
         Assert.Equal("ClanBoss", SceneManager.GetActiveScene().name);
         Assert.Equal("No boss attacks left", Engine.Player.Find("Toast/Text").GetComponent<UnityEngine.UI.Text>().text);
+    }
+
+    [Fact]
+    public void ThePlayerLeaderboardListsTheSeededPlayersInOrderOfPoints()
+    {
+        ReachCity();
+        _player.Run("click CityLayer/ButtonLeaderboard");
+        _player.Run("wait 1");
+        Transform rows = Engine.Player.Find("GameCanvas/PopupNode/Popup_LeaderBoard*/Players").transform;
+        var names = Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("Name").GetComponent<TMPro.TextMeshProUGUI>().text).ToList();
+        Assert.Equal(new[] { "Clanmate One", "Rival One", "Seed Player", "Rival Two", "Rival Three", Player.Default.Profile.DisplayName }, names);
+        Assert.Equal("2 100", rows.GetChild(0).Find("Point").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.True(rows.GetChild(5).Find("You").gameObject.activeSelf);
+        Assert.False(rows.GetChild(0).Find("You").gameObject.activeSelf);
+
+        // Reopened, the board answers from the cache at once.
+        _player.Run("click GameCanvas/PopupNode/Popup_LeaderBoard*/ButtonClose");
+        _player.Run("wait 1");
+        _player.Run("click CityLayer/ButtonLeaderboard");
+        Assert.Equal(6, Engine.Player.Find("GameCanvas/PopupNode/Popup_LeaderBoard*/Players").transform.childCount);
     }
 }
