@@ -1,8 +1,9 @@
 /*
  * Loads the single leaderboard and an event leaderboard through cloud commands. Each has its own
  * listener event and its own cached list, capped at 50 entries. Results reach callers only through
- * the listeners, never as return values. The event board is always fetched, while the single board
- * is fetched only while _cacheTimedOut is set and otherwise replayed from memory.
+ * the listeners and the single board's callback, never as return values. The event board is always
+ * fetched, while the single board is fetched only while _cacheTimedOut is set and otherwise replayed
+ * from memory.
  */
 using System.Collections.Generic;
 
@@ -79,7 +80,7 @@ public class LeaderboardManager
 		Network.PushCommand(cmd, Network.Priority.Skippable);
 	}
 
-	public void LoadSingleListAsync()
+	public void LoadSingleListAsync(UnityAction<List<LeaderboardPlayerData>> callback)
 	{
 		if(_cacheTimedOut)
 		{
@@ -95,8 +96,10 @@ public class LeaderboardManager
 					{
 						_listSingle.Add(jsonData.Deserialize<LeaderboardPlayerData>(i));
 					}
+					_cacheTimedOut = false;
 
 					_onLeaderBoardLoaded.Invoke(_listSingle);
+					callback(_listSingle);
 				}
 			};
 			Network.PushCommand(cmd, Network.Priority.Skippable);
@@ -104,6 +107,7 @@ public class LeaderboardManager
 		else
 		{
 			_onLeaderBoardLoaded.Invoke(_listSingle);
+			callback(_listSingle);
 		}
 	}
 }

@@ -5,11 +5,12 @@ using BRIVETO.PlayFab;
 using Engine;
 using Firebase.Database;
 using Server;
+using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issues 21, 22 and 23, from the City: joining and leaving a seeded clan, donating to a seeded
-// card request, and a boss fight's damage on the clan boss map.
+// Issues 21, 22, 23 and 25, from the City: joining and leaving a seeded clan, donating to a seeded
+// card request, a boss fight's damage on the clan boss map, and the player leaderboard.
 [Collection("Server")]
 public class ClanTests : IDisposable
 {
@@ -116,22 +117,25 @@ public class ClanTests : IDisposable
         ClanAction.Join(Wolves);
         _player.Run("wait 1");
 
-        var end = new CloudScriptCommand
-        {
-            CommandKey = CMD.CLAN_BOSS.END,
-            Parameters = new System.Collections.Generic.Dictionary<string, string>
-            {
-                { "Target", "ClanBoss.Stage.1" }, { "ClanId", Wolves }, { "EventCode", "ClanBoss.2024" }, { "Damage", "1500" }
-            }
-        };
-        PlayFabClient.PushCommand(end);
-        _player.Run("wait 1");
-
+        // City -> clan boss map -> the first boss's StageInfo -> the battle -> its result.
         _player.Run("click CityLayer/ButtonClanBoss");
         _player.Run("wait 3");
         Assert.Equal("ClanBoss", SceneManager.GetActiveScene().name);
-        Assert.Equal(1500, DataManagement.Instance.ClanManager.ClanBossClient.GetBossData("ClanBoss.Stage.1").Damage);
-        Assert.Equal("70%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss1/HpText").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Equal("100%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss1/HpText").GetComponent<UnityEngine.UI.Text>().text);
+        _player.Run("click ClanBossLayer/ClanBossMap/Boss1");
+        _player.Run("wait 3");
+        _player.Run("click StageInfoCanvas/StageInfoLayer_Offensive/ButtonFight");
+        _player.Run("wait 120");
+        int dealt = int.Parse(Engine.Player.Find("ClanBossResultLayer*/DamageDealt").GetComponent<TMPro.TextMeshProUGUI>().text.Replace(" ", ""));
+        Assert.True(dealt > 0);
+        Assert.Equal("x200", Engine.Player.Find("ClanBossResultLayer*/Rewards/RewardItemUI*/Quantity").GetComponent<TMPro.TextMeshProUGUI>().text);
+
+        _player.Run("click ClanBossResultLayer*/ButtonReturn");
+        _player.Run("wait 4");
+        Assert.Equal("ClanBoss", SceneManager.GetActiveScene().name);
+        Assert.Equal(dealt, (int)GameServer.Current.Database.Get("Clans/Boss/ClanBoss.2024/Data/" + Wolves + "/ClanBoss.Stage.1/Damage"));
+        Assert.Equal(dealt, DataManagement.Instance.ClanManager.ClanBossClient.GetBossData("ClanBoss.Stage.1").Damage);
+        Assert.Equal((int)Math.Floor(100.5 - dealt / 50.0) + "%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss1/HpText").GetComponent<UnityEngine.UI.Text>().text);
         Assert.Equal("100%", Engine.Player.Find("ClanBossLayer/ClanBossMap/Boss2/HpText").GetComponent<UnityEngine.UI.Text>().text);
 
         // With no boss attack left, a boss gives the toast instead of a fight.
@@ -139,5 +143,25 @@ public class ClanTests : IDisposable
         _player.Run("click ClanBossLayer/ClanBossMap/Boss2");
         Assert.Equal("ClanBoss", SceneManager.GetActiveScene().name);
         Assert.Equal("No boss attacks left", Engine.Player.Find("Toast/Text").GetComponent<UnityEngine.UI.Text>().text);
+    }
+
+    [Fact]
+    public void ThePlayerLeaderboardListsTheSeededPlayersInOrderOfPoints()
+    {
+        ReachCity();
+        _player.Run("click CityLayer/ButtonLeaderboard");
+        _player.Run("wait 1");
+        Transform rows = Engine.Player.Find("GameCanvas/PopupNode/Popup_LeaderBoard*/Players").transform;
+        var names = Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("Name").GetComponent<TMPro.TextMeshProUGUI>().text).ToList();
+        Assert.Equal(new[] { "Clanmate One", "Rival One", "Seed Player", "Rival Two", "Rival Three", Player.Default.Profile.DisplayName }, names);
+        Assert.Equal("2 100", rows.GetChild(0).Find("Point").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.True(rows.GetChild(5).Find("You").gameObject.activeSelf);
+        Assert.False(rows.GetChild(0).Find("You").gameObject.activeSelf);
+
+        // Reopened, the board answers from the cache at once.
+        _player.Run("click GameCanvas/PopupNode/Popup_LeaderBoard*/ButtonClose");
+        _player.Run("wait 1");
+        _player.Run("click CityLayer/ButtonLeaderboard");
+        Assert.Equal(6, Engine.Player.Find("GameCanvas/PopupNode/Popup_LeaderBoard*/Players").transform.childCount);
     }
 }
