@@ -3,7 +3,8 @@
  * left and the diamond price of finishing it now. Refresh repaints it from the player's slot data
  * and answers true once the research has run its time, so the popup claims it. The boost button
  * (OnBoostClick) ends a running research at once for diamonds. Listeners added through
- * SetSlotUpdatedListener hear when the slot has changed: boosted, or freed by a claim.
+ * SetSlotUpdatedListener hear when the slot has changed: filled by a started research, boosted, or
+ * freed by a claim.
  */
 using BRIVETO.PlayFab;
 using BRIVETO.Toast;
@@ -54,7 +55,8 @@ public class ResearchSlotUI : MonoBehaviour
     }
 
     /// <summary>
-    /// A slot shown active whose data is no longer Upgrading turns empty and tells the listeners.
+    /// A slot whose shown status no longer fits its data (a research started or ended) turns active
+    /// or empty and tells the listeners.
     /// </summary>
     public bool Refresh()
     {
@@ -67,6 +69,11 @@ public class ResearchSlotUI : MonoBehaviour
                 _onSlotUpdated.Invoke();
             }
             return false;
+        }
+        if (_status == SlotStatus.Empty)
+        {
+            SetStatus(SlotStatus.Active);
+            _onSlotUpdated.Invoke();
         }
 
         double timeLeft = data.EndDate - ServerTime.Now;

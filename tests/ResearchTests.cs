@@ -1,31 +1,80 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading;
+using BRIVETO.PlayFab;
 using Engine;
+using Firebase.Database;
 using Newtonsoft.Json.Linq;
 using Server;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 19's data: a tech in each research category, and research levels 1..3 at the server's
-// prices.
+// Issue 19: a research started from the City's research screen and claimed after its time; its
+// data: a tech in each research category, and research levels 1..3 at the server's prices.
 [Collection("Server")]
 public class ResearchTests : IDisposable
 {
-    readonly string _folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "research-tests-" + Guid.NewGuid().ToString("N"));
+    readonly string _folder = Path.Combine(Path.GetTempPath(), "research-tests-" + Guid.NewGuid().ToString("N"));
+    readonly Engine.Player _player;
 
     public ResearchTests()
     {
+        Runtime.DataDir = _folder;
         Runtime.Reset();
+        GameServer.Open(Path.Combine(_folder, "server"));
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        _player = new Engine.Player(new StringWriter());
     }
 
     public void Dispose()
     {
-        Runtime.Reset();
-        if (System.IO.Directory.Exists(_folder))
+        // The ping listener of the reached City would outlive this test.
+        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
         {
-            System.IO.Directory.Delete(_folder, true);
+            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
+            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
         }
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        Runtime.Reset();
+        Runtime.DataDir = null;
+        if (Directory.Exists(_folder))
+        {
+            Directory.Delete(_folder, true);
+        }
+    }
+
+    [Fact]
+    public void StartingAResearchTakesItsPriceAndFillsASlotAndAfterItsTimeTheTechIsOneLevelHigher()
+    {
+        _player.Start(null);
+        _player.Run("wait 3");
+        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
+        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
+        _player.Run("wait 3");
+        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        _player.Run("click CityLayer/ButtonResearch");
+        _player.Run("wait 1");
+        int gold = Player.Default.Gold;
+        ResearchUpgradeAsset level1 = Resources.Load<ResearchCostData_Container>("ResearchCostData_Container").ResearchUpgradeData[0];
+
+        _player.Run("click GameCanvas/PopupNode/Popup_Research*/Infantry/Content/ResearchItem*");
+        _player.Run("click GameCanvas/PopupNode/Popup_UpgradeItem*/ButtonUpgrade");
+        _player.Run("wait 1");
+        Assert.Equal(gold - level1.Cost, Player.Default.Gold);
+        Assert.NotNull(Engine.Player.Find("GameCanvas/PopupNode/Popup_Research*/Slots/Slot1/Active"));
+        Assert.Null(Player.GetData<TechProgressData>("Tech.Inf.MeleeAttack"));
+
+        // The slot's end time is a date, which runs in real time.
+        Thread.Sleep(level1.Time);
+        _player.Run("wait 3");
+        Assert.Equal(1, Player.GetData<TechProgressData>("Tech.Inf.MeleeAttack").Level);
+        Assert.NotNull(Engine.Player.Find("GameCanvas/PopupNode/Popup_UpgradingTech*"));
+        Assert.NotNull(Engine.Player.Find("GameCanvas/PopupNode/Popup_Research*/Slots/Slot1/Empty"));
     }
 
     [Fact]
@@ -51,7 +100,6 @@ public class ResearchTests : IDisposable
         var container = Resources.Load<ResearchCostData_Container>("ResearchCostData_Container");
         Assert.Equal(new[] { "Research.Upgrade.1", "Research.Upgrade.2", "Research.Upgrade.3" }, container.ResearchUpgradeData.Select(d => d.name));
 
-        GameServer.Open(_folder);
         JObject levels = JObject.Parse(GameServer.Current.TitleData["ResearchUpgrade"]);
         for (int level = 1; level <= 3; level++)
         {
