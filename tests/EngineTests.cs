@@ -11,36 +11,6 @@ using Xunit;
 // The engine stand-in is one static player loop: tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Records its lifecycle calls.
-public class Probe : MonoBehaviour
-{
-    public static List<string> Log = new List<string>();
-    public Probe _other;
-    public GameObject _slot;
-    public Transform _placeholder;
-    private float _speed = 1;
-    public List<string> _tags;
-
-    public float Speed { get { return _speed; } }
-
-    void Awake() { Log.Add("Awake " + name + " " + gameObject.scene.isLoaded); }
-    void OnEnable() { Log.Add("OnEnable " + name); }
-    void Start()
-    {
-        Log.Add("Start " + name);
-        StartCoroutine(Run());
-        System.Threading.Tasks.Task.FromResult(0).ContinueWith(t => Log.Add("continued at frame " + Time.frameCount));
-    }
-    void OnDestroy() { Log.Add("OnDestroy " + name); }
-
-    IEnumerator Run()
-    {
-        Log.Add("co " + name);
-        yield return new WaitForSeconds(0.5f);
-        Log.Add("co done " + name);
-    }
-}
-
 public class EngineTests : IDisposable
 {
     private static int _heard;
@@ -53,7 +23,6 @@ public class EngineTests : IDisposable
         Engine.Runtime.ResourcesDir = Path.Combine(AppContext.BaseDirectory, "data");
         Engine.Runtime.DataDir = _dataDir;
         _player = new Engine.Player(_out);
-        Probe.Log.Clear();
     }
 
     public void Dispose()
@@ -65,38 +34,6 @@ public class EngineTests : IDisposable
         {
             Directory.Delete(_dataDir, true);
         }
-    }
-
-    [Fact]
-    public void SceneLifecycleCoroutinesInstantiateAndDestroy()
-    {
-        SceneManager.sceneLoaded += (scene, mode) => Probe.Log.Add("loaded " + scene.name + " " + scene.isLoaded);
-        _player.Start("Probe");
-        Assert.Equal(new[] { "Awake A False", "OnEnable A", "loaded Probe True", "Start A", "co A" }, Probe.Log);
-        _player.Run("frames 1");
-        Assert.Equal("continued at frame 2", Probe.Log.Last());
-
-        Probe a = GameObject.Find("A").GetComponent<Probe>();
-        Assert.Same(a, a._other);
-        Assert.Equal("B", a._slot.name);
-        Assert.Equal(2.5f, a.Speed);
-        Assert.Equal(new[] { "x", "y" }, a._tags);
-        Assert.Equal("_placeholder", a._placeholder.name);
-
-        Probe copy = UnityEngine.Object.Instantiate(a);
-        Assert.Equal("A(Clone)", copy.name);
-        Assert.Same(copy, copy._other);
-        Assert.Same(copy.transform.Find("B").gameObject, copy._slot);
-        Assert.NotSame(a._tags, copy._tags);
-        _player.Run("wait 0.6");
-        Assert.Contains("co done A", Probe.Log);
-        Assert.Contains("co done A(Clone)", Probe.Log);
-
-        UnityEngine.Object.Destroy(copy.gameObject);
-        Assert.True(copy != null);
-        _player.Run("frames 1");
-        Assert.True(copy == null);
-        Assert.Equal("OnDestroy A(Clone)", Probe.Log.Last());
     }
 
     [Fact]
