@@ -367,13 +367,13 @@ public class AnalyticsUtils
     #region RESOURCE
 
     /// <summary>
-    /// The price is always reported as USD cents, and the cast drops any fraction of a cent instead
-    /// of rounding. shopType is passed both as the item type and as the cart type.
+    /// The price is always reported as USD cents, rounded to the nearest cent (4.99 is 499).
+    /// shopType is passed both as the item type and as the cart type.
     /// </summary>
     public static void BuyIAP (Product product, string shopType, string productId, float price)
     {
         string currency = USD;
-        int pPrice = (int)(price * 100);
+        int pPrice = Mathf.RoundToInt(price * 100);
         string itemType = shopType;
 
         // The receipt JSON holds Payload as a string, so it is parsed a second time to reach the
@@ -395,7 +395,7 @@ public class AnalyticsUtils
     {
         // return: single resource collect event
         // analytics
-        int priceInCents = (int)(price * 100);
+        int priceInCents = Mathf.RoundToInt(price * 100);
 
         GameAnalytics.NewResourceEvent (GAResourceFlowType.Source, USD, priceInCents, USD, itemId);
     }

@@ -4,6 +4,7 @@
  * rich event. Tutorial and campaign events use `af_content_id` to tell their cases apart.
  */
 using System.Collections.Generic;
+using System.Globalization;
 
 public class AppsflyerUtils
 {
@@ -24,7 +25,7 @@ public class AppsflyerUtils
         eventValues.Add("af_content_type", shopType);
         // The currency is fixed, so the caller must pass the price in US dollars.
         eventValues.Add("af_currency", "USD");
-        eventValues.Add("af_revenue", "" + price);
+        eventValues.Add("af_revenue", price.ToString(CultureInfo.InvariantCulture));
         // Each call reports exactly one unit bought.
         eventValues.Add("af_quantity", "" + 1);
 
@@ -33,7 +34,7 @@ public class AppsflyerUtils
     public static void Ads_ViewValue(float ecpm)
     {
         Dictionary<string, string> eventValue = new Dictionary<string, string>();
-        eventValue.Add("ecpm", "" + ecpm);
+        eventValue.Add("ecpm", ecpm.ToString(CultureInfo.InvariantCulture));
         AppsFlyer.trackRichEvent("af_ad_ecpm", eventValue);
         // Each call records two events: the eCPM value and then a plain view event with no values.
         AppsFlyer.trackEvent("af_ad_view", string.Empty);

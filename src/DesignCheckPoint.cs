@@ -40,8 +40,8 @@ public class DesignCheckPoint
     public enum CheckPoint_Campaign
     {
         /// <summary>
-        /// Eleven flags on bits 0 to 10 all fit in the stored int. The same flags are stored under
-        /// both the start key and the end key.
+        /// Eleven named flags on bits 0 to 10; chapters 11 to 30 use the bits above them in the same
+        /// stored int. The same flags are stored under both the start key and the end key.
         /// </summary>
         Campaign_0 = 1 << 0,
         Campaign_1 = 1 << 1,
@@ -135,9 +135,10 @@ public class DesignCheckPoint
     #region Utility
 
     /// <summary>
-    /// Uses the number after the first dot: "Camp.3" splits into Camp and 3 and yields Campaign_3.
-    /// An id with no dot, a non-numeric part, or a number outside 1 to 10 such as "Camp.11" falls
-    /// to Campaign_0. A null id throws on Split.
+    /// Uses the number after the first dot: "Camp.3" splits into Camp and 3 and yields Campaign_3;
+    /// chapters 11 to 30 get their own bit past the named flags ("Camp.11" is 1 &lt;&lt; 11). An id
+    /// with no dot, a non-numeric part, or a number past 30 falls to Campaign_0. A null id throws on
+    /// Split.
     /// </summary>
     public static CheckPoint_Campaign ChapterId_2_CheckPoint(string chapterId)
     {
@@ -181,7 +182,7 @@ public class DesignCheckPoint
                 cp = CheckPoint_Campaign.Campaign_10;
                 break;
             default:
-                cp = CheckPoint_Campaign.Campaign_0;
+                cp = chapterNo > 10 && chapterNo < 31 ? (CheckPoint_Campaign)(1 << chapterNo) : CheckPoint_Campaign.Campaign_0;
                 break;
         }
         return cp;

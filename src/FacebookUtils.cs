@@ -45,8 +45,6 @@ public class FacebookUtils
 		{
 			FB.ActivateApp();
 		}
-
-        Log_ActiveApp();
 	}
 
 	private static void OnHideUnity(bool isGameShown)

@@ -1,6 +1,7 @@
 /*
  * Sends a named command and its data to a cloud function backend as a JSON POST. The production or
- * development endpoint is chosen by comparing the current PlayFab title id.
+ * development endpoint is chosen by comparing the current PlayFab title id; both come from the
+ * NetworkConfigs settings (here the one server stand-in).
  */
 using PlayFab;
 using BRIVETO.Json;
@@ -10,9 +11,9 @@ using UnityEngine;
 
 public static class FbFuncRunner
 {
-    private const string C_ProductionTitleId = "YOUR_PLAYFAB_TITLE_ID";
-    private const string C_ExecuteCommand = "https://functions.example/execute";
-    private const string C_ExecuteCommandDev = "https://functions.example/execute_dev";
+    private static readonly string C_ProductionTitleId = NetworkConfigs.PlayFab.TitleId;
+    private static readonly string C_ExecuteCommand = NetworkConfigs.Firebase.FunctionUrl;
+    private static readonly string C_ExecuteCommandDev = NetworkConfigs.Firebase.FunctionUrl;
 
     private static string ExecuteCommand
     {

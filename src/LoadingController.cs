@@ -33,9 +33,9 @@ public class LoadingController : BaseController
         Debug.unityLogger.logEnabled = false;
 
         //Init AppFlyer
-        AppsFlyer.setAppsFlyerKey("YOUR_APPSFLYER_DEV_KEY");
-        AppsFlyer.setAppID("YOUR_APP_ID");
-        AppsFlyer.init("YOUR_APPSFLYER_DEV_KEY", "AppsFlyerTrackerCallbacks");
+        AppsflyerUtils.Initialize();
+        FacebookUtils.Initialize();
+        GameAnalyticsSDK.GameAnalytics.Initialize();
 
         //Pre-Init Settings
         SetPreferredLayerType(typeof(LoadingLayer));

@@ -2,7 +2,8 @@
  * One research slot of Popup_Research: empty, or the tech being researched with its icon, the time
  * left and the diamond price of finishing it now. Refresh repaints it from the player's slot data
  * and answers true once the research has run its time, so the popup claims it. The boost button
- * (OnBoostClick) ends a running research at once for diamonds. Listeners added through
+ * (OnBoostClick) ends a running research at once for diamonds, the video button (OnVideoClick)
+ * after a rewarded video has played to its end. Listeners added through
  * SetSlotUpdatedListener hear when the slot has changed: boosted, or freed by a claim.
  */
 using BRIVETO.PlayFab;
@@ -16,6 +17,7 @@ using UnityEngine.UI;
 public class ResearchSlotUI : MonoBehaviour
 {
     private const string BOOST_DIAMOND = "Diamond";
+    private const string BOOST_VIDEO = "Video";
 
     public enum SlotStatus
     {
@@ -116,5 +118,15 @@ public class ResearchSlotUI : MonoBehaviour
             _boosting = false;
             _onSlotUpdated.Invoke();
         });
+    }
+
+    public void OnVideoClick()
+    {
+        ResearchSlotData data = Player.GetData<ResearchSlotData>(SlotId);
+        if (_boosting || data == null || data.Status != ResearchSlotData.SlotStatus.Upgrading || !AdNetwork.Instance.CanShowVideo())
+        {
+            return;
+        }
+        AdNetwork.Instance.ShowVideo(() => DataManagement.Instance.ResearchManager.Boost(SlotId, BOOST_VIDEO, _onSlotUpdated.Invoke));
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the Appodeal ads SDK (AppodealAds.Unity): ads load at once; a shown rewarded video
-// is shown on the next frame and plays to its finished and closed callbacks on the frame after,
-// then the next one loads.
+// is shown on the next frame and plays to its finished and closed callbacks on the frame after
+// (printed as "[ads] ..."), then the next one loads.
 using System.Collections.Generic;
 using AppodealAds.Unity.Common;
 using Engine;
@@ -76,6 +76,7 @@ namespace AppodealAds.Unity.Api
                 _rewardedVideoListener?.onRewardedVideoShown();
                 MainThread.Post(() =>
                 {
+                    Runtime.Out.WriteLine("[ads] Appodeal rewarded video finished");
                     _rewardedVideoListener?.onRewardedVideoFinished(1, "reward");
                     _rewardedVideoListener?.onRewardedVideoClosed(true);
                     _loadedTypes |= REWARDED_VIDEO;

@@ -15,7 +15,8 @@ namespace Engine
         {
             var recorded = new AnalyticsEvent(sdk, name, values.Where(v => v != null).Select(Format).ToList());
             Events.Add(recorded);
-            UnityEngine.Debug.Log("[analytics] " + recorded);
+            // Printed whatever the game's own log switch says, as the SDKs send whatever it says.
+            Runtime.Out.WriteLine("[analytics] " + recorded);
         }
 
         private static string Format(object value)

@@ -100,6 +100,7 @@ namespace Engine
             SceneManager.ClearHandlers();
             Resources.ClearCache();
             Debug.Clear();
+            Analytics.Events.Clear();
             Input.Clear();
             PlayerPrefs.Reload();
             Application.QuitRequested = false;

@@ -33,6 +33,12 @@ namespace GameAnalyticsSDK
     {
         private const string Sdk = "GameAnalytics";
 
+        // Starts the SDK: recorded like its events.
+        public static void Initialize()
+        {
+            Analytics.Record(Sdk, "Initialize");
+        }
+
         public static void NewProgressionEvent(GAProgressionStatus progressionStatus, string progression01, string progression02)
         {
             Analytics.Record(Sdk, "Progression", progressionStatus, progression01 + ":" + progression02);

@@ -1,6 +1,7 @@
 // The game server stand-in: "Cmd.Research.Boost" (SlotId, BoostType "Diamond") ends a running
 // research now for the diamonds its time left is worth, priced as the client's
-// Converter.TimeToDiamond shows it; the claim (Cmd.Research.End) follows.
+// Converter.TimeToDiamond shows it, or free after a rewarded video (BoostType "Video"); the claim
+// (Cmd.Research.End) follows.
 using System;
 using Newtonsoft.Json.Linq;
 
@@ -19,7 +20,8 @@ namespace Server
                 context.Fail("No research in slot " + slotId);
                 return;
             }
-            if (context.Param("BoostType") != "Diamond")
+            bool video = context.Param("BoostType") == "Video";
+            if (context.Param("BoostType") != "Diamond" && !video)
             {
                 context.Fail("Unknown boost " + context.Param("BoostType"));
                 return;
@@ -27,7 +29,7 @@ namespace Server
 
             long now = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
             int price = TimeToDiamond((long)slot["EndDate"] - now);
-            if (price > 0 && !Actions.ChangeResource(context, "Resource.Diamond", -price, Name))
+            if (!video && price > 0 && !Actions.ChangeResource(context, "Resource.Diamond", -price, Name))
             {
                 context.Fail("Not enough diamonds");
                 return;
