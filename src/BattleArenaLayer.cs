@@ -268,6 +268,12 @@ public class BattleArenaLayer : BattleLayer
         string v3;
         UnityEngine.GameObject v4;
         UnityEngine.GameObject v5;
+        // The balance loop shows no result: it goes back for its next battle at once.
+        if (resultData._battleType == BattleType.TestBalance)
+        {
+            _controller.ExitBattle(resultData._battleType);
+            return;
+        }
         // Failed campaign stages go to analytics with the dot-separated battle id split into two
         // pairs: an id "a.b.c.d" gives "a.b" and "c.d". The id needs at least four segments.
         if (resultData._result == ResultStatus.Lose && resultData._battleType == BattleType.Campaign)

@@ -405,7 +405,7 @@ public class BattleController : BaseController
         };
 
         PlayFabSettings.DeveloperSecretKey = "YOUR_PLAYFAB_DEVELOPER_SECRET_KEY";
-        PlayFabSettings.TitleId = "YOUR_PLAYFAB_TITLE_ID";
+        PlayFabSettings.TitleId = NetworkConfigs.PlayFab.TitleId;
 
         var req = new ExecuteCloudScriptServerRequest
         {

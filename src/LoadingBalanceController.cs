@@ -172,7 +172,7 @@ public class LoadingBalanceController : BaseController
 
         PlayFabSettings.DeveloperSecretKey = "YOUR_PLAYFAB_DEVELOPER_SECRET_KEY";
 
-        PlayFabSettings.TitleId = "YOUR_PLAYFAB_TITLE_ID";
+        PlayFabSettings.TitleId = NetworkConfigs.PlayFab.TitleId;
         var request = new ExecuteCloudScriptServerRequest();
         request.PlayFabId = "YOUR_TEST_PLAYFAB_ID";
         request.FunctionName = "GetBattleTest";
