@@ -1,8 +1,8 @@
 /*
  * Runs action chains one after another, each in a child object with its own Animator and
  * Automator. The child's OnCompleted, fired by its end state, destroys it and lets the loop
- * continue; after the last action this runner sets its own TRUE trigger and raises OnCompleted, so
- * runs can nest.
+ * continue; after the last action this runner sets its own TRUE trigger, so its own chain moves on
+ * (its end state raises OnCompleted), or raises OnCompleted itself when it has no Animator.
  */
 using System.Collections;
 using UnityEngine;
@@ -24,7 +24,7 @@ public class Automator : MonoBehaviour
         }
 
         if(GetComponent<Animator>() !=null) GetComponent<Animator>().SetTrigger("TRUE");
-        if(OnCompleted !=null) OnCompleted();
+        else if(OnCompleted !=null) OnCompleted();
     }
 
     public IEnumerator RunAction(RuntimeAnimatorController action)

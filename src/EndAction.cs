@@ -8,6 +8,7 @@ public class EndAction : BaseAutomatorAction
 {
     public override void OnStateEnter(Animator animator,AnimatorStateInfo stateInfo,int layerIndex)
     {
+        base.OnStateEnter(animator, stateInfo, layerIndex);
         Automator     _automator = animator.GetComponent<Automator>();
         if(_automator != null && _automator.OnCompleted != null) _automator.OnCompleted();  
     }   

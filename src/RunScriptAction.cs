@@ -1,8 +1,10 @@
 /*
  * Queues a cloud-script command with its parameters when the state is entered; the callback logs a
- * non-null result and sets TRUE, or sets FALSE on null, so the animator branches on the outcome.
+ * successful result and sets TRUE, or sets FALSE on null or a failed command, so the animator
+ * branches on the outcome.
  */
 using PlayFab.ClientModels;
+using BRIVETO.Json;
 using BRIVETO.PlayFab;
 using UnityEngine;
 
@@ -17,7 +19,7 @@ public class RunScriptAction : BaseAutomatorAction
 
         CloudScriptCommand _gameScriptCommand = new CloudScriptCommand(command,parameters, (result) => 
         {
-            if (result == null) animator.SetTrigger("FALSE");
+            if (result == null || !new JsonReader(result).GetBool("Success")) animator.SetTrigger("FALSE");
             else
             {
                 Debug.Log(result);

@@ -1,5 +1,6 @@
 /*
- * On state entry, stores the serialized army under key in the default player's army setups.
+ * On state entry, stores the serialized army under key in the default player's army setups and
+ * moves on (TRUE).
  */
 using UnityEngine;
 
@@ -12,6 +13,8 @@ public class SetArmySetupAction : BaseAutomatorAction
 
 	public override void OnStateEnter (Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
+		base.OnStateEnter (animator, stateInfo, layerIndex);
 	 	Player.Default.SetArmySetup (key, army);
+		animator.SetTrigger ("TRUE");
 	}
 }
