@@ -24,8 +24,7 @@ public class BattleDataManagerDisplay : SerializedMonoBehaviour, IManagerDisplay
 	public ArmyData_Editor Defender;
 
 	/// <summary>
-	/// The manager must be assigned before any field is edited, because UpdateBattleData
-	/// dereferences it on every validation.
+	/// Unassigned, it takes the manager DataManagement holds; with none yet an edit changes nothing.
 	/// </summary>
 	private void OnValidate()
 	{
@@ -34,6 +33,14 @@ public class BattleDataManagerDisplay : SerializedMonoBehaviour, IManagerDisplay
 
 	private void UpdateBattleData()
 	{
+		if (_battleDataManager == null && DataManagement.Instance != null)
+		{
+			_battleDataManager = DataManagement.Instance.BattleDataManager;
+		}
+		if (_battleDataManager == null)
+		{
+			return;
+		}
 		// The attacker is always stored as Team.Player and the defender as Team.Enemy.
 		BattleDataManager.SetArmyData(new ArmyData_Battle(Attacker), Team.Player);
 		BattleDataManager.SetArmyData(new ArmyData_Battle(Defender), Team.Enemy);

@@ -23,6 +23,11 @@ public class ClanSearch_Editor : SerializedMonoBehaviour
 	{
 		// Cleared before sending, so results from an earlier search never mix in.
 		result.Clear();
+		// Before a login nothing is sent, so no answer would come to enable the button again.
+		if (!BRIVETO.PlayFab.PlayFabClient.IsClientLoggedIn())
+		{
+			return;
+		}
 		_sendingCmd = true;
 		ClanAction.SearchNameAsync(searchName, searchResult =>
 		{

@@ -4,9 +4,12 @@
  * manager; a later copy destroys its object. Screens read the managers from Instance, so it must
  * have woken before they do. It also keeps the result of the last campaign battle and the clan
  * boss data of the current boss event by stage id, the player's chapter models of both campaign
- * difficulties, and builds a character's battle stats at a level.
+ * difficulties, and builds a character's battle stats at a level. The manager displays on its
+ * object are set to the managers it holds.
  */
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public class DataManagement : MonoBehaviour
@@ -65,6 +68,18 @@ public class DataManagement : MonoBehaviour
         LeaderboardManager = new LeaderboardManager();
         CaravanManager = new CaravanManager();
         ShopManager = new ShopManager();
+
+        // The inspector displays on this object show the managers it holds.
+        IManager[] held = { DatabaseManager, BattleDataManager, TrainingManager, ReplayManager, ClanManager, ShopManager };
+        foreach (IManagerDisplay display in GetComponents<IManagerDisplay>())
+        {
+            FieldInfo shown = display.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).FirstOrDefault(f => typeof(IManager).IsAssignableFrom(f.FieldType));
+            IManager manager = shown == null ? null : held.FirstOrDefault(m => shown.FieldType.IsInstanceOfType(m));
+            if (manager != null)
+            {
+                display.SetManager(manager);
+            }
+        }
     }
 
     /// <summary>

@@ -4,6 +4,8 @@
 //   wait S          run S seconds of game time
 //   click PATH      a Button's onClick, else a Toggle flip, else OnPointerClick, else a gesture's
 //                   Pressed/Released/Tapped events
+//   click PATH.M    calls the method M (no arguments) of a component of the object, as the editor
+//                   calls an Odin [Button] (or OnValidate after an inspector edit)
 //   type PATH TEXT  set the text of an InputField-like component, raising onValueChanged and onEndEdit
 //   key NAME        press a key (KeyCode name) for one frame
 //   scene NAME      load a scene
@@ -80,7 +82,7 @@ namespace Engine
                 {
                     case "frames": Runtime.Frames(int.Parse(arg)); break;
                     case "wait": Runtime.Frames((int)Math.Ceiling(float.Parse(arg, CultureInfo.InvariantCulture) * 60 - 0.001)); break;
-                    case "click": Act(arg, Click); break;
+                    case "click": if (!CallMethod(arg)) Act(arg, Click); break;
                     case "type": Act(arg, go => TypeText(go, parts.Length > 2 ? parts[2] : string.Empty)); break;
                     case "key": Runtime.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Runtime.Frame(); break;
                     case "scene": Runtime.LoadScene(arg); Runtime.Frame(); break;
@@ -96,6 +98,30 @@ namespace Engine
             }
             Quit |= Runtime.QuitRequested;
             return !Quit;
+        }
+
+        // `click PATH.Method` when PATH names no object itself: false when no component of the object
+        // has the method. A method whose [DisableIf(member)] member is true is not called.
+        private bool CallMethod(string arg)
+        {
+            int dot = arg.LastIndexOf('.');
+            GameObject go = dot < 0 || arg.IndexOf('/', dot) >= 0 || Find(arg) != null ? null : Find(arg.Substring(0, dot));
+            string name = dot < 0 ? null : arg.Substring(dot + 1);
+            Component target = go == null ? null : go.GetComponents<Component>().FirstOrDefault(c => Runtime.FindMethod(c.GetType(), name, 0) != null);
+            if (target == null)
+            {
+                return false;
+            }
+            MethodInfo method = Runtime.FindMethod(target.GetType(), name, 0);
+            Sirenix.OdinInspector.DisableIfAttribute disable = method.GetCustomAttribute<Sirenix.OdinInspector.DisableIfAttribute>();
+            if (disable != null && Get(target, disable.Condition) is bool off && off)
+            {
+                _out.WriteLine("[player] " + arg + " is disabled");
+                return true;
+            }
+            Runtime.Run(() => Runtime.Guard(() => method.Invoke(target, null)));
+            Runtime.Frame();
+            return true;
         }
 
         private void Act(string path, Action<GameObject> action)
