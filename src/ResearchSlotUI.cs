@@ -2,8 +2,7 @@
  * One research slot of Popup_Research: empty, or the tech being researched with its icon, the time
  * left and the diamond price of finishing it now. Refresh repaints it from the player's slot data
  * and answers true once the research has run its time, so the popup claims it. The boost button
- * (OnBoostClick) ends a running research at once for diamonds, the video button (OnVideoClick)
- * after a rewarded video has played to its end. Listeners added through
+ * (OnBoostClick) ends a running research at once for diamonds. Listeners added through
  * SetSlotUpdatedListener hear when the slot has changed: boosted, or freed by a claim.
  */
 using BRIVETO.PlayFab;
@@ -120,6 +119,9 @@ public class ResearchSlotUI : MonoBehaviour
         });
     }
 
+    /// <summary>
+    /// The video button: a rewarded video played to its end ends a running research at once, free.
+    /// </summary>
     public void OnVideoClick()
     {
         ResearchSlotData data = Player.GetData<ResearchSlotData>(SlotId);
