@@ -17,6 +17,7 @@ using UnityEngine.UI;
 public class ResearchSlotUI : MonoBehaviour
 {
     private const string BOOST_DIAMOND = "Diamond";
+    private const string BOOST_VIDEO = "Video";
 
     public enum SlotStatus
     {
@@ -123,5 +124,18 @@ public class ResearchSlotUI : MonoBehaviour
             _boosting = false;
             _onSlotUpdated.Invoke();
         });
+    }
+
+    /// <summary>
+    /// The video button: a rewarded video played to its end ends a running research at once, free.
+    /// </summary>
+    public void OnVideoClick()
+    {
+        ResearchSlotData data = Player.GetData<ResearchSlotData>(SlotId);
+        if (_boosting || data == null || data.Status != ResearchSlotData.SlotStatus.Upgrading || !AdNetwork.Instance.CanShowVideo())
+        {
+            return;
+        }
+        AdNetwork.Instance.ShowVideo(() => DataManagement.Instance.ResearchManager.Boost(SlotId, BOOST_VIDEO, _onSlotUpdated.Invoke));
     }
 }
