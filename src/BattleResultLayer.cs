@@ -53,7 +53,7 @@ public class BattleResultLayer : Popup
         }
         _btnRetry.gameObject.SetActive(canRetry);
         this.AddRewardItem(_itemContent, data._rewardItems);
-        // The score is passed as crown, and that value picks the branch in ShowEffect.
+        // The score is passed as crown, the cup's stars.
         this.StartCoroutine(this.ShowEffect(data._result == ResultStatus.Win, data._score));
         if (data._result != ResultStatus.Lose)
         {
@@ -96,7 +96,7 @@ public class BattleResultLayer : Popup
                 {
                     itemObject = UnityEngine.Object.Instantiate<UnityEngine.GameObject>(_rewardChestRef.gameObject);
                     itemObject.SetActive(true);
-                    itemObject.GetComponent<ChestAnimation>().LoadChest(item.Id);
+                    itemObject.GetComponent<ChestController>().LoadChest(item.Id);
                 }
                 else if (item.Id.Contains("Resource") || item.Id.Contains("Card") || item.Id.Contains("Glory"))
                 {
@@ -151,13 +151,12 @@ public class BattleResultLayer : Popup
 
     protected virtual System.Collections.IEnumerator ShowEffect(bool isWin, int crown)
     {
-        // The starting states follow isWin, but the branch follows crown. Above 0, it plays the
-        // victory timeline, the firework after 0.4 s and, 1 s later, the cup's Star value;
-        // otherwise the defeat timeline is turned on. The info group shows 0.5 s after that, 1.9 s
-        // in all on the crown path.
+        // A win plays the victory timeline, the firework after 0.4 s and, 1 s later, the cup's
+        // Star value; a loss turns the defeat timeline on. The info group shows 0.5 s after that,
+        // 1.9 s in all on a win.
         _victoryTimeline.gameObject.SetActive(isWin);
         _defeatTimeline.gameObject.SetActive(!isWin);
-        if (crown > 0)
+        if (isWin)
         {
             _victoryTimeline.gameObject.SetActive(true);
             _fireWork.gameObject.SetActive(true);

@@ -106,7 +106,7 @@ public class LevelHud : ResourceBar
             {
                 yield return new WaitForSeconds(0.3f);
             }
-            reachCurLvl = _curLevel < Player.Default.Profile.Level;
+            reachCurLvl = _curLevel >= Player.Default.Profile.Level;
         }
     }
 

@@ -73,12 +73,11 @@ public class Popup_Levelup : Popup
 		for (int i = 0; i < Rewards.Count; i++)
 		{
 			RewardItemData r = Rewards[i];
-			Card_Summary cs = Instantiate(_cardSummaryRef).GetComponent<Card_Summary>();
-
 			CardAsset cardAsset = CardAsset.Load(r.Id);
 			// Rewards with no CardAsset are left out of summaries.
 			if(cardAsset != null)
 			{
+				Card_Summary cs = Instantiate(_cardSummaryRef).GetComponent<Card_Summary>();
 				cs.imgCard.sprite = cardAsset.cardIcon;
 				cs.imgMask.sprite = cardAsset.cardIcon;
 
