@@ -268,14 +268,15 @@ public class BattleArenaLayer : BattleLayer
         string v3;
         UnityEngine.GameObject v4;
         UnityEngine.GameObject v5;
-        // Failed campaign stages go to analytics with the dot-separated battle id split into two
-        // pairs: an id "a.b.c.d" gives "a.b" and "c.d". The id needs at least four segments.
+        // Failed campaign stages go to analytics with the dot-separated battle id split after its
+        // second segment: "a.b.c.d" gives "a.b" and "c.d", the stage "Campaign.0.2" gives
+        // "Campaign.0" and "2".
         if (resultData._result == ResultStatus.Lose && resultData._battleType == BattleType.Campaign)
         {
             v0 = resultData._battleId;
             v1 = v0.Split(new[] { '.' });
             v2 = v1[0] + "." + v1[1];
-            v3 = v1[2] + "." + v1[3];
+            v3 = System.String.Join(".", v1, 2, v1.Length - 2);
             AnalyticsUtils.Campaign_Stage_Failed(v2, v3);
         }
         // Event and Conquer share the event result popup, ClanBoss has its own, and every other
