@@ -82,6 +82,7 @@ public class ColorAnimation : MonoBehaviour
         // The start color is read at the moment of starting, so DoReset returns to whatever color
         // the sprite had then.
         _fromColor = _spriteRenderer.color;
+        _tick = 0f;
         _running = true;
     }
 
