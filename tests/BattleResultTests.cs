@@ -95,7 +95,7 @@ public class BattleResultTests : IDisposable
         Assert.InRange(stars, 1, 3);
         Assert.Equal(stars, result.GetComponentsInChildren<Animator>(true).First(a => a.name == "_cupAnimator").GetInteger("Star"));
         Assert.Equal("Resource.Gold", Text(RESULT + "/Rewards/RewardItemUI*/Name"));
-        Assert.Equal("x50", Text(RESULT + "/Rewards/RewardItemUI*/Quantity"));
+        Assert.Equal("+50", Text(RESULT + "/Rewards/RewardItemUI*/Quantity"));
         Assert.Equal(1050, Player.Default.Gold);
 
         // The stage's 25 exp lift the player to level 2: the level-up shows the army size growing
