@@ -119,4 +119,37 @@ public class BattleResultTests : IDisposable
         Assert.Equal(stars, chapterModel.StageModels[0]._score);
         Assert.True(chapterModel.StageModels[1]._unlocked);
     }
+
+    [Fact]
+    public void TwoLevelsAtOnceShowOneLevelUpEach()
+    {
+        const string CITY_LEVEL_UP = "GameCanvas/PopupNode/Popup_LevelUp*";
+        _player.Start(null);
+        _player.Run("wait 3");
+        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
+        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
+        _player.Run("wait 3");
+        Assert.Equal("City", SceneManager.GetActiveScene().name);
+
+        // The server has the player at level 3; the client gains the exp of both levels at once.
+        Account account = GameServer.Current.FindById(Player.Default.PlayerId);
+        var profile = (Newtonsoft.Json.Linq.JObject)account.GetRecord("Profile.Default");
+        profile["Lvl"] = 3;
+        account.SetRecord("Profile.Default", profile);
+        Runtime.Run(() =>
+        {
+            Player.Default.Profile.AddExp(25);
+            Player.Default.Profile.AddExp(50);
+        });
+        _player.Run("wait 5");
+
+        Assert.Equal("2", Text(CITY_LEVEL_UP + "/Level/Value"));
+        _player.Run("click " + CITY_LEVEL_UP + "/ButtonClose");
+        _player.Run("wait 5");
+        Assert.Equal("3", Text(CITY_LEVEL_UP + "/Level/Value"));
+        Assert.Equal("x1", Text(CITY_LEVEL_UP + "/RewardList/Card_Summary*/Number"));
+        _player.Run("click " + CITY_LEVEL_UP + "/ButtonClose");
+        _player.Run("wait 5");
+        Assert.Null(Engine.Player.Find(CITY_LEVEL_UP));
+    }
 }
