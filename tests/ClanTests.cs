@@ -128,7 +128,7 @@ public class ClanTests : IDisposable
         _player.Run("wait 120");
         int dealt = int.Parse(Engine.Player.Find("ClanBossResultLayer*/DamageDealt").GetComponent<TMPro.TextMeshProUGUI>().text.Replace(" ", ""));
         Assert.True(dealt > 0);
-        Assert.Equal("x200", Engine.Player.Find("ClanBossResultLayer*/Rewards/RewardItemUI*/Quantity").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal("+200", Engine.Player.Find("ClanBossResultLayer*/Rewards/RewardItemUI*/Quantity").GetComponent<TMPro.TextMeshProUGUI>().text);
 
         _player.Run("click ClanBossResultLayer*/ButtonReturn");
         _player.Run("wait 4");
