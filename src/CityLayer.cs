@@ -48,6 +48,11 @@ public class CityLayer : Layer
         Instantiate(_popupClanRef).GetComponent<Popup>().Show();
     }
 
+    public void OnConquerClick()
+    {
+        _baseController.LoadScene(SceneType.Conquer);
+    }
+
     /// <summary>
     /// The clan boss screen is for clan members; a player without a clan gets a toast.
     /// </summary>

@@ -1,9 +1,9 @@
 /*
  * Controls the conquest map scene. If the conquer manager already has data, OnStart fades out at
- * once; otherwise it sends a reset command and fades out in its callback. In both cases it
- * refreshes data and UI and loads the map for the manager's environment id, so on the reset path
- * the map is built twice. Selecting a stage without a score opens a stage popup. Confirming fills
- * battle data and passes the starting troop size to stage info in a bundle.
+ * once and refreshes data and UI and loads the map for the manager's environment id; otherwise it
+ * sends a reset command, whose callback does the same and fades out. Selecting a stage without a
+ * score opens a stage popup. Confirming fills battle data and passes the starting troop size to
+ * stage info in a bundle.
  */
 using System.Collections.Generic;
 using System;
@@ -65,6 +65,9 @@ public class ConquerController : BaseController
         if (_conquerManager.HasInitData())
         {
             LoadingEffect.Default.FadeOut();
+            _conquerManager.RefreshData();
+            _conquerLayer.RefreshUI();
+            LoadChapter(_conquerManager.EnviromentId);
         }
         else
         {
@@ -73,10 +76,6 @@ public class ConquerController : BaseController
                 LoadingEffect.Default.FadeOut();
             });
         }
-
-        _conquerManager.RefreshData();
-        _conquerLayer.RefreshUI();
-        LoadChapter(_conquerManager.EnviromentId);
     }
 
     protected override void OnBackScene()
@@ -86,7 +85,8 @@ public class ConquerController : BaseController
 
     /// <summary>
     /// Sends the reset as a cloud script command at Required priority. The callback ignores the
-    /// result and reloads data, UI and map before running the optional callback.
+    /// result and reloads data, UI and map before running the optional callback, a frame later:
+    /// the reply's actions, which store the new stages, run right after the callback.
     /// </summary>
     public void ResetConquer(Action callback = null)
     {
@@ -95,17 +95,23 @@ public class ConquerController : BaseController
         command.Date = ServerTime.Now;
         command.CallBack = (object result) =>
         {
-            _conquerManager.RefreshData();
-            _conquerLayer.RefreshUI();
-            LoadChapter(_conquerManager.EnviromentId);
-
-            if(callback != null)
-            {
-                callback();
-            }
+            StartCoroutine(RefreshAfterReset(callback));
         };
 
         Network.PushCommand(command, Network.Priority.Required);
+    }
+
+    private System.Collections.IEnumerator RefreshAfterReset(Action callback)
+    {
+        yield return null;
+        _conquerManager.RefreshData();
+        _conquerLayer.RefreshUI();
+        LoadChapter(_conquerManager.EnviromentId);
+
+        if(callback != null)
+        {
+            callback();
+        }
     }
 
     private void LoadChapter(string environmentId)

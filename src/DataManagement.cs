@@ -28,6 +28,7 @@ public class DataManagement : MonoBehaviour
     public GameEventManager GameEventManager { get; private set; }
     public BattleDataManager BattleDataManager { get; private set; }
     public TrainingManager TrainingManager { get; private set; }
+    public ConquerManager ConquerManager { get; private set; }
     public ResearchManager ResearchManager { get; private set; }
     public ReplayManager ReplayManager { get; private set; }
     public BattleLogManager BattleLogManager { get; private set; }
@@ -57,6 +58,7 @@ public class DataManagement : MonoBehaviour
         GameEventManager = new GameEventManager();
         BattleDataManager = new BattleDataManager();
         TrainingManager = new TrainingManager();
+        ConquerManager = new ConquerManager();
         ResearchManager = new ResearchManager();
         ReplayManager = new ReplayManager();
         BattleLogManager = new BattleLogManager();

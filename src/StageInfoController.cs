@@ -14,6 +14,7 @@ public class StageInfoController : BaseController
     [SerializeField] StageInfoLayer_Offensive _stageInfoLayer_Offensive;
     [SerializeField] StageInfoLayer_Defensive _stageInfoLayer_Defensive;
     [SerializeField] StageInfoLayer_Training _stageInfoLayer_Training;
+    [SerializeField] StageInfoLayer_Conquer _stageInfoLayer_Conquer;
 
     [SerializeField] AudioAsset _musicBGCampaign;
     [SerializeField] AudioAsset _musicBGArena;
@@ -55,6 +56,16 @@ public class StageInfoController : BaseController
             // defensive ones.
             _battle.SetPlayerSide(BattleSide.Left);
         }
+        else if (type == StageInfoType.Conquer)
+        {
+            // The conquer layer starts inactive in the view; the others are hidden here.
+            _stageInfoLayer_Defensive.gameObject.SetActive(false);
+            _stageInfoLayer_Offensive.gameObject.SetActive(false);
+            _stageInfoLayer_Training.gameObject.SetActive(false);
+            _stageInfoLayer_Conquer.gameObject.SetActive(true);
+            _stageInfoLayer_Conquer.SetInitCharSize(((Bundle_StageInfo_Conquer)bundle)._initCharSize);
+            _battle.SetPlayerSide(BattleSide.Left);
+        }
         else if (type == StageInfoType.Defensive)
         {
             _stageInfoLayer_Defensive.gameObject.SetActive(true);
@@ -77,6 +88,7 @@ public class StageInfoController : BaseController
         _stageInfoLayer_Offensive.SetDeckSelectionUI(_deckSelectionUI);
         _stageInfoLayer_Offensive.SetCardBar(_cardBar);
         _stageInfoLayer_Training.SetCardBar(_cardBar);
+        _stageInfoLayer_Conquer.SetCardBar(_cardBar);
 
         // The background is left unchanged when no environment is set.
         var env = _battleDataMan.Enviroment;
@@ -118,12 +130,14 @@ public class StageInfoController : BaseController
             _replayManager.ReplayMode = ReplayMode.None;
         }
 
-        // Campaign, arena and clan boss share one battle scene. Any other type does nothing here.
+        // Campaign, arena, clan boss and conquer share one battle scene. Any other type does
+        // nothing here.
         switch (_battleType)
         {
             case BattleType.Campaign:
             case BattleType.Arena:
             case BattleType.ClanBoss:
+            case BattleType.Conquer:
                 LoadScene(SceneType.BattleArena);
                 break;
             case BattleType.Training:
@@ -144,6 +158,9 @@ public class StageInfoController : BaseController
                 break;
             case BattleType.ClanBoss:
                 LoadScene(SceneType.ClanBoss);
+                break;
+            case BattleType.Conquer:
+                LoadScene(SceneType.Conquer);
                 break;
             // Campaign returns to its campaign screen with { campaignId, true }. Other unlisted
             // types stay on this screen.

@@ -224,8 +224,7 @@ public class StageInfoLayer_Conquer : StageInfoLayer {
                 {
                     SetAdvisor(Team.Player, cardBattle.CharId, cardBattle.Level);
                 }
-                // Returning here skips the final NotifyUnitChanged, which ChangePlayerChar at the
-                // top of the method has already run.
+                // ChangePlayerChar at the top of the method has already run NotifyUnitChanged.
                 return;
             }
             else
@@ -234,8 +233,6 @@ public class StageInfoLayer_Conquer : StageInfoLayer {
                 ChangePlayerChar(cardBattle.CharId, cardBattle.Data.level, 0, cardBattle.TroopCount);
             }
         }
-
-        NotifyUnitChanged ();
     }
 
     private IEnumerator Delay_AddPlayer_Char(ArmyData_Server armyData)

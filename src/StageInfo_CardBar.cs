@@ -8,6 +8,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.UI;
 
 public class StageInfo_CardBar : MonoBehaviour
 {
@@ -32,6 +33,23 @@ public class StageInfo_CardBar : MonoBehaviour
         AddPlayerCard(armyData.Cav, true, onTroopCountChanged);
         AddPlayerCard(armyData.Gen, false, onTroopCountChanged);
         AddPlayerCard(armyData.Adv, false, onTroopCountChanged);
+    }
+
+    /// <summary>
+    /// The conquer slots, each starting with the blank card of armyData; a tap on a slot places the
+    /// attack deck's card of that slot in it (a troop with the fixed starting units, a general
+    /// alone) and tells the listener the old card's id and units and the new card.
+    /// </summary>
+    public void Player_LoadArmy_Conquer(ArmyData_Server armyData, UnityAction<string, int, CardBattle> onCardChanged)
+    {
+        ClearCards(_playerCardList);
+
+        ArmyData_Server deck = Player.Default.GetArmySetup(KEYS.ARMY.ATK_1);
+        AddConquerSlot(armyData.Inf, deck.Inf, onCardChanged);
+        AddConquerSlot(armyData.Skr, deck.Skr, onCardChanged);
+        AddConquerSlot(armyData.Cav, deck.Cav, onCardChanged);
+        AddConquerSlot(armyData.Gen, deck.Gen, onCardChanged);
+        AddConquerSlot(armyData.Adv, deck.Adv, onCardChanged);
     }
 
     public void Player_ShowCards(bool show)
@@ -101,6 +119,24 @@ public class StageInfo_CardBar : MonoBehaviour
         CardBattle card = CreateCard(_playerCards, charData.CharId, charData.Level, charData.Quantity, editable, onTroopCountChanged);
         card.SetOverSize(_isOverSize);
         _playerCardList.Add(card);
+    }
+
+    private void AddConquerSlot(CharData_Server blank, CharData_Server deckChar, UnityAction<string, int, CardBattle> onCardChanged)
+    {
+        CardBattle card = CreateCard(_playerCards, blank.CharId, blank.Level, blank.Quantity, false, null);
+        _playerCardList.Add(card);
+        card.GetComponent<Button>().onClick.AddListener(() =>
+        {
+            if (deckChar == null || deckChar.IsEmpty() || card.CharId == deckChar.CharId)
+            {
+                return;
+            }
+            string oldCharId = card.CharId;
+            int oldAmount = card.TroopCount;
+            bool isTroop = deckChar.CharId.StartsWith("Troop.");
+            card.Setup(deckChar.CharId, deckChar.Level, isTroop ? _fixedInitSize : 1, false, null);
+            onCardChanged(oldCharId, oldAmount, card);
+        });
     }
 
     private CardBattle CreateCard(Transform content, string charId, int level, int troopCount, bool editable, UnityAction<CardBattle, int, int> onTroopCountChanged)
