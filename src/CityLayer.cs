@@ -9,6 +9,7 @@
  */
 using BRIVETO.Sound;
 using BRIVETO.Toast;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class CityLayer : Layer
@@ -19,6 +20,7 @@ public class CityLayer : Layer
     [SerializeField] private GameObject _popupResearchRef;
     [SerializeField] private GameObject _popupManageCardRef;
     [SerializeField] private GameObject _popupClanRef;
+    [SerializeField] private GameObject _popupTrainingCampRef;
     [SerializeField] private Sidebar_Chat _sidebarChat;
     [SerializeField] private HudItem_Chat _hudItemChat;
 
@@ -46,6 +48,35 @@ public class CityLayer : Layer
     public void ShowClanPopup()
     {
         Instantiate(_popupClanRef).GetComponent<Popup>().Show();
+    }
+
+    public void ShowTrainingCampPopup()
+    {
+        var popup = Instantiate(_popupTrainingCampRef).GetComponent<Popup_TrainingCamp>();
+        popup.SetTrainingSelected(OnTrainingSelected);
+        popup.Show();
+    }
+
+    /// <summary>
+    /// The mission's enemy army, environment and hint go to the battle data, and StageInfo opens
+    /// in its training layout with the mission's own army for the player, up to its max size.
+    /// </summary>
+    private void OnTrainingSelected(string trainingId)
+    {
+        TrainingData_Editor data = DataManagement.Instance.TrainingManager.GetTrainingData(trainingId);
+        BattleDataManager battleDataMan = DataManagement.Instance.BattleDataManager;
+        battleDataMan.SetArmyData(new ArmyData_Battle(data.EnemyArmy), Team.Enemy);
+        battleDataMan.SetTechData(new List<BRIVETO.Data.TechData>(), Team.Enemy);
+        battleDataMan.SetEnviroment(data.Environment);
+        battleDataMan.SetHintRef(data.HintRef);
+        battleDataMan.BattleType = BattleType.Training;
+        battleDataMan.DefenderId = trainingId;
+
+        var bundle = new Bundle_StageInfo_Training();
+        bundle._type = StageInfoType.Training;
+        bundle._playerArmy = new ArmyData_Server(data.PlayerArmy);
+        bundle._maxCharSize = data.MaxPlayerArmySize;
+        _baseController.LoadScene(SceneType.StageInfo, true, new BundleData(bundle));
     }
 
     public void OnConquerClick()

@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using BRIVETO.PlayFab;
+using Engine;
+using Firebase.Database;
+using Server;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Issue 16: the training camp, from the City's button to a won mission's crowns.
+[Collection("Server")]
+public class TrainingTests : IDisposable
+{
+    readonly string _folder = Path.Combine(Path.GetTempPath(), "training-tests-" + Guid.NewGuid().ToString("N"));
+    readonly Engine.Player _player;
+
+    public TrainingTests()
+    {
+        Runtime.DataDir = _folder;
+        Runtime.Reset();
+        GameServer.Open(Path.Combine(_folder, "server"));
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        _player = new Engine.Player(new StringWriter());
+    }
+
+    public void Dispose()
+    {
+        // The ping listener of the reached City would outlive this test.
+        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
+        {
+            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
+            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
+        }
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        Runtime.Reset();
+        Runtime.DataDir = null;
+        Directory.Delete(_folder, true);
+    }
+
+    [Fact]
+    public void APickedMissionFillsTheTrainingBattleAndAWinStoresItsCrowns()
+    {
+        _player.Start(null);
+        _player.Run("wait 3");
+        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
+        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
+        _player.Run("wait 3");
+        Assert.Equal("City", SceneManager.GetActiveScene().name);
+
+        // The first mission of the first page: 10 swordsmen against the mission's own army.
+        _player.Run("click CityLayer/ButtonTrainingCamp");
+        _player.Run("click GameCanvas/PopupNode/Popup_TrainingCamp*/Pages/Content/Page.1/Item*");
+        _player.Run("wait 3");
+        Assert.Equal("StageInfo", SceneManager.GetActiveScene().name);
+        BattleDataManager battleData = DataManagement.Instance.BattleDataManager;
+        Assert.Equal(BattleType.Training, battleData.BattleType);
+        Assert.Equal("Training.1.0", battleData.DefenderId);
+        CharData_Battle enemy = Assert.Single(battleData.GetArmyData(Team.Enemy).charDatas);
+        Assert.Equal("Troop.Inf.Swordsman", enemy._charId);
+        Assert.Equal(10, enemy._quantity);
+
+        _player.Run("click StageInfoCanvas/StageInfoLayer_Training/ButtonFight");
+        _player.Run("wait 2");
+        Assert.Equal("BattleTraining", SceneManager.GetActiveScene().name);
+        _player.Run("wait 120");
+        int crowns = Player.GetData<TrainingProgressData>("Training.1.0").Score;
+        Assert.True(crowns > 0);
+
+        // The next visit shows them on the mission.
+        _player.Run("click BattleResultLayer*/ButtonReturn");
+        _player.Run("wait 3");
+        _player.Run("click CityLayer/ButtonTrainingCamp");
+        Assert.NotNull(Engine.Player.Find("GameCanvas/PopupNode/Popup_TrainingCamp*/Pages/Content/Page.1/Item*/Crowns/Crown." + crowns));
+    }
+}
