@@ -1,8 +1,9 @@
 /*
  * The city's screen: the main HUD and one button for each screen the city opens (campaign,
- * conquer, clan boss, arena, training camp, decks, shop, research, caravan, clan, chat, inbox,
- * leaderboard, battle logs, settings); each screen's job wires its own button in the view. It plays
- * the city music, opens the daily bonus popup, and sends the player to set up the defence army.
+ * conquer, clan boss, arena, training camp, battle event, decks, shop, research, caravan, clan,
+ * chat, inbox, leaderboard, battle logs, settings); each screen's job wires its own button in the
+ * view. It plays the city music, opens the daily bonus popup, and sends the player to set up the
+ * defence army.
  * The shop's selections are bought here: cash packs from the store, chests shown with their odds
  * and then opened, everything else from the server for gold or diamonds. The chat sidebar's unread
  * count shows on the chat button.
@@ -21,6 +22,7 @@ public class CityLayer : Layer
     [SerializeField] private GameObject _popupManageCardRef;
     [SerializeField] private GameObject _popupClanRef;
     [SerializeField] private GameObject _popupTrainingCampRef;
+    [SerializeField] private GameObject _popupBattleEventRef;
     [SerializeField] private Sidebar_Chat _sidebarChat;
     [SerializeField] private HudItem_Chat _hudItemChat;
 
@@ -48,6 +50,11 @@ public class CityLayer : Layer
     public void ShowClanPopup()
     {
         Instantiate(_popupClanRef).GetComponent<Popup>().Show();
+    }
+
+    public void ShowBattleEventPopup()
+    {
+        Instantiate(_popupBattleEventRef).GetComponent<Popup>().Show();
     }
 
     public void ShowTrainingCampPopup()

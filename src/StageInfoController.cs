@@ -130,14 +130,15 @@ public class StageInfoController : BaseController
             _replayManager.ReplayMode = ReplayMode.None;
         }
 
-        // Campaign, arena, clan boss and conquer share one battle scene. Any other type does
-        // nothing here.
+        // Campaign, arena, clan boss, conquer and event battles share one battle scene. Any other
+        // type does nothing here.
         switch (_battleType)
         {
             case BattleType.Campaign:
             case BattleType.Arena:
             case BattleType.ClanBoss:
             case BattleType.Conquer:
+            case BattleType.Event:
                 LoadScene(SceneType.BattleArena);
                 break;
             case BattleType.Training:
@@ -154,6 +155,7 @@ public class StageInfoController : BaseController
         {
             case BattleType.Arena:
             case BattleType.Training:
+            case BattleType.Event:
                 LoadScene(SceneType.City);
                 break;
             case BattleType.ClanBoss:
