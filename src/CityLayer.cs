@@ -1,14 +1,16 @@
 /*
  * The city's screen: the main HUD and one button for each screen the city opens (campaign,
- * conquer, clan boss, arena, training camp, decks, shop, research, caravan, clan, chat, inbox,
- * leaderboard, battle logs, settings); each screen's job wires its own button in the view. It plays
- * the city music, opens the daily bonus popup, and sends the player to set up the defence army.
+ * conquer, clan boss, arena, training camp, battle event, decks, shop, research, caravan, clan,
+ * chat, inbox, leaderboard, battle logs, settings); each screen's job wires its own button in the
+ * view. It plays the city music, opens the daily bonus popup, and sends the player to set up the
+ * defence army.
  * The shop's selections are bought here: cash packs from the store, chests shown with their odds
  * and then opened, everything else from the server for gold or diamonds. The chat sidebar's unread
  * count shows on the chat button.
  */
 using BRIVETO.Sound;
 using BRIVETO.Toast;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class CityLayer : Layer
@@ -20,6 +22,8 @@ public class CityLayer : Layer
     [SerializeField] private GameObject _popupManageCardRef;
     [SerializeField] private GameObject _popupClanRef;
     [SerializeField] private GameObject _popupLeaderboardRef;
+    [SerializeField] private GameObject _popupTrainingCampRef;
+    [SerializeField] private GameObject _popupBattleEventRef;
     [SerializeField] private Sidebar_Chat _sidebarChat;
     [SerializeField] private HudItem_Chat _hudItemChat;
 
@@ -66,6 +70,45 @@ public class CityLayer : Layer
     public void ShowLeaderboardPopup()
     {
         Instantiate(_popupLeaderboardRef).GetComponent<Popup>().Show();
+    }
+
+    public void ShowBattleEventPopup()
+    {
+        Instantiate(_popupBattleEventRef).GetComponent<Popup>().Show();
+    }
+
+    public void ShowTrainingCampPopup()
+    {
+        var popup = Instantiate(_popupTrainingCampRef).GetComponent<Popup_TrainingCamp>();
+        popup.SetTrainingSelected(OnTrainingSelected);
+        popup.Show();
+    }
+
+    /// <summary>
+    /// The mission's enemy army, environment and hint go to the battle data, and StageInfo opens
+    /// in its training layout with the mission's own army for the player, up to its max size.
+    /// </summary>
+    private void OnTrainingSelected(string trainingId)
+    {
+        TrainingData_Editor data = DataManagement.Instance.TrainingManager.GetTrainingData(trainingId);
+        BattleDataManager battleDataMan = DataManagement.Instance.BattleDataManager;
+        battleDataMan.SetArmyData(new ArmyData_Battle(data.EnemyArmy), Team.Enemy);
+        battleDataMan.SetTechData(new List<BRIVETO.Data.TechData>(), Team.Enemy);
+        battleDataMan.SetEnviroment(data.Environment);
+        battleDataMan.SetHintRef(data.HintRef);
+        battleDataMan.BattleType = BattleType.Training;
+        battleDataMan.DefenderId = trainingId;
+
+        var bundle = new Bundle_StageInfo_Training();
+        bundle._type = StageInfoType.Training;
+        bundle._playerArmy = new ArmyData_Server(data.PlayerArmy);
+        bundle._maxCharSize = data.MaxPlayerArmySize;
+        _baseController.LoadScene(SceneType.StageInfo, true, new BundleData(bundle));
+    }
+
+    public void OnConquerClick()
+    {
+        _baseController.LoadScene(SceneType.Conquer);
     }
 
     /// <summary>
