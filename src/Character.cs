@@ -314,8 +314,9 @@ public class Character : MonoBehaviour
                     }
                     else
                     {
+                        // A character already dead and gone stays a target at its recorded points.
                         Character character = _battle.GetChar(rt.CharacterId);
-                        _target = new Target(character);
+                        _target = character != null ? new Target(character) : new Target(rt.CharId, rt.Id, ReplayUtils.Parse_Vector(rt.AimPosition), ReplayUtils.Parse_Vector(rt.BasePosition));
                     }
                 }
                 else

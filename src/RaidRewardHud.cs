@@ -59,8 +59,8 @@ public class RaidRewardHud : MonoBehaviour
     public      void      UpdateUI(ScoutData sData)
     {
         txtRaidGold.SetTexts(sData.Resource.Gold.ToString());
-        // Win and lose GP are both passed to txtLoseGp, in that order.
-        txtLoseGp.SetTexts(sData.WinGp.ToString(), sData.LoseGp.ToString());
+        txtWinGp.SetTexts(sData.WinGp.ToString());
+        txtLoseGp.SetTexts(sData.LoseGp.ToString());
         txtEnemyName.text           = sData.DefenderProfile.DisplayName;
         // Appending string.Empty turns the level number into text.
         txtEnemyLevel.text          = sData.DefenderProfile.Level + string.Empty;

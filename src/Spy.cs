@@ -19,10 +19,12 @@ public static class Spy
 
 	static void OnScoutResponse(object result) {
 		JsonReader j = new JsonReader(result).Get("Data");
-		ScoutData data = j.Deserialize<ScoutData>("ScoutData");
+		ScoutData data = j == null ? null : j.Deserialize<ScoutData>("ScoutData");
 		// Adds each defender's PlayFab id, so the next request can send it as history.
-		_scoutHistory.Add(data.DefenderProfile.PlayfabId);
-		// The raw response is kept, and Result returns it unparsed.
+		if (data != null) {
+			_scoutHistory.Add(data.DefenderProfile.PlayfabId);
+		}
+		// The raw response is kept, and Result returns it unparsed, with or without ScoutData.
 		_scoutResult = result;
 	}
 

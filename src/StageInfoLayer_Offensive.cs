@@ -6,10 +6,14 @@
  * or removes one unit; the counter shows the army size used against the player level's limit,
  * and a full army takes no more units. Fight saves the deck's counts (Player.SetArmySetup, which
  * sends Cmd.Army.Update), hands both armies and the player's techs to the battle data manager
- * and starts the battle; an army over its limit is refused with a toast. Retreat goes back.
+ * and starts the battle; an army over its limit is refused with a toast. Retreat goes back. An
+ * arena raid's enemy is the opponent scouted on the way in, with the stakes on the raid reward
+ * panel.
  */
+using System.Collections;
 using System.Collections.Generic;
 using BRIVETO.Data;
+using BRIVETO.Json;
 using BRIVETO.Toast;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,7 +33,14 @@ public class StageInfoLayer_Offensive : StageInfoLayer
     {
         base.OnStart();
 
-        LoadEnemyArmy();
+        if (_battleDataMan.BattleType == BattleType.Arena)
+        {
+            StartCoroutine(LoadScoutedArmy());
+        }
+        else
+        {
+            LoadEnemyArmy();
+        }
 
         _deckSelectionUI.SetAutoDestroy(false);
         _deckSelectionUI.SetDeckSelectedListener(OnDeckSelected);
@@ -151,6 +162,37 @@ public class StageInfoLayer_Offensive : StageInfoLayer
             deckModels.Add(new DeckModel(i + 1, deckIds[i], Player.Default.GetArmySetup(deckIds[i])));
         }
         return deckModels;
+    }
+
+    /// <summary>
+    /// An arena raid's opponent is the one the scout sent on the way here finds (Spy): once it
+    /// answers, its profile and stakes become the defender data and its defence army the enemy
+    /// army. A scout that found nobody goes back with a toast.
+    /// </summary>
+    private IEnumerator LoadScoutedArmy()
+    {
+        _raidRewardHud.gameObject.SetActive(false);
+        while (Spy.Scouting)
+        {
+            yield return null;
+        }
+
+        JsonReader data = new JsonReader(Spy.Result).Get("Data");
+        ScoutData scoutData = data == null ? null : data.Deserialize<ScoutData>("ScoutData");
+        if (scoutData == null)
+        {
+            Toast.Message("stageinfo.no_opponent");
+            _controller.Back();
+            yield break;
+        }
+
+        _battleDataMan.DefenderId = scoutData.DefenderProfile.PlayfabId;
+        _battleDataMan.DefenderData = scoutData;
+        _battleDataMan.SetArmyData(new ArmyData_Battle(data.Deserialize<ArmyData_Server>("ArmyData")), Team.Enemy);
+        _raidRewardHud.gameObject.SetActive(true);
+        _raidRewardHud.SetBattleType(BattleType.Arena);
+        _raidRewardHud.UpdateUI(scoutData);
+        LoadEnemyArmy();
     }
 
     /// <summary>

@@ -1,41 +1,109 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using BRIVETO.PlayFab;
 using Engine;
+using Firebase.Database;
 using Google.Protobuf;
 using Ionic.Zlib;
 using PB;
 using Server;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
+// Issue 13: an arena battle recorded, then played back from its battle log (issues 14 and 26).
 [Collection("Server")]
 public class ReplayTests : IDisposable
 {
     readonly string _folder = Path.Combine(Path.GetTempPath(), "replay-tests-" + Guid.NewGuid().ToString("N"));
+    readonly Engine.Player _player;
 
     public ReplayTests()
     {
-        Runtime.DataDir = Path.Combine(_folder, "data");
+        Runtime.DataDir = _folder;
+        Runtime.Reset();
         GameServer.Open(Path.Combine(_folder, "server"));
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
+        _player = new Engine.Player(new StringWriter());
     }
 
     public void Dispose()
     {
+        // The ping listener of the reached City would outlive this test.
+        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
+        {
+            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
+            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
+        }
+        PlayFabClient.ClearCommand();
+        Player.ClearDefaultData();
         Runtime.Reset();
         Runtime.DataDir = null;
         Directory.Delete(_folder, true);
     }
 
-    static ArmyData_Battle Army(string troopId, int quantity, string advisorId)
+    static string Casualties(List<CasualtyModel> models)
     {
-        var server = new ArmyData_Server();
-        server.Inf = new CharData_Server { Id = troopId, Lvl = 2, Qty = quantity };
-        if (advisorId != null)
+        return string.Join(",", models.Select(m => m.CharId + "x" + m.Quantity));
+    }
+
+    [Fact]
+    public void AnArenaRaidRecordedPlaysBackFromItsBattleLogWithTheSameWinnerAndCasualties()
+    {
+        // A new player raids the scouted opponent with its deck filled up to 30 swordsmen.
+        _player.Start(null);
+        _player.Run("wait 3");
+        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
+        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
+        _player.Run("wait 3");
+        int gold = Player.Default.Gold;
+        _player.Run("click CityLayer/ButtonArena");
+        _player.Run("wait 2");
+        for (int i = 0; i < 10; i++)
         {
-            server.Adv = new CharData_Server { Id = advisorId, Lvl = 1, Qty = 1 };
+            _player.Run("click StageInfoCanvas/CardBar/PlayerCards/Troop.Inf.Swordsman/ButtonAdd");
         }
-        return new ArmyData_Battle(server);
+        ScoutData stakes = DataManagement.Instance.BattleDataManager.DefenderData;
+        _player.Run("click StageInfoCanvas/StageInfoLayer_Offensive/ButtonFight");
+        _player.Run("wait 2");
+        Assert.Equal(ReplayMode.Record, ReplayManager.Instance.ReplayMode);
+        BattleResultData recorded = null;
+        Battle.Instance.SetBattleFinishedListener(data => recorded = data);
+        _player.Run("wait 180");
+        Assert.NotNull(recorded);
+        Assert.Equal(ResultStatus.Win, recorded._result);
+        Assert.Equal(gold + stakes.Resource.Gold, Player.Default.Gold);
+        Assert.Equal(stakes.WinGp, Player.Default.GloryPoint);
+
+        // Back in the City the scout popup opens; the raid's log offers its replay.
+        _player.Run("click BattleResultLayer*/ButtonReturn");
+        _player.Run("wait 3");
+        Assert.NotNull(Engine.Player.Find("GameCanvas/PopupNode/Popup_Scout*"));
+        _player.Run("click GameCanvas/PopupNode/Popup_Scout*/ButtonClose");
+        _player.Run("click CityLayer/ButtonBattleLogs");
+        _player.Run("wait 3");
+        _player.Run("click CityLayer/BattleLogs/Attack/BattleLogItem*");
+        _player.Run("click GameCanvas/PopupNode/BattleLogPopupUI*/ButtonReplay");
+        _player.Run("wait 2");
+        Assert.Equal("BattleArena", SceneManager.GetActiveScene().name);
+        Assert.Equal(ReplayMode.Playback, ReplayManager.Instance.ReplayMode);
+        BattleResultData played = null;
+        Battle.Instance.SetBattleFinishedListener(data => played = data);
+        _player.Run("wait 180");
+
+        Assert.NotNull(played);
+        var left = RReplays.Parser.ParseFrom(ReplayManager.Instance.Serialize());
+        Assert.Equal("", string.Join(",", left.FrameRecords.Select(r => r.Frame + ":" + r.Type)));
+        Assert.Empty(left.IdRecords);
+        Assert.Equal(recorded._result, played._result);
+        Assert.Equal(recorded._casualtiesRateAtk, played._casualtiesRateAtk);
+        Assert.Equal(recorded._casualtiesRateDef, played._casualtiesRateDef);
+        Assert.Equal(Casualties(recorded._atkCasualtyModels), Casualties(played._atkCasualtyModels));
+        Assert.Equal(Casualties(recorded._defCasualtyModels), Casualties(played._defCasualtyModels));
+        Assert.Equal(gold + stakes.Resource.Gold, Player.Default.Gold);
     }
 
     // Records as a battle files them, some changed after they were added, as Character and
@@ -59,62 +127,6 @@ public class ReplayTests : IDisposable
         projectile.DestroyAtFrame = 42;
 
         replayManager.GlobalData.SkillSeeks.Add(new RSkillSeek { CharId = 3, OffensiveSeek = 1, DefensiveSeek = 2 });
-    }
-
-    [Fact]
-    public void ARecordingKeptAsTheArenaKeepsItPlaysBackItsRecordsAndArmies()
-    {
-        var recorder = new ReplayManager();
-        recorder.SetReplayId(5);
-        recorder.SetVersion(2);
-        recorder.ReplayMode = ReplayMode.Record;
-        recorder.StartRecord(Army("Troop.Inf.Swordsman", 40, "Advisor.None.Sage"), Army("Troop.Inf.Swordsman", 10, null));
-        Record(recorder);
-
-        // As Send_EndBattle_Arena keeps it: zlib, saved on the device under a dated name.
-        string fileName = "2024-05-01/ab1c2de3fg";
-        FileUtils.Save(fileName, ZlibStream.CompressBuffer(recorder.Serialize()));
-
-        var player = new ReplayManager();
-        var battleDataMan = new BattleDataManager();
-        player.StartPlayback(FileUtils.Load(fileName), battleDataMan, Define.BattleTag_Replay_Attack);
-
-        Assert.Equal(ReplayMode.Playback, player.ReplayMode);
-        Assert.Equal(5, player.ReplayId);
-        Assert.Equal(2, player.Version);
-        Assert.Equal(BattleType.Arena, battleDataMan.BattleType);
-        Assert.Equal(Define.BattleTag_Replay_Attack, battleDataMan.BattleTag);
-        ArmyData_Battle playerArmy = battleDataMan.GetArmyData(Team.Player);
-        Assert.Equal("Troop.Inf.Swordsman", playerArmy.charDatas[0]._charId);
-        Assert.Equal(CharClass.Inf, playerArmy.charDatas[0]._charClass);
-        Assert.Equal(40, playerArmy.charDatas[0]._quantity);
-        Assert.Equal(2, playerArmy.charDatas[0]._level);
-        Assert.Equal("Advisor.None.Sage", playerArmy.advisorData._charId);
-        Assert.Equal(10, battleDataMan.GetArmyData(Team.Enemy).charDatas[0]._quantity);
-        Assert.Null(battleDataMan.GetArmyData(Team.Enemy).advisorData);
-
-        List<IMessage> updates = player.Get_FrameRecords(10, RType.CharUpdate);
-        RChar_Update update = ReplayUtils.Get_CharacterUpdate(3, updates);
-        Assert.Equal(RHeroState.Run, update.NextState);
-        Assert.Equal(new Vector3(1, 2, 0), ReplayUtils.Parse_Vector(update.Target.AimPosition));
-        Assert.Null(ReplayUtils.Get_CharacterUpdate(4, updates));
-        player.Remove_FrameRecord(10, update);
-        Assert.Empty(player.Get_FrameRecords(10, RType.CharUpdate));
-
-        Assert.NotNull(ReplayUtils.Get_CharAnimAttackFire(3, player.Get_FrameRecords(10, RType.CharAnimAttackFire)));
-        RChar_CreateProj createProj = ReplayUtils.Get_CreateProjectile(3, player.Get_FrameRecords(11, RType.CharCreateProj));
-        Assert.Equal(0.75f, createProj.LifeTime);
-        Assert.Equal(25, createProj.Damage);
-
-        var projectile = (RProjectile)player.IdRecord_Get_And_Remove("proj_100");
-        Assert.Equal(8, projectile.Collisions[0].TargetId);
-        Assert.Equal(40, projectile.ExplodeOnTarget[0].BattleFrame);
-        Assert.Equal(new Vector3(4, 5, -9), ReplayUtils.Parse_Vector(projectile.CreateChildren[0].StartPos));
-        Assert.Equal(42, projectile.DestroyAtFrame);
-        Assert.Null(player.IdRecord_Get_And_Remove("proj_100"));
-
-        Assert.Equal(2, ReplayUtils.GetSkillSeek(3, player.GlobalData.SkillSeeks).DefensiveSeek);
-        Assert.Null(ReplayUtils.GetSkillSeek(9, player.GlobalData.SkillSeeks));
     }
 
     [Fact]

@@ -77,7 +77,7 @@ namespace Server
         }
 
         // The account's glory after the change (never below 0), in its profile and its statistic.
-        static int AddGlory(CommandContext context, string playFabId, int delta)
+        internal static int AddGlory(CommandContext context, string playFabId, int delta)
         {
             Account account = context.Server.FindById(playFabId);
             if (account == null)
