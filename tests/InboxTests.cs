@@ -81,7 +81,7 @@ public class InboxTests : IDisposable
             .Select(i => rows.GetChild(i).Find(text).GetComponent<TextMeshProUGUI>().text).ToArray();
     }
 
-    [Fact(Skip = "flaky in the full suite: the message body is sometimes not shown yet")]
+    [Fact]
     public void ClaimingAResourceRewardMailAddsItsResourceOnceAndMarksItDone()
     {
         ReachCity();
@@ -92,8 +92,10 @@ public class InboxTests : IDisposable
         Assert.Equal("6", Text("CityLayer/ButtonInbox/Unread"));
 
         int gold = Player.Default.Gold;
+        // Clicked on the frame loop, as the player clicks: the body's database read continues
+        // there, not on a pool thread racing the frames.
         Inbox_ItemUI item = Item("Messages", "A gift of gold");
-        item.GetComponent<Button>().onClick.Invoke();
+        Runtime.Run(() => item.GetComponent<Button>().onClick.Invoke());
         _player.Run("wait 1");
         Assert.Equal(InboxStatus.Read, item.Model.Status);
         Assert.Equal("500 gold for your treasury.", Text("GameCanvas/PopupNode/Popup_InboxMessage*/Content"));
@@ -110,7 +112,7 @@ public class InboxTests : IDisposable
 
         // A second claim is refused and leaves the mail Done.
         var popup = Engine.Player.Find("GameCanvas/PopupNode/Popup_InboxMessage*").GetComponent<Popup_InboxMessage>();
-        item.Model.DoAction(popup, () => { });
+        Runtime.Run(() => item.Model.DoAction(popup, () => { }));
         _player.Run("wait 1");
         Assert.Equal(gold + 500, Player.Default.Gold);
         Assert.Equal(InboxStatus.Done, item.Model.Status);
@@ -124,7 +126,7 @@ public class InboxTests : IDisposable
         _player.Run("wait 1");
 
         Inbox_ItemUI message = Item("Messages", "Welcome, commander");
-        message.GetComponent<Button>().onClick.Invoke();
+        Runtime.Run(() => message.GetComponent<Button>().onClick.Invoke());
         _player.Run("wait 1");
         Assert.Equal("Your city is ready. Raise your army and take the field!", Text("GameCanvas/PopupNode/Popup_InboxMessage*/Content"));
         Assert.Equal(InboxStatus.Done, message.Model.Status);
