@@ -1,9 +1,5 @@
-using System;
-using System.IO;
 using System.Linq;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
 using Newtonsoft.Json.Linq;
 using Server;
 using UnityEngine.SceneManagement;
@@ -12,36 +8,8 @@ using Xunit;
 // Issue 32, from the start: a chapter's start and completion are reported once each; a rewarded
 // video pays for a research boost.
 [Collection("Server")]
-public class AnalyticsTests : IDisposable
+public class AnalyticsTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "analytics-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public AnalyticsTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     static int Count(string analyticsLine)
     {
         return Analytics.Events.Count(e => e.ToString() == analyticsLine);
@@ -59,12 +27,7 @@ public class AnalyticsTests : IDisposable
     [Fact]
     public void StartingAndCompletingAChapterIsReportedOnceEach()
     {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
         Assert.Equal(1, Count("GameAnalytics Initialize"));
 
         VisitCampaign();

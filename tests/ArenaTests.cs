@@ -1,9 +1,5 @@
-using System;
-using System.IO;
 using System.Linq;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
 using Server;
 using TMPro;
 using UnityEngine;
@@ -12,47 +8,9 @@ using Xunit;
 
 // Issue 14: an arena raid from the City: the scout and its stakes on the StageInfo screen.
 [Collection("Server")]
-public class ArenaTests : IDisposable
+public class ArenaTests : GameTest
 {
     const string HUD = "StageInfoCanvas/StageInfoLayer_Offensive/RaidRewardHud";
-
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "arena-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public ArenaTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
-    void ReachCity()
-    {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
-    }
 
     static string Text(string path)
     {

@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using BRIVETO.PlayFab;
 using Engine;
 using Newtonsoft.Json.Linq;
 using Server;
@@ -10,30 +7,8 @@ using Xunit;
 // Issue 31: the Automator test scene runs its chains: a login, a nested sequence of a command and
 // a failing command, then an army setup, and ends.
 [Collection("Server")]
-public class AutomatorTests : IDisposable
+public class AutomatorTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "automator-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public AutomatorTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     [Fact]
     public void TheChainsLogInRunACommandStoreTheArmyAndEnd()
     {

@@ -2,39 +2,15 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using BRIVETO.PlayFab;
 using Engine;
-using Server;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 30: the balance loop, started at its own scene: a seeded test battle is fetched, fought
 // and logged, then the next one is fetched.
 [Collection("Server")]
-public class BalanceTests : IDisposable
+public class BalanceTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "balance-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public BalanceTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     [Fact]
     public void OneLoopAppendsTheBattleIdAndARatioToTheLog()
     {

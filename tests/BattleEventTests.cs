@@ -1,45 +1,12 @@
-using System;
-using System.IO;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
-using Server;
 using TMPro;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 27: the battle event's stages, from the City's button to a won stage's best score.
 [Collection("Server")]
-public class BattleEventTests : IDisposable
+public class BattleEventTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "battleevent-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public BattleEventTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     const string STAGES = "GameCanvas/PopupNode/Popup_BattleEvent*/Stages/";
 
     static string Text(string path)
@@ -50,12 +17,7 @@ public class BattleEventTests : IDisposable
     [Fact]
     public void AWonStageKeepsItsScoreAndTheResultShowsItsParts()
     {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
 
         // Stage 1 is open; stage 2 is locked until its date.
         _player.Run("click CityLayer/ButtonBattleEvent");

@@ -1,9 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
 using Server;
 using TMPro;
 using UnityEngine;
@@ -12,36 +9,8 @@ using Xunit;
 
 // Issue 12: after the battle, the server's result, the result screen, rewards and the level-up.
 [Collection("Server")]
-public class BattleResultTests : IDisposable
+public class BattleResultTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "battleresult-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public BattleResultTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     static string Text(string path)
     {
         return Engine.Player.Find(path).GetComponent<TextMeshProUGUI>().text;
@@ -54,12 +23,7 @@ public class BattleResultTests : IDisposable
     public void WinningStageOneStoresItsStarsUnlocksStageTwoAndOpensTheLevelUp()
     {
         // A new player (level 1, 0/20 exp, 1 000 gold) reaches the City.
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
 
         // Stage 0-1 confirmed, as the campaign's stage popup does it, then fought with the deck.
         Runtime.Run(() =>
@@ -124,12 +88,7 @@ public class BattleResultTests : IDisposable
     public void TwoLevelsAtOnceShowOneLevelUpEach()
     {
         const string CITY_LEVEL_UP = "GameCanvas/PopupNode/Popup_LevelUp*";
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
 
         // The server has the player at level 3; the client gains the exp of both levels at once.
         Account account = GameServer.Current.FindById(Player.Default.PlayerId);

@@ -1,9 +1,4 @@
-using System;
-using System.IO;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
-using Server;
 using TMPro;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -11,36 +6,8 @@ using Xunit;
 
 // Issue 9: the campaign map, reached from the City.
 [Collection("Server")]
-public class CampaignTests : IDisposable
+public class CampaignTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "campaign-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public CampaignTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     void ReachCampaign()
     {
         _player.Start(null);

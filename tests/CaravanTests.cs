@@ -1,47 +1,13 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
-using Server;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 20: the caravan, reached from the City: an arrived chest opens and gives what it reveals.
 [Collection("Server")]
-public class CaravanTests : IDisposable
+public class CaravanTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "caravan-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public CaravanTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     static int Copies(string cardId)
     {
         CardProgressData card = Player.GetData<CardProgressData>(cardId);
@@ -51,12 +17,7 @@ public class CaravanTests : IDisposable
     [Fact]
     public void OpeningAnArrivedCaravanChestAddsExactlyTheRewardsThePopupReveals()
     {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
 
         _player.Run("click CityLayer/ButtonCaravan");
         // The seed's first slot holds an arrived chest; the second one's is still on its way.

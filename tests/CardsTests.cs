@@ -1,57 +1,19 @@
-using System;
-using System.IO;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
 using Newtonsoft.Json.Linq;
 using Server;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 17: the decks reached from the City: a listed card equipped into deck 1 and kept on close,
 // a card upgraded for its copies and gold.
 [Collection("Server")]
-public class CardsTests : IDisposable
+public class CardsTests : GameTest
 {
     const string Decks = "GameCanvas/PopupNode/Popup_ManageCard*";
     const string Upgrade = "GameCanvas/PopupNode/Popup_UpgradeCard*";
 
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "cards-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public CardsTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     void OpenDecks()
     {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
         _player.Run("click CityLayer/ButtonDecks");
         _player.Run("wait 1");
         Assert.NotNull(Engine.Player.Find(Decks));

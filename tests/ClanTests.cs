@@ -1,9 +1,6 @@
 using System;
-using System.IO;
 using System.Linq;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
 using Server;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,47 +9,10 @@ using Xunit;
 // Issues 21, 22, 23 and 25, from the City: joining and leaving a seeded clan, donating to a seeded
 // card request, a boss fight's damage on the clan boss map, and the player leaderboard.
 [Collection("Server")]
-public class ClanTests : IDisposable
+public class ClanTests : GameTest
 {
     const string Wolves = "C1A0000000000001";
     const string Lotus = "C1A0000000000002";
-
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "clan-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public ClanTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
-    void ReachCity()
-    {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
-    }
 
     // The player's glory, as the server reads it for a clan's requirement.
     static void SetGlory(int glory)

@@ -1,9 +1,4 @@
-using System;
-using System.IO;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
-using Server;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -11,48 +6,10 @@ using Xunit;
 
 // Issue 15: conquer mode, from the City's conquer button to a won stage.
 [Collection("Server")]
-public class ConquerTests : IDisposable
+public class ConquerTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "conquer-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public ConquerTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     const string LAYER = "StageInfoCanvas/StageInfoLayer_Conquer";
     const string STAGE_1 = "SlideView/MapNode/Chapter*/Stage.1";
-
-    void ReachCity()
-    {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
-    }
 
     [Fact]
     public void AConfirmedStageOpensStageInfoWithItsTroopSizeAndAWinStoresItsScore()

@@ -1,55 +1,16 @@
-using System;
-using System.IO;
 using System.Linq;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
-using Server;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 33: the editor tools, opened from a started game: the clan search lists the seeded clans
 // named so, and an edit of the battle data display reaches the battle data.
 [Collection("Server")]
-public class EditorToolsTests : IDisposable
+public class EditorToolsTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "editortools-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public EditorToolsTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     [Fact]
     public void TheClanSearchListsTheSeededClansAndAnArmyEditReachesTheBattleData()
     {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
         _player.Run("scene EditorTools");
 
         _player.Run("click ClanSearch.Search");

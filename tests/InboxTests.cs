@@ -1,61 +1,28 @@
 using System;
-using System.IO;
 using System.Linq;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
 using Newtonsoft.Json.Linq;
 using Server;
 using TMPro;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
 // Issues 24, 26 and 27 from the start, as the seed player, whose mail, battle logs and events are
 // in the seed: the inbox and its rewards, the battle-log screen, the events loaded by key.
 [Collection("Server")]
-public class InboxTests : IDisposable
+public class InboxTests : GameTest
 {
     const string SeedId = "5EED000000000001";
 
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "inbox-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
     public InboxTests()
     {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
         BRIVETO.DataCache.DataCache.SetMasterKey(NetworkConfigs.ProfileId);
         BRIVETO.DataCache.DataCache.SetString("PlayFab.Username", "SEEDPLAYER");
-        _player = new Engine.Player(new StringWriter());
     }
 
-    public void Dispose()
+    protected override void ReachCity()
     {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
-    void ReachCity()
-    {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        base.ReachCity();
         Assert.Equal(SeedId, Player.Default.PlayerId);
     }
 

@@ -1,62 +1,22 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
 using Newtonsoft.Json.Linq;
 using Server;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 19: a research started from the City's research screen and claimed after its time; its
 // data: a tech in each research category, and research levels 1..3 at the server's prices.
 [Collection("Server")]
-public class ResearchTests : IDisposable
+public class ResearchTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "research-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public ResearchTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        if (Directory.Exists(_folder))
-        {
-            Directory.Delete(_folder, true);
-        }
-    }
-
     [Fact]
     public void StartingAResearchTakesItsPriceAndFillsASlotAndAfterItsTimeTheTechIsOneLevelHigher()
     {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
         _player.Run("click CityLayer/ButtonResearch");
         _player.Run("wait 1");
         int gold = Player.Default.Gold;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
 using Newtonsoft.Json.Linq;
 using Server;
 using UnityEngine.SceneManagement;
@@ -12,43 +11,10 @@ using Xunit;
 // Issues 4 and 5 from the start: a new player registered by PlayFabClient.CreateNewUser, what it
 // stores on the server read back at the next start, and the database's writes heard in the City.
 [Collection("Server")]
-public class ServerTests : IDisposable
+public class ServerTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "server-tests-" + Guid.NewGuid().ToString("N"));
-    Engine.Player _player;
-
-    public ServerTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-    }
-
-    public void Dispose()
-    {
-        StopPing();
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
-    // The ping listener of a reached City would outlive its scene (database listeners are not the
-    // engine's to reset).
-    static void StopPing()
-    {
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-    }
-
     // A start from the Loading scene to the City; the licence is agreed on the first.
-    void ReachCity()
+    protected override void ReachCity()
     {
         _player = new Engine.Player(new StringWriter());
         _player.Start(null);

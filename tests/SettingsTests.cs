@@ -1,8 +1,6 @@
-using System;
 using System.IO;
 using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
 using Server;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -10,40 +8,8 @@ using Xunit;
 
 // Issue 28 from the start: the licence, Settings' New user and the debug mode scene.
 [Collection("Server")]
-public class SettingsTests : IDisposable
+public class SettingsTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "settings-tests-" + Guid.NewGuid().ToString("N"));
-    Engine.Player _player = new Engine.Player(new StringWriter());
-
-    public SettingsTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-    }
-
-    public void Dispose()
-    {
-        StopPing();
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
-    // The ping listener of a reached City would outlive its scene.
-    static void StopPing()
-    {
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-    }
-
     static string Scene
     {
         get { return SceneManager.GetActiveScene().name; }

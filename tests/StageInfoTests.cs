@@ -1,10 +1,5 @@
-using System;
-using System.IO;
 using System.Linq;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
-using Server;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,36 +7,8 @@ using Xunit;
 
 // Issue 10: the army setup before a battle, for a campaign stage.
 [Collection("Server")]
-public class StageInfoTests : IDisposable
+public class StageInfoTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "stageinfo-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public StageInfoTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     static int Units(string chars, string name)
     {
         GameObject node = Engine.Player.Find(chars);
@@ -57,12 +24,7 @@ public class StageInfoTests : IDisposable
     public void ACampaignStageLaysOutBothArmiesAndRefusesACardOverTheSizeLimit()
     {
         // A new player reaches the City: level 1 (army size 30), attack deck 1 of 20 swordsmen.
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
 
         // Stage 0-1 of the campaign map confirmed.
         _player.Run("click CityLayer/ButtonCampaign");

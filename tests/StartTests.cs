@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using BRIVETO.PlayFab;
 using Engine;
 using Firebase.Database;
 using Server;
@@ -9,43 +6,14 @@ using Xunit;
 
 // Issue 6: the start, from the Loading scene through the licence to the City.
 [Collection("Server")]
-public class StartTests : IDisposable
+public class StartTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "start-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public StartTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of a reached City would outlive this test (database listeners are not
-        // the engine's to reset), so it is taken off here.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     static string Scene
     {
         get { return SceneManager.GetActiveScene().name; }
     }
 
-    void ReachCity()
+    protected override void ReachCity()
     {
         _player.Start(null);
         _player.Run("wait 3");

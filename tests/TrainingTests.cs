@@ -1,53 +1,15 @@
-using System;
-using System.IO;
-using BRIVETO.PlayFab;
 using Engine;
-using Firebase.Database;
-using Server;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 // Issue 16: the training camp, from the City's button to a won mission's crowns.
 [Collection("Server")]
-public class TrainingTests : IDisposable
+public class TrainingTests : GameTest
 {
-    readonly string _folder = Path.Combine(Path.GetTempPath(), "training-tests-" + Guid.NewGuid().ToString("N"));
-    readonly Engine.Player _player;
-
-    public TrainingTests()
-    {
-        Runtime.DataDir = _folder;
-        Runtime.Reset();
-        GameServer.Open(Path.Combine(_folder, "server"));
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        _player = new Engine.Player(new StringWriter());
-    }
-
-    public void Dispose()
-    {
-        // The ping listener of the reached City would outlive this test.
-        if (LoadingEffect.Default != null && Player.Default.PlayerId != null)
-        {
-            var handler = (EventHandler<ValueChangedEventArgs>)Delegate.CreateDelegate(typeof(EventHandler<ValueChangedEventArgs>), LoadingEffect.Default, "OnDeviceChanged");
-            FirebaseDatabase.DefaultInstance.RootReference.Child("Ping").Child(Player.Default.PlayerId).Child("DeviceId").ValueChanged -= handler;
-        }
-        PlayFabClient.ClearCommand();
-        Player.ClearDefaultData();
-        Runtime.Reset();
-        Runtime.DataDir = null;
-        Directory.Delete(_folder, true);
-    }
-
     [Fact]
     public void APickedMissionFillsTheTrainingBattleAndAWinStoresItsCrowns()
     {
-        _player.Start(null);
-        _player.Run("wait 3");
-        _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
-        _player.Run("click PopupNode/Popup_EULA*/ButtonAgree");
-        _player.Run("wait 3");
-        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        ReachCity();
 
         // The first mission of the first page: 10 swordsmen against the mission's own army.
         _player.Run("click CityLayer/ButtonTrainingCamp");
