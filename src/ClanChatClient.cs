@@ -3,60 +3,28 @@
  * there, old and new, arrives as a ChildAdded, is kept in Messages in the order of arrival and is
  * passed to the listeners. SendMessage writes a message of the local player into the room.
  */
-using System;
 using System.Collections.Generic;
 using BRIVETO.Chat;
 using BRIVETO.Json;
 using BRIVETO.PlayFab;
-using Firebase.Database;
 using UnityEngine.Events;
 
-public class ClanChatClient : ClanRoomClient
+public class ClanChatClient : ClanItemRoomClient
 {
-    private class OnMessageAdded : UnityEvent<ChatItemData> { }
-
-    private DatabaseReference _roomRef;
-    private OnMessageAdded _onMessageAdded = new OnMessageAdded();
-
-    public ClanChatClient(ClanManager clanManager) : base(clanManager)
+    public ClanChatClient(ClanManager clanManager) : base(clanManager, "Chat")
     {
-        Messages = new List<ChatItemData>();
     }
 
-    public List<ChatItemData> Messages { get; private set; }
+    public List<ChatItemData> Messages { get { return Items; } }
 
     public void AddMessageListener(UnityAction<ChatItemData> listener)
     {
-        _onMessageAdded.AddListener(listener);
+        _onItemAdded.AddListener(listener);
     }
 
     public void RemoveMessageListener(UnityAction<ChatItemData> listener)
     {
-        _onMessageAdded.RemoveListener(listener);
-    }
-
-    public override void Join(string roomId, Action<bool> callback)
-    {
-        RoomJoined = true;
-        RoomId = roomId;
-        Messages.Clear();
-        _roomRef = FirebaseManager.Instance.DatabaseRoot.Child("Clans").Child("Chat").Child(roomId);
-        _roomRef.ChildAdded += OnChildAdded;
-        if (callback != null)
-        {
-            callback(true);
-        }
-    }
-
-    public override void Leave()
-    {
-        if (_roomRef != null)
-        {
-            _roomRef.ChildAdded -= OnChildAdded;
-            _roomRef = null;
-        }
-        Messages.Clear();
-        base.Leave();
+        _onItemAdded.RemoveListener(listener);
     }
 
     public void SendMessage(string text)
@@ -80,12 +48,5 @@ public class ClanChatClient : ClanRoomClient
             }
         };
         _roomRef.Push().SetRawJsonValueAsync(JsonWriter.Serialize(message));
-    }
-
-    private void OnChildAdded(object sender, ChildChangedEventArgs e)
-    {
-        ChatItemData item = ChatItemDataCreator.Create(e.Snapshot.GetRawJsonValue(), e.Snapshot.Key);
-        Messages.Add(item);
-        _onMessageAdded.Invoke(item);
     }
 }

@@ -13,52 +13,22 @@ using BRIVETO.PlayFab;
 using Firebase.Database;
 using UnityEngine.Events;
 
-public class ClanDonationClient : ClanRoomClient
+public class ClanDonationClient : ClanItemRoomClient
 {
-    private class OnRequestAdded : UnityEvent<ChatItemData> { }
-
-    private DatabaseReference _roomRef;
-    private OnRequestAdded _onRequestAdded = new OnRequestAdded();
-
-    public ClanDonationClient(ClanManager clanManager) : base(clanManager)
+    public ClanDonationClient(ClanManager clanManager) : base(clanManager, "CardRequest")
     {
-        Requests = new List<ChatItemData>();
     }
 
-    public List<ChatItemData> Requests { get; private set; }
+    public List<ChatItemData> Requests { get { return Items; } }
 
     public void AddRequestListener(UnityAction<ChatItemData> listener)
     {
-        _onRequestAdded.AddListener(listener);
+        _onItemAdded.AddListener(listener);
     }
 
     public void RemoveRequestListener(UnityAction<ChatItemData> listener)
     {
-        _onRequestAdded.RemoveListener(listener);
-    }
-
-    public override void Join(string roomId, Action<bool> callback)
-    {
-        RoomJoined = true;
-        RoomId = roomId;
-        Requests.Clear();
-        _roomRef = FirebaseManager.Instance.DatabaseRoot.Child("Clans").Child("CardRequest").Child(roomId);
-        _roomRef.ChildAdded += OnChildAdded;
-        if (callback != null)
-        {
-            callback(true);
-        }
-    }
-
-    public override void Leave()
-    {
-        if (_roomRef != null)
-        {
-            _roomRef.ChildAdded -= OnChildAdded;
-            _roomRef = null;
-        }
-        Requests.Clear();
-        base.Leave();
+        _onItemAdded.RemoveListener(listener);
     }
 
     /// <summary>
@@ -116,12 +86,5 @@ public class ClanDonationClient : ClanRoomClient
         Player.Default.FirebaseProfile.DailyDonated++;
 
         callback(new DonationInfo(donationRef.Key, date, playerId));
-    }
-
-    private void OnChildAdded(object sender, ChildChangedEventArgs e)
-    {
-        ChatItemData item = ChatItemDataCreator.Create(e.Snapshot.GetRawJsonValue(), e.Snapshot.Key);
-        Requests.Add(item);
-        _onRequestAdded.Invoke(item);
     }
 }
