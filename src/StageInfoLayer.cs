@@ -331,6 +331,47 @@ public class StageInfoLayer : Layer {
         _cardBar.Player_LoadArmy (armyData, OnCardAmountChanged);
         _cardBar.Player_ShowCards (true);
     }
+
+    /// <summary>
+    /// Selects a copy of army, since selecting clears its troop counts, then gives each troop card
+    /// the unit count army was saved with.
+    /// </summary>
+    protected void LoadPlayerArmy (ArmyData_Server army) {
+        OnPlayerArmySelected (new ArmyData_Server ((IArmyData)army));
+        CharData_Server[] troops = { army.Inf, army.Skr, army.Cav };
+        for (int i = 0; i < troops.Length; i++) {
+            CardBattle card = troops[i] != null && !troops[i].IsEmpty () ? _cardBar.Player_GetCard (troops[i].CharId) : null;
+            if (card != null) {
+                card.SetTroopCount (troops[i].Quantity);
+            }
+        }
+        NotifyUnitChanged ();
+    }
+
+    /// <summary>
+    /// Copies the enemy army of the battle data manager into _enemyArmyData, a general counting
+    /// as one, shows its cards and lays its units out.
+    /// </summary>
+    protected void LoadEnemyArmyPreview () {
+        ArmyData_Battle armyData = _battleDataMan.GetArmyData (Team.Enemy);
+        _cardBar.Enemy_LoadArmy (armyData);
+
+        _enemyArmyData.charDatas.Clear ();
+        for (int i = 0; i < armyData.charDatas.Count; i++) {
+            CharData_Battle charData = armyData.charDatas[i];
+            int amount = charData._charType == CharType.General ? 1 : charData._quantity;
+            int addedQuantity = 0;
+            GameUtils.UpdateBattleHero (charData._charId, charData._charType, charData._charClass, charData._level, amount, ref _enemyArmyData.charDatas, ref addedQuantity);
+        }
+
+        CharData_Battle advisorData = armyData.advisorData;
+        SetAdvisor (Team.Enemy, advisorData != null ? advisorData._charId : string.Empty, advisorData != null ? advisorData._level : 0);
+
+        ArmyPreview enemyArmy = _battle.GetArmyByTeam (Team.Enemy);
+        for (int i = 0; i < _enemyArmyData.charDatas.Count; i++) {
+            GameUtils.AddBattlePreviewChar (_enemyArmyData.charDatas[i], enemyArmy);
+        }
+    }
     #endregion
 
     // ===================================================================== //

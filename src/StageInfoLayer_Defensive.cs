@@ -21,14 +21,7 @@ public class StageInfoLayer_Defensive : StageInfoLayer
     {
         base.OnStart();
 
-        ArmyData_Server army = Player.Default.GetArmySetup(KEYS.ARMY.DEF);
-
-        // The screen works on a copy, since selecting an army clears its troop counts.
-        OnPlayerArmySelected(new ArmyData_Server((IArmyData)army));
-        SetTroopCount(army.Inf);
-        SetTroopCount(army.Skr);
-        SetTroopCount(army.Cav);
-        NotifyUnitChanged();
+        LoadPlayerArmy(Player.Default.GetArmySetup(KEYS.ARMY.DEF));
     }
     #endregion
 
@@ -63,22 +56,6 @@ public class StageInfoLayer_Defensive : StageInfoLayer
         _cardBar.SetCardOverSize(_charSizeQuantity >= _charSizeTotal);
         _btnSave.interactable = _charSizeQuantity > 0;
         _txtPlayerUnit.text = _charSizeQuantity + "/" + _charSizeTotal;
-    }
-    #endregion
-
-    // ===================================================================== //
-    #region HELPER METHODS
-
-    private void SetTroopCount(CharData_Server charData)
-    {
-        if (charData != null && !charData.IsEmpty())
-        {
-            CardBattle card = _cardBar.Player_GetCard(charData.CharId);
-            if (card != null)
-            {
-                card.SetTroopCount(charData.Quantity);
-            }
-        }
     }
     #endregion
 }

@@ -39,7 +39,7 @@ public class StageInfoLayer_Offensive : StageInfoLayer
         }
         else
         {
-            LoadEnemyArmy();
+            LoadEnemyArmyPreview();
         }
 
         _deckSelectionUI.SetAutoDestroy(false);
@@ -129,26 +129,7 @@ public class StageInfoLayer_Offensive : StageInfoLayer
         _charSizeQuantity = 0;
 
         _currentDeckId = deckId;
-        ArmyData_Server deck = Player.Default.GetArmySetup(deckId);
-
-        // The screen works on a copy, since selecting an army clears its troop counts.
-        OnPlayerArmySelected(new ArmyData_Server((IArmyData)deck));
-        SetTroopCount(deck.Inf);
-        SetTroopCount(deck.Skr);
-        SetTroopCount(deck.Cav);
-        NotifyUnitChanged();
-    }
-
-    private void SetTroopCount(CharData_Server charData)
-    {
-        if (charData != null && !charData.IsEmpty())
-        {
-            CardBattle card = _cardBar.Player_GetCard(charData.CharId);
-            if (card != null)
-            {
-                card.SetTroopCount(charData.Quantity);
-            }
-        }
+        LoadPlayerArmy(Player.Default.GetArmySetup(deckId));
     }
 
     private List<DeckModel> GetDeckModels()
@@ -192,35 +173,7 @@ public class StageInfoLayer_Offensive : StageInfoLayer
         _raidRewardHud.gameObject.SetActive(true);
         _raidRewardHud.SetBattleType(BattleType.Arena);
         _raidRewardHud.UpdateUI(scoutData);
-        LoadEnemyArmy();
-    }
-
-    /// <summary>
-    /// Copies the enemy army of the battle data manager into _enemyArmyData, a general counting
-    /// as one, shows its cards and lays its units out.
-    /// </summary>
-    private void LoadEnemyArmy()
-    {
-        ArmyData_Battle armyData = _battleDataMan.GetArmyData(Team.Enemy);
-        _cardBar.Enemy_LoadArmy(armyData);
-
-        _enemyArmyData.charDatas.Clear();
-        for (int i = 0; i < armyData.charDatas.Count; i++)
-        {
-            CharData_Battle charData = armyData.charDatas[i];
-            int amount = charData._charType == CharType.General ? 1 : charData._quantity;
-            int addedQuantity = 0;
-            GameUtils.UpdateBattleHero(charData._charId, charData._charType, charData._charClass, charData._level, amount, ref _enemyArmyData.charDatas, ref addedQuantity);
-        }
-
-        CharData_Battle advisorData = armyData.advisorData;
-        SetAdvisor(Team.Enemy, advisorData != null ? advisorData._charId : string.Empty, advisorData != null ? advisorData._level : 0);
-
-        ArmyPreview enemyArmy = _battle.GetArmyByTeam(Team.Enemy);
-        for (int i = 0; i < _enemyArmyData.charDatas.Count; i++)
-        {
-            GameUtils.AddBattlePreviewChar(_enemyArmyData.charDatas[i], enemyArmy);
-        }
+        LoadEnemyArmyPreview();
     }
     #endregion
 }

@@ -27,14 +27,8 @@ public class StageInfoLayer_Training : StageInfoLayer
     {
         base.OnStart();
 
-        LoadEnemyArmy();
-
-        // The screen works on a copy, since selecting an army clears its troop counts.
-        OnPlayerArmySelected(new ArmyData_Server((IArmyData)_playerArmy));
-        SetTroopCount(_playerArmy.Inf);
-        SetTroopCount(_playerArmy.Skr);
-        SetTroopCount(_playerArmy.Cav);
-        NotifyUnitChanged();
+        LoadEnemyArmyPreview();
+        LoadPlayerArmy(_playerArmy);
     }
     #endregion
 
@@ -92,50 +86,6 @@ public class StageInfoLayer_Training : StageInfoLayer
         _cardBar.SetCardOverSize(_charSizeQuantity >= _charSizeTotal);
         _btnFight.interactable = _charSizeQuantity > 0;
         _txtPlayerUnit.text = _charSizeQuantity + "/" + _charSizeTotal;
-    }
-    #endregion
-
-    // ===================================================================== //
-    #region HELPER METHODS
-
-    private void SetTroopCount(CharData_Server charData)
-    {
-        if (charData != null && !charData.IsEmpty())
-        {
-            CardBattle card = _cardBar.Player_GetCard(charData.CharId);
-            if (card != null)
-            {
-                card.SetTroopCount(charData.Quantity);
-            }
-        }
-    }
-
-    /// <summary>
-    /// Copies the enemy army of the battle data manager into _enemyArmyData, a general counting
-    /// as one, shows its cards and lays its units out.
-    /// </summary>
-    private void LoadEnemyArmy()
-    {
-        ArmyData_Battle armyData = _battleDataMan.GetArmyData(Team.Enemy);
-        _cardBar.Enemy_LoadArmy(armyData);
-
-        _enemyArmyData.charDatas.Clear();
-        for (int i = 0; i < armyData.charDatas.Count; i++)
-        {
-            CharData_Battle charData = armyData.charDatas[i];
-            int amount = charData._charType == CharType.General ? 1 : charData._quantity;
-            int addedQuantity = 0;
-            GameUtils.UpdateBattleHero(charData._charId, charData._charType, charData._charClass, charData._level, amount, ref _enemyArmyData.charDatas, ref addedQuantity);
-        }
-
-        CharData_Battle advisorData = armyData.advisorData;
-        SetAdvisor(Team.Enemy, advisorData != null ? advisorData._charId : string.Empty, advisorData != null ? advisorData._level : 0);
-
-        ArmyPreview enemyArmy = _battle.GetArmyByTeam(Team.Enemy);
-        for (int i = 0; i < _enemyArmyData.charDatas.Count; i++)
-        {
-            GameUtils.AddBattlePreviewChar(_enemyArmyData.charDatas[i], enemyArmy);
-        }
     }
     #endregion
 }
