@@ -277,11 +277,6 @@ public class Battle : MonoBehaviour
         get { return GetPower(Team.Enemy); }
     }
 
-    public bool IsFinished
-    {
-        get { return _finished; }
-    }
-
     public BattleResultData BattleResultData
     {
         get { return _resultData; }

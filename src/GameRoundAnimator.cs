@@ -32,11 +32,6 @@ public class GameRoundAnimator : MonoBehaviour
         _animator = GetComponent<Animator>();
     }
 
-    public TurnOrder CurrentTurn
-    {
-        get { return _current; }
-    }
-
     public void SetAnimFinishListener(UnityAction listener)
     {
         _onAnimFinished.AddListener(listener);

@@ -90,11 +90,6 @@ public class Movement : MonoBehaviour
         set { _speed = value; }
     }
 
-    public MoveType CurrentMoveType
-    {
-        get { return _moveType; }
-    }
-
     public void SetOnMoveFinishListener(UnityAction<MoveType> listener)
     {
         _onMoveFinished.AddListener(listener);

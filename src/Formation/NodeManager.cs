@@ -114,12 +114,6 @@ namespace Formation
             }
         }
 
-        public List<Node> GetNodes(Team team, int groupId)
-        {
-            CellMatrix matrix = FindMatrix(team, groupId);
-            return matrix == null ? new List<Node>() : new List<Node>(matrix.Nodes);
-        }
-
         /// <summary>
         /// The node one row ahead in the same group whose columns take in this node's first
         /// column, or null for a node in its group's front row.

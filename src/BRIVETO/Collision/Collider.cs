@@ -26,11 +26,6 @@ namespace BRIVETO.Collision
         private bool _hasListener;
         private HashSet<Collider> _touching = new HashSet<Collider>();
 
-        public float Radius
-        {
-            get { return _radius; }
-        }
-
         public Vector2 Center
         {
             get
