@@ -121,28 +121,6 @@ namespace Engine
             _all.RemoveAll(c => c.Done);
         }
 
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine)
-        {
-            foreach (Coroutine co in _all)
-            {
-                if (co.Owner == owner && (co == coroutine || (routine != null && co.Routine == routine)))
-                {
-                    co.Done = true;
-                }
-            }
-        }
-
-        internal static void StopByName(MonoBehaviour owner, string name)
-        {
-            foreach (Coroutine co in _all)
-            {
-                if (co.Owner == owner && co.MethodName == name)
-                {
-                    co.Done = true;
-                }
-            }
-        }
-
         internal static void StopAll(MonoBehaviour owner)
         {
             foreach (Coroutine co in _all)
@@ -161,7 +139,7 @@ namespace Engine
         {
             public MonoBehaviour Owner;
             public string Method;
-            public float Due, Repeat;
+            public float Due;
             public bool Cancelled;
         }
 
@@ -169,25 +147,9 @@ namespace Engine
 
         internal static void Clear() { _all = new List<Entry>(); }
 
-        internal static void Add(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Add(MonoBehaviour owner, string method, float time)
         {
-            _all.Add(new Entry { Owner = owner, Method = method, Due = Time.time + time, Repeat = repeat });
-        }
-
-        internal static void Cancel(MonoBehaviour owner, string method)
-        {
-            foreach (Entry e in _all)
-            {
-                if (e.Owner == owner && (method == null || e.Method == method))
-                {
-                    e.Cancelled = true;
-                }
-            }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return _all.Exists(e => !e.Cancelled && e.Owner == owner && e.Method == method);
+            _all.Add(new Entry { Owner = owner, Method = method, Due = Time.time + time });
         }
 
         internal static void Run()
@@ -203,14 +165,7 @@ namespace Engine
                 {
                     continue;
                 }
-                if (e.Repeat > 0)
-                {
-                    e.Due += e.Repeat;
-                }
-                else
-                {
-                    e.Cancelled = true;
-                }
+                e.Cancelled = true;
                 Runtime.Call(e.Owner, Runtime.FindMethod(e.Owner.GetType(), e.Method, 0), null);
             }
             _all.RemoveAll(e => e.Cancelled);

@@ -19,14 +19,12 @@ namespace Engine
     internal sealed class SceneData
     {
         public string Name;
-        public int BuildIndex;
         public bool IsLoaded;
         public readonly List<GameObject> Roots = new List<GameObject>();
 
-        public SceneData(string name, int buildIndex, bool loaded)
+        public SceneData(string name, bool loaded)
         {
             Name = name;
-            BuildIndex = buildIndex;
             IsLoaded = loaded;
         }
     }
@@ -112,8 +110,8 @@ namespace Engine
             _components = new List<Component>();
             _destroyQueue = new List<KeyValuePair<UnityEngine.Object, float>>();
             _pendingScene = null;
-            ActiveScene = new SceneData("Untitled", -1, true);
-            DontDestroyScene = new SceneData("DontDestroyOnLoad", -1, true);
+            ActiveScene = new SceneData("Untitled", true);
+            DontDestroyScene = new SceneData("DontDestroyOnLoad", true);
         }
 
         // Runs the action on the frame loop's thread state: continuations it schedules (ContinueWith,
@@ -240,7 +238,7 @@ namespace Engine
             {
                 DestroyNow(root);
             }
-            SceneData scene = new SceneData(name, BuildScenes.IndexOf(name), false);
+            SceneData scene = new SceneData(name, false);
             ActiveScene = scene;
             List<GameObject> roots = Views.BuildScene(JToken.Parse(File.ReadAllText(file)), scene);
             foreach (GameObject root in roots)

@@ -15,7 +15,6 @@ namespace Facebook.Unity
     public interface IResult
     {
         string Error { get; }
-        string RawResult { get; }
         bool Cancelled { get; }
     }
 
@@ -26,9 +25,8 @@ namespace Facebook.Unity
 
     public class AccessToken
     {
-        public AccessToken(string tokenString, string userId, IEnumerable<string> permissions)
+        public AccessToken(string userId, IEnumerable<string> permissions)
         {
-            TokenString = tokenString;
             UserId = userId;
             Permissions = permissions;
         }
@@ -36,7 +34,6 @@ namespace Facebook.Unity
         // The token of the logged-in user; null while nobody is logged in.
         public static AccessToken CurrentAccessToken { get; }
 
-        public string TokenString { get; }
         public string UserId { get; }
         public IEnumerable<string> Permissions { get; }
     }
@@ -84,7 +81,6 @@ namespace Facebook.Unity
         private sealed class LoginResult : ILoginResult
         {
             public string Error { get { return null; } }
-            public string RawResult { get { return "{\"cancelled\":true}"; } }
             public bool Cancelled { get { return true; } }
             public AccessToken AccessToken { get { return null; } }
         }

@@ -40,11 +40,6 @@ namespace Firebase.Database
             }
         }
 
-        public long ChildrenCount
-        {
-            get { return Listeners.ChildrenOf(_value).Count; }
-        }
-
         public DataSnapshot Child(string path)
         {
             JToken node = _value;

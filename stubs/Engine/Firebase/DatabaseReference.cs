@@ -1,6 +1,5 @@
 // Stand-in for Firebase's Firebase.Database.DatabaseReference: writes apply to the game server
 // stand-in's tree at once; their tasks complete on a later frame.
-using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 
@@ -41,22 +40,6 @@ namespace Firebase.Database
         public Task SetRawJsonValueAsync(string jsonValue)
         {
             return Write(() => Listeners.Db.Set(Path, string.IsNullOrEmpty(jsonValue) ? null : JToken.Parse(jsonValue)));
-        }
-
-        // Each key is a path below this reference.
-        public Task UpdateChildrenAsync(IDictionary<string, object> update)
-        {
-            var values = new Dictionary<string, JToken>();
-            foreach (KeyValuePair<string, object> pair in update)
-            {
-                values[pair.Key] = ToToken(pair.Value);
-            }
-            return Write(() => Listeners.Db.Update(Path, values));
-        }
-
-        public Task RemoveValueAsync()
-        {
-            return Write(() => Listeners.Db.Set(Path, null));
         }
 
         static JToken ToToken(object value)

@@ -14,8 +14,7 @@ namespace Firebase.Database
         {
             Value,
             ChildAdded,
-            ChildChanged,
-            ChildRemoved
+            ChildChanged
         }
 
         class Listener
@@ -180,18 +179,6 @@ namespace Firebase.Database
                     before[child.Key] = child.Value;
                 }
                 var now = ChildrenOf(view);
-                if (listener.Kind == Kind.ChildRemoved)
-                {
-                    foreach (KeyValuePair<string, JToken> child in now)
-                    {
-                        before.Remove(child.Key);
-                    }
-                    foreach (KeyValuePair<string, JToken> child in before)
-                    {
-                        Raise(listener, new ChildChangedEventArgs(new DataSnapshot(child.Key, child.Value)));
-                    }
-                    continue;
-                }
                 foreach (KeyValuePair<string, JToken> child in now)
                 {
                     JToken old;

@@ -56,7 +56,6 @@ namespace UnityEngine.Purchasing
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension
@@ -77,31 +76,21 @@ namespace UnityEngine.Purchasing
         public ProductDefinition(string id, ProductType type)
         {
             this.id = id;
-            storeSpecificId = id;
             this.type = type;
         }
 
         public string id { get; }
-        public string storeSpecificId { get; }
         public ProductType type { get; }
     }
 
     public class ProductMetadata
     {
-        public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+        public ProductMetadata(string priceString)
         {
             localizedPriceString = priceString;
-            localizedTitle = title;
-            localizedDescription = description;
-            isoCurrencyCode = currencyCode;
-            this.localizedPrice = localizedPrice;
         }
 
         public string localizedPriceString { get; }
-        public string localizedTitle { get; }
-        public string localizedDescription { get; }
-        public string isoCurrencyCode { get; }
-        public decimal localizedPrice { get; }
     }
 
     public class Product
@@ -118,7 +107,6 @@ namespace UnityEngine.Purchasing
         public bool availableToPurchase { get; }
 
         // Nothing is ever bought, so there is never a receipt.
-        public bool hasReceipt { get { return false; } }
         public string receipt { get { return null; } }
         public string transactionID { get { return null; } }
     }
@@ -201,12 +189,12 @@ namespace UnityEngine.Purchasing
                 {
                     decimal price = item.Value<decimal?>("price") ?? 0;
                     string priceString = "$" + price.ToString("0.00", CultureInfo.InvariantCulture);
-                    var metadata = new ProductMetadata(priceString, item.Value<string>("title") ?? definition.id, item.Value<string>("description") ?? "", "USD", price);
+                    var metadata = new ProductMetadata(priceString);
                     products.Add(new Product(definition, metadata, true));
                 }
                 else
                 {
-                    products.Add(new Product(definition, new ProductMetadata("", "", "", "", 0), false));
+                    products.Add(new Product(definition, new ProductMetadata(""), false));
                 }
             }
             MainThread.Post(() =>
@@ -266,10 +254,6 @@ namespace UnityEngine.Purchasing
             public void InitiatePurchase(string productId)
             {
                 InitiatePurchase(products.WithID(productId));
-            }
-
-            public void ConfirmPendingPurchase(Product product)
-            {
             }
         }
 

@@ -42,43 +42,6 @@ namespace Spine
             return entry;
         }
 
-        // Queues the animation after the track's last one; a delay of 0 or less starts it when the
-        // last one completes (plus the delay).
-        public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
-        {
-            var entry = new TrackEntry(trackIndex, FindAnimation(animationName), loop);
-            TrackEntry last = GetCurrent(trackIndex);
-            if (last == null)
-            {
-                entry.Delay = Math.Max(delay, 0);
-                SetCurrent(trackIndex, entry);
-                return entry;
-            }
-            while (last.Next != null)
-            {
-                last = last.Next;
-            }
-            last.Next = entry;
-            if (delay <= 0)
-            {
-                float duration = last.Animation.Duration;
-                if (duration <= 0)
-                {
-                    delay = last.TrackTime;
-                }
-                else if (last.Loop)
-                {
-                    delay += duration * (1 + (int)(last.TrackTime / duration));
-                }
-                else
-                {
-                    delay += Math.Max(duration, last.TrackTime);
-                }
-            }
-            entry.Delay = delay;
-            return entry;
-        }
-
         public TrackEntry GetCurrent(int trackIndex)
         {
             return trackIndex < _tracks.Count ? _tracks[trackIndex] : null;
@@ -92,16 +55,7 @@ namespace Spine
                 return;
             }
             _tracks[trackIndex] = null;
-            current.Next = null;
             current.RaiseEnd(this);
-        }
-
-        public void ClearTracks()
-        {
-            for (int i = 0; i < _tracks.Count; i++)
-            {
-                ClearTrack(i);
-            }
         }
 
         // Moves every track on by delta seconds.
@@ -120,32 +74,11 @@ namespace Spine
 
         private void Advance(TrackEntry entry, float delta)
         {
-            if (entry.Delay > 0 && entry.TrackTime == 0)
-            {
-                entry.Delay -= delta;
-                if (entry.Delay > 0)
-                {
-                    return;
-                }
-                delta = -entry.Delay;
-                entry.Delay = 0;
-            }
             float from = entry.TrackTime;
             float to = from + delta;
             entry.TrackTime = to;
             RaiseEvents(entry, entry.Started ? from : -1, to);
             entry.Started = true;
-            TrackEntry next = entry.Next;
-            if (next != null && to >= next.Delay && IsCurrent(entry))
-            {
-                float left = to - next.Delay;
-                next.Delay = 0;
-                entry.Next = null;
-                _tracks[entry.TrackIndex] = next;
-                entry.RaiseEnd(this);
-                next.RaiseStart(this);
-                Advance(next, left);
-            }
         }
 
         // Raises the events and completions that fall in (from, to] of the entry's track time.
@@ -241,10 +174,8 @@ namespace Spine
         public int TrackIndex { get; }
         public Animation Animation { get; }
         public bool Loop { get; set; }
-        public float Delay { get; set; }
         public float TrackTime { get; set; }
         public float TimeScale { get; set; } = 1f;
-        public TrackEntry Next { get; internal set; }
 
         public bool IsComplete
         {

@@ -1,5 +1,5 @@
-// Stand-in for Spine's runtime data: SkeletonData, Animation, EventData, Event and Skeleton. An
-// animation here is a name, a duration and its timed events; bones and attachments are not kept.
+// Stand-in for Spine's runtime data: SkeletonData, Animation, EventData and Event. An animation
+// here is a name, a duration and its timed events; bones and attachments are not kept.
 using System.Collections.Generic;
 
 namespace Spine
@@ -73,31 +73,6 @@ namespace Spine
         public override string ToString()
         {
             return Data.Name;
-        }
-    }
-
-    public class Skeleton
-    {
-        private string _skinName;
-
-        public Skeleton(SkeletonData data)
-        {
-            Data = data;
-        }
-
-        public SkeletonData Data { get; }
-
-        public void SetSkin(string skinName)
-        {
-            _skinName = skinName;
-        }
-
-        public void SetToSetupPose()
-        {
-        }
-
-        public void SetSlotsToSetupPose()
-        {
         }
     }
 }

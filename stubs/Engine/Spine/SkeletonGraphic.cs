@@ -14,7 +14,6 @@ namespace Spine.Unity
         public bool freeze;
 
         private Color _color = new Color(1, 1, 1, 1);
-        private Skeleton _skeleton;
         private AnimationState _state;
 
         public Color color
@@ -28,15 +27,6 @@ namespace Spine.Unity
             get { return skeletonDataAsset; }
         }
 
-        public Skeleton Skeleton
-        {
-            get
-            {
-                Initialize(false);
-                return _skeleton;
-            }
-        }
-
         public AnimationState AnimationState
         {
             get
@@ -46,8 +36,8 @@ namespace Spine.Unity
             }
         }
 
-        // Builds the skeleton and a fresh AnimationState from skeletonDataAsset (when overwrite or
-        // not built yet), then starts startingAnimation if it names one.
+        // Builds a fresh AnimationState from skeletonDataAsset (when overwrite or not built yet),
+        // then starts startingAnimation if it names one.
         public void Initialize(bool overwrite)
         {
             if (_state != null && !overwrite)
@@ -55,11 +45,6 @@ namespace Spine.Unity
                 return;
             }
             SkeletonData data = skeletonDataAsset != null ? skeletonDataAsset.GetSkeletonData(false) : null;
-            _skeleton = new Skeleton(data);
-            if (!string.IsNullOrEmpty(initialSkinName))
-            {
-                _skeleton.SetSkin(initialSkinName);
-            }
             _state = new AnimationState(data);
             if (!string.IsNullOrEmpty(startingAnimation))
             {

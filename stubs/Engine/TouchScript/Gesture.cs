@@ -1,5 +1,5 @@
 // Stand-in for TouchScript's Gesture and GestureStateChangeEventArgs. There is no touch input
-// here: the player raises gestures through the Raise* methods of each gesture type.
+// here: the player raises each gesture type's event (Pressed, Released) itself.
 using System;
 using UnityEngine;
 
@@ -68,27 +68,10 @@ namespace TouchScript.Gestures
     public class PressGesture : Gesture
     {
         public event EventHandler<EventArgs> Pressed;
-
-        // Player hook: a pointer goes down on the object (recognized, Pressed raised, back to Idle).
-        public void RaisePressed()
-        {
-            SetState(GestureState.Recognized);
-            Pressed?.Invoke(this, EventArgs.Empty);
-            SetState(GestureState.Idle);
-        }
     }
 
     public class ReleaseGesture : Gesture
     {
         public event EventHandler<EventArgs> Released;
-
-        // Player hook: the pointer that pressed the object goes up (recognized, Released raised,
-        // back to Idle).
-        public void RaiseReleased()
-        {
-            SetState(GestureState.Recognized);
-            Released?.Invoke(this, EventArgs.Empty);
-            SetState(GestureState.Idle);
-        }
     }
 }

@@ -96,7 +96,6 @@ namespace UnityEngine
         internal bool Loop;
 
         public int shortNameHash { get { return Name == null ? 0 : Animator.StringToHash(Name); } }
-        public int fullPathHash { get { return Name == null ? 0 : Animator.StringToHash("Base Layer." + Name); } }
         public float length { get { return Length; } }
         public float normalizedTime { get { return Normalized; } }
         public float speed { get { return Speed; } }
@@ -108,7 +107,6 @@ namespace UnityEngine
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
@@ -298,14 +296,6 @@ namespace UnityEngine
                 return;
             }
             AnimatorStateInfo info = Info(state);
-            foreach (StateMachineBehaviour b in Behaviours()[state])
-            {
-                Runtime.Guard(() => b.OnStateUpdate(this, info, 0));
-            }
-            if (_state != state)
-            {
-                return;
-            }
             foreach (RuntimeAnimatorController.Transition t in _controller.AnyState.Where(t => t.To != state.Name).Concat(state.Transitions))
             {
                 if (Holds(t, info.normalizedTime))

@@ -78,24 +78,11 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = Runtime.FindMethod(GetType(), methodName, 0);
-            Coroutine co = m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
-            if (co != null)
-            {
-                co.MethodName = methodName;
-            }
-            return co;
+            return m == null ? null : StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
 
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine, null); }
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, null, routine); }
-        public void StopCoroutine(string methodName) { Coroutines.StopByName(this, methodName); }
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
 
-        public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Invokes.Add(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Invokes.Cancel(this, null); }
-        public void CancelInvoke(string methodName) { Invokes.Cancel(this, methodName); }
-        public bool IsInvoking(string methodName) { return Invokes.IsInvoking(this, methodName); }
-        public static void print(object message) { Debug.Log(message); }
+        public void Invoke(string methodName, float time) { Invokes.Add(this, methodName, time); }
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> _pressed = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> _frame = new HashSet<KeyCode>();
 
-        public static bool GetKey(KeyCode key) { return _frame.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return _frame.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return _frame.Contains(key); }
 
         internal static void Press(KeyCode key) { _pressed.Add(key); }

@@ -39,7 +39,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) { Runtime.Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { Runtime.Destroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { Runtime.DestroyNow(obj); }
 
         // Moves a root object to the scene that outlives scene loads.
         public static void DontDestroyOnLoad(Object target)
@@ -87,8 +86,6 @@ namespace UnityEngine
             }
             return found.ToArray();
         }
-
-        public int GetInstanceID() { return _id; }
 
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
 

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        private static System.Random _generator = new System.Random(SeedFromEnvironment());
+        private static readonly System.Random _generator = new System.Random(SeedFromEnvironment());
 
         // A number from 0 to 1.
         public static float value { get { return (float)_generator.NextDouble(); } }
@@ -20,12 +20,6 @@ namespace UnityEngine
                 double radius = Math.Sqrt(_generator.NextDouble());
                 return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
             }
-        }
-
-        // Starts the sequence again from the seed; the player calls it so that each run repeats.
-        public static void InitState(int seed)
-        {
-            _generator = new System.Random(seed);
         }
 
         // A float from min to max, both included.

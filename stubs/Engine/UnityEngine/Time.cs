@@ -9,7 +9,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; set; }
         public static float fixedUnscaledDeltaTime { get { return FrameSeconds; } }
         public static float time { get; set; }
-        public static float unscaledTime { get; set; }
         public static float realtimeSinceStartup { get; set; }
         public static int frameCount { get; set; }
         public static float timeScale { get; set; } = 1f;
@@ -21,13 +20,12 @@ namespace UnityEngine
             unscaledDeltaTime = FrameSeconds;
             deltaTime = FrameSeconds * timeScale;
             time += deltaTime;
-            unscaledTime += FrameSeconds;
             realtimeSinceStartup += FrameSeconds;
         }
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = 0f;
+            deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0f;
             frameCount = 0;
             timeScale = 1f;
         }

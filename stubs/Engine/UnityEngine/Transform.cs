@@ -145,8 +145,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() { return _parent == null ? 0 : _parent._children.IndexOf(this); }
-
         public void SetSiblingIndex(int index)
         {
             if (_parent == null)
@@ -157,7 +155,6 @@ namespace UnityEngine
             _parent._children.Insert(Math.Max(0, Math.Min(index, _parent._children.Count)), this);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }

@@ -9,11 +9,6 @@ namespace UnityEngine.Events
     {
         private readonly List<Delegate> _calls = new List<Delegate>();
 
-        public void RemoveAllListeners()
-        {
-            _calls.Clear();
-        }
-
         protected void AddCall(Delegate call)
         {
             if (call != null)

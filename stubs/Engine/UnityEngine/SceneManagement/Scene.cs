@@ -14,9 +14,7 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return _data?.Name; } set { if (_data != null) _data.Name = value; } }
         public bool isLoaded { get { return _data != null && _data.IsLoaded; } set { if (_data != null) _data.IsLoaded = value; } }
-        public int buildIndex { get { return _data == null ? -1 : _data.BuildIndex; } set { if (_data != null) _data.BuildIndex = value; } }
 
-        public bool IsValid() { return _data != null; }
         public GameObject[] GetRootGameObjects() { return _data == null ? new GameObject[0] : _data.Roots.ToArray(); }
     }
 
