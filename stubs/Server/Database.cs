@@ -57,22 +57,6 @@ namespace Server
             Changed?.Invoke(path ?? string.Empty);
         }
 
-        // Each key is a path below path, as Firebase's update does.
-        public void Update(string path, IDictionary<string, JToken> values)
-        {
-            string[] parts = Split(path);
-            lock (_gate)
-            {
-                foreach (KeyValuePair<string, JToken> pair in values)
-                {
-                    var full = new List<string>(parts);
-                    full.AddRange(Split(pair.Key));
-                    Write(full.ToArray(), pair.Value);
-                }
-            }
-            Changed?.Invoke(path ?? string.Empty);
-        }
-
         // A new child key that sorts after every earlier one: 8 characters of time, 12 of a count.
         public string PushKey()
         {
