@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using BRIVETO.Data;
+using BRIVETO.Localization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,7 +29,7 @@ public class Popup_BattleEvent : Popup
             var item = Instantiate(_itemTemplate, _content, false);
             item.name = model._id;
             item.SetActive(true);
-            item.transform.Find("Name").GetComponent<TextMeshProUGUI>().text = model._id.ToLower();
+            item.transform.Find("Name").GetComponent<TextMeshProUGUI>().text = Translator.Default.GetTranslation(model._id.ToLower());
             item.transform.Find("Score").GetComponent<TextMeshProUGUI>().text = string.Empty + model._score;
             var txtDate = item.transform.Find("Date").GetComponent<TextMeshProUGUI>();
             txtDate.gameObject.SetActive(!model._unlock);
