@@ -142,13 +142,33 @@ public class Sidebar_Chat : Sidebar
 
     private void OnClanJoined(string clanId)
     {
+        if (Released())
+        {
+            return;
+        }
         Unbind();
         Bind();
     }
 
     private void OnClanLeaved()
     {
-        Unbind();
+        if (!Released())
+        {
+            Unbind();
+        }
+    }
+
+    // A sidebar never shown gets no OnDestroy, so once its scene has ended it lets go of the clan
+    // here; its list went with the scene (emptying it looped, as a destroyed child keeps its parent).
+    private bool Released()
+    {
+        if (this != null)
+        {
+            return false;
+        }
+        _clanManager.RemoveClanJoinedListener(OnClanJoined);
+        _clanManager.RemoveClanLeavedListener(OnClanLeaved);
+        return true;
     }
 
     private void OnShown()

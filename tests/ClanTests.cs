@@ -46,6 +46,22 @@ public class ClanTests : GameTest
         Assert.Equal(string.Empty, Player.Default.Profile.ClanId);
     }
 
+    // The City's chat sidebar, never shown, kept the joined listener past its scene: the debug
+    // mode's restart as a clan's member looped emptying its destroyed list.
+    [Fact]
+    public void AfterJoiningAClanTheDebugModeRestartReachesTheCityInTheClan()
+    {
+        ReachCity();
+        SetGlory(1000);
+        ClanAction.Join(Wolves);
+        _player.Run("wait 1");
+        _player.Run("scene DebugMode");
+        _player.Run("click DebugModeLayer/ButtonSaveReload");
+        _player.Run("wait 3");
+        Assert.Equal("City", SceneManager.GetActiveScene().name);
+        Assert.Equal(Wolves, DataManagement.Instance.ClanManager.ClanId);
+    }
+
     [Fact]
     public void DonatingOneCardToASeededRequestAddsADonationTakesTheCardAndGivesTheReward()
     {
