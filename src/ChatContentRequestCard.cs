@@ -160,7 +160,7 @@ public class ChatContentRequestCard : ChatContent
         CardAsset card = CardAsset.Load(_cardId);
     
         int memberDonateCount = 0;
-        // Per-member cap on this request: 5 donations for Mercenary cards and 1 otherwise, so a
+        // Per-member cap on this request: 5 donations for Common cards and 1 otherwise, so a
         // second donation to a normal card returns ReachLimit.
         int mertcCapTier = card.Rarity == CardRarity.Common ? 5 : 1;
         foreach (var backer in _donations.Values)

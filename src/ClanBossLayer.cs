@@ -50,7 +50,7 @@ public class ClanBossLayer : Layer
         _txtTimeLeft.gameObject.SetActive(false);
 
         GameEventData data = GameEventManager.Instance.GetEventData(GameEventType.ClanBossBattle);
-        // A missing event is treated like one that is only created, so the coming-soon phrase is
+        // A missing event is treated like one that is still waiting, so the coming-soon phrase is
         // shown.
         if (data == null || data.Status == GameEventStatus.Waiting)
         {

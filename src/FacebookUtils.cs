@@ -45,6 +45,8 @@ public class FacebookUtils
 		{
 			FB.ActivateApp();
 		}
+
+        Log_ActiveApp();
 	}
 
 	private static void OnHideUnity(bool isGameShown)

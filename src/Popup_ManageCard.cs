@@ -306,13 +306,15 @@ public class Popup_ManageCard : Popup
 
     /// <summary>
     /// A slot with no Data gives null, leaving that army position empty; otherwise the slot's data
-    /// is copied into a new CharData_Server.
+    /// is copied into a new CharData_Server, which keeps the saved slot's troop count.
     /// </summary>
     private CharData_Server ConvertSlotToCharData(int index)
     {
         if (_equipedCards[index].Data != null)
         {
-            var charData = new CharData_Server();
+            var saved = Player.Default.GetArmySetup(_currentDeckId);
+            var kept = new[] { saved.Infantry, saved.Skirmisher, saved.Cavalry, saved.General, saved.Advisor }[index];
+            var charData = kept != null ? new CharData_Server(kept) : new CharData_Server();
             _equipedCards[index].Data.FillCharData(charData);
             return charData;
         }

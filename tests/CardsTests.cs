@@ -3,8 +3,8 @@ using Newtonsoft.Json.Linq;
 using Server;
 using Xunit;
 
-// Issue 17: the decks reached from the City: a listed card equipped into deck 1 and kept on close,
-// a card upgraded for its copies and gold.
+// Issue 17: the decks reached from the City: a listed card equipped into deck 1 and kept on close
+// with the troop counts, a card upgraded for its copies and gold.
 [Collection("Server")]
 public class CardsTests : GameTest
 {
@@ -34,6 +34,7 @@ public class CardsTests : GameTest
 
         ArmyData_Server army = Player.GetData<ArmyData_Server>(KEYS.ARMY.ATK_1);
         Assert.Equal("Troop.Inf.Swordsman", army.Inf.CharId);
+        Assert.Equal(20, army.Inf.Qty);
         Assert.Equal("Troop.Skr.Archer", army.Skr.CharId);
         JToken stored = GameServer.Current.FindById(Player.Default.PlayerId).GetRecord(KEYS.ARMY.ATK_1);
         Assert.Equal("Troop.Skr.Archer", (string)stored["Skr"]["Id"]);
