@@ -48,6 +48,7 @@ public class DebugModeLayer : Layer {
 
         // The login field is only overwritten when a name is stored; otherwise it keeps its
         // current text.
+        DataCache.SetMasterKey(NetworkConfigs.ProfileId);
         string userName = DataCache.GetString("PlayFab.Username", string.Empty);
         if(!string.IsNullOrEmpty(userName)){
             _txtLoginField.text = userName;

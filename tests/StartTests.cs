@@ -50,11 +50,11 @@ public class StartTests : GameTest
     public void ALostConnectionSendsTheGameToLoadingKickedAndRetryStartsAgain()
     {
         _player.Start(null);
-        UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.NotReachable;
+        _player.Run("net off");
         _player.Run("wait 3");
         Assert.Equal("LoadingKicked", Scene);
 
-        UnityEngine.Application.internetReachability = UnityEngine.NetworkReachability.ReachableViaLocalAreaNetwork;
+        _player.Run("net on");
         _player.Run("click LoadingKickedController/ButtonRetry");
         Assert.Equal("Loading", Scene);
     }

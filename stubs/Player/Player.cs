@@ -6,14 +6,22 @@
 //                   Pressed/Released/Tapped events
 //   click PATH.M    calls the method M (no arguments) of a component of the object, as the editor
 //                   calls an Odin [Button] (or OnValidate after an inspector edit)
-//   type PATH TEXT  set the text of an InputField-like component, raising onValueChanged and onEndEdit
+//   type PATH TEXT  set the text of an InputField-like component, raising onValueChanged and onEndEdit;
+//                   on a Dropdown, choose the option with that text
 //   key NAME        press a key (KeyCode name) for one frame
 //   scene NAME      load a scene
-//   show            the active objects as an indented tree, with texts, buttons and toggles
+//   show            the active objects as an indented tree, with texts, buttons, toggles and dropdowns
+//   inspect PATH    the object's components with their serialized and [ShowInInspector] members, as
+//                   the editor's inspector shows them
+//   set PATH.M V    an inspector edit: the member M (a.b for a member of a member) of a component of
+//                   the object gets the value V (JSON, or plain text), then the component's OnValidate
+//   net off|on      the device loses or regains its network connection
+//   db PATH JSON    another device writes the JSON value at PATH of the realtime database
 //   log             the Debug messages so far
 //   quit            stop
-// click, type, key and scene run one frame after, so the game reacts. PATH goes from a root object
-// ("CityLayer/ButtonShop"); a part ending in * matches any name starting with what comes before it.
+// click, type, key, scene, set, net and db run one frame after, so the game reacts. PATH goes from a
+// root object ("CityLayer/ButtonShop"); a part ending in * matches any name starting with what comes
+// before it, and a part NAME#N the N-th active one of that name (1-based).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -21,6 +29,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Engine
@@ -87,6 +96,10 @@ namespace Engine
                     case "key": Runtime.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg, true)); Runtime.Frame(); break;
                     case "scene": Runtime.LoadScene(arg); Runtime.Frame(); break;
                     case "show": Show(); break;
+                    case "inspect": Act(command.Trim().Substring(parts[0].Length).Trim(), Inspect, false); break;
+                    case "set": SetMember(arg, parts.Length > 2 ? parts[2] : string.Empty); break;
+                    case "net": Application.internetReachability = arg == "off" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork; Runtime.Frame(); break;
+                    case "db": Runtime.Run(() => Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child(arg).SetRawJsonValueAsync(parts[2])); Runtime.Frame(); break;
                     case "log": Debug.Lines.ForEach(_out.WriteLine); break;
                     case "quit": Quit = true; break;
                     default: _out.WriteLine("[player] unknown command: " + command); break;
@@ -124,7 +137,7 @@ namespace Engine
             return true;
         }
 
-        private void Act(string path, Action<GameObject> action)
+        private void Act(string path, Action<GameObject> action, bool frame = true)
         {
             GameObject go = Find(path);
             if (go == null)
@@ -133,7 +146,10 @@ namespace Engine
                 return;
             }
             Runtime.Run(() => Runtime.Guard(() => action(go)));
-            Runtime.Frame();
+            if (frame)
+            {
+                Runtime.Frame();
+            }
         }
 
         // The first active object along the path from a root of the scene (or DontDestroyOnLoad).
@@ -144,7 +160,10 @@ namespace Engine
             GameObject found = null;
             foreach (string part in parts)
             {
-                found = level.FirstOrDefault(go => go.activeInHierarchy && Matches(go.name, part));
+                int hash = part.LastIndexOf('#'), n = 1;
+                bool nth = hash > 0 && int.TryParse(part.Substring(hash + 1), out n);
+                string name = nth ? part.Substring(0, hash) : part;
+                found = level.Where(go => go.activeInHierarchy && Matches(go.name, name)).ElementAtOrDefault(nth ? n - 1 : 0);
                 if (found == null)
                 {
                     return null;
@@ -252,6 +271,18 @@ namespace Engine
 
         private void TypeText(GameObject go, string text)
         {
+            Component dropdown = go.GetComponents<Component>().FirstOrDefault(c => Has(c, "options") && Has(c, "value"));
+            if (dropdown != null)
+            {
+                List<string> options = ((IEnumerable<object>)Get(dropdown, "options")).Select(o => (string)Get(o, "text")).ToList();
+                if (!options.Contains(text))
+                {
+                    _out.WriteLine("[player] no option \"" + text + "\" on " + go.name);
+                    return;
+                }
+                dropdown.GetType().GetProperty("value").SetValue(dropdown, options.IndexOf(text));
+                return;
+            }
             Component field = go.GetComponents<Component>().FirstOrDefault(c => Has(c, "onEndEdit"))
                 ?? go.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetProperty("text") is PropertyInfo p && p.CanWrite && p.PropertyType == typeof(string));
             if (field == null)
@@ -324,11 +355,146 @@ namespace Engine
                 {
                     line += (bool)isOn.GetValue(c) ? " [toggle on]" : " [toggle off]";
                 }
+                if (Has(c, "options") && Has(c, "value"))
+                {
+                    object chosen = ((IEnumerable<object>)Get(c, "options")).ElementAtOrDefault((int)Get(c, "value"));
+                    line += " [dropdown \"" + (chosen == null ? string.Empty : Get(chosen, "text")) + "\"]";
+                }
             }
             _out.WriteLine(line);
             foreach (Transform child in go.transform.Children.ToArray())
             {
                 ShowTree(child.gameObject, depth + 1);
+            }
+        }
+
+        // Each component of the object with its members: the serialized fields and [ShowInInspector]
+        // members, and the settable properties of the engine's own components.
+        private void Inspect(GameObject go)
+        {
+            _out.WriteLine(go.name);
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                _out.WriteLine("  " + c.GetType().Name);
+                foreach (MemberInfo m in InspectorMembers(c.GetType()))
+                {
+                    _out.WriteLine("    " + FormatMember(c, m, 0));
+                }
+            }
+        }
+
+        private static string FormatMember(object target, MemberInfo m, int depth)
+        {
+            try
+            {
+                return m.Name + ": " + Format(m is FieldInfo ? ((FieldInfo)m).GetValue(target) : ((PropertyInfo)m).GetValue(target), depth);
+            }
+            catch (Exception e)
+            {
+                return m.Name + ": (" + (e.InnerException ?? e).Message + ")";
+            }
+        }
+
+        private static IEnumerable<MemberInfo> InspectorMembers(Type type)
+        {
+            bool engine = type.Assembly == typeof(GameObject).Assembly;
+            foreach (FieldInfo f in Serialization.Fields(type).Where(f => Serialization.IsSerialized(f) || Serialization.HasAttribute(f, "ShowInInspector")))
+            {
+                yield return f;
+            }
+            foreach (PropertyInfo p in type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                bool shown = engine ? p.CanWrite && p.GetMethod != null && p.GetMethod.IsPublic && p.DeclaringType != typeof(UnityEngine.Object) && p.DeclaringType != typeof(Component) : Serialization.HasAttribute(p, "ShowInInspector");
+                if (shown && p.CanRead && p.GetIndexParameters().Length == 0)
+                {
+                    yield return p;
+                }
+            }
+        }
+
+        // A value as the inspector shows it: objects by name, lists and nested values unfolded.
+        private static string Format(object value, int depth)
+        {
+            if (value == null || value is UnityEngine.Object)
+            {
+                return (UnityEngine.Object)value == null ? "None" : ((UnityEngine.Object)value).name;
+            }
+            if (value is string)
+            {
+                return "\"" + value + "\"";
+            }
+            Type type = value.GetType();
+            if (type.IsPrimitive || type.IsEnum || value is IFormattable || depth > 3)
+            {
+                return Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
+            if (value is System.Collections.IDictionary)
+            {
+                System.Collections.IDictionary dict = (System.Collections.IDictionary)value;
+                return "{" + string.Join(", ", dict.Keys.Cast<object>().Select(k => Format(k, depth + 1) + ": " + Format(dict[k], depth + 1))) + "}";
+            }
+            if (value is System.Collections.IEnumerable)
+            {
+                return "[" + string.Join(", ", ((System.Collections.IEnumerable)value).Cast<object>().Select(v => Format(v, depth + 1))) + "]";
+            }
+            return type.Assembly == typeof(GameObject).Assembly ? value.ToString() : "{" + string.Join(", ", InspectorMembers(type).Select(m => FormatMember(value, m, depth + 1))) + "}";
+        }
+
+        // `set PATH.Member VALUE`: the first split of the argument whose object part names an object
+        // with a component holding the member.
+        private void SetMember(string arg, string text)
+        {
+            for (int dot = arg.IndexOf('.', Math.Max(0, arg.LastIndexOf('/'))); dot >= 0; dot = arg.IndexOf('.', dot + 1))
+            {
+                GameObject go = Find(arg.Substring(0, dot));
+                string[] chain = arg.Substring(dot + 1).Split('.');
+                Component c = go == null ? null : go.GetComponents<Component>().FirstOrDefault(x => Has(x, chain[0]));
+                if (c == null)
+                {
+                    continue;
+                }
+                Runtime.Run(() => Runtime.Guard(() =>
+                {
+                    object target = c;
+                    for (int i = 0; i < chain.Length - 1; i++)
+                    {
+                        target = Get(target, chain[i]);
+                    }
+                    Assign(target, chain[chain.Length - 1], text);
+                    MethodInfo validate = Runtime.FindMethod(c.GetType(), "OnValidate", 0);
+                    if (validate != null)
+                    {
+                        validate.Invoke(c, null);
+                    }
+                }));
+                Runtime.Frame();
+                return;
+            }
+            _out.WriteLine("[player] no member " + arg);
+        }
+
+        private static void Assign(object target, string member, string text)
+        {
+            PropertyInfo p = target.GetType().GetProperty(member, BindingFlags.Instance | BindingFlags.Public);
+            FieldInfo f = p != null && p.CanWrite ? null : Serialization.FindField(target.GetType(), member);
+            Type type = f != null ? f.FieldType : p.PropertyType;
+            JToken token;
+            try
+            {
+                token = type == typeof(string) ? new JValue(text) : JToken.Parse(text);
+            }
+            catch (Newtonsoft.Json.JsonException)
+            {
+                token = new JValue(text);
+            }
+            object value = Serialization.Convert(token, type, null, f != null ? f.GetValue(target) : p.GetValue(target), target as Component, f);
+            if (f != null)
+            {
+                f.SetValue(target, value);
+            }
+            else
+            {
+                p.SetValue(target, value);
             }
         }
     }
