@@ -4,6 +4,7 @@
  * HUD shows as hudFlag while it is open.
  */
 using System;
+using BRIVETO.Localization;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,7 +32,7 @@ public class ShopDetailCard : Popup
         if (card != null)
         {
             _imgCard.sprite = card.cardIcon;
-            _txtCardName.text = card.displayName;
+            _txtCardName.text = Translator.Default.GetTranslation(card.displayName);
         }
         _txtQuantity.text = "x" + quantity;
         _txtPrice.text = price + " " + priceType;

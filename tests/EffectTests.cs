@@ -64,4 +64,36 @@ public class EffectTests : IDisposable
         _player.Run("wait 0.1");
         Assert.Equal(own, sprite.color);
     }
+
+    [Fact]
+    public void ACounterHitShakesItsTargetAndTheTargetSettlesBack()
+    {
+        Engine.Runtime.Run(() =>
+        {
+            new GameObject("DataManagement").AddComponent<DataManagement>();
+            new GameObject("SceneStackManager").AddComponent<SceneStackManager>();
+            new GameObject("LoadingEffect").AddComponent<LoadingEffect>();
+        });
+        BattleDataManager battleData = DataManagement.Instance.BattleDataManager;
+        battleData.BattleType = BattleType.Friendly;
+        battleData.SetArmyData(new ArmyData_Battle(new ArmyData_Server { Inf = new CharData_Server { Id = "Troop.Inf.Swordsman", Lvl = 1, Qty = 1 } }), Team.Player);
+        battleData.SetArmyData(new ArmyData_Battle(new ArmyData_Server { Cav = new CharData_Server { Id = "Troop.Cav.Knight", Lvl = 1, Qty = 1 } }), Team.Enemy);
+        _player.Run("scene BattleArena");
+
+        // The swordsman's slash counters the knight: the knight's sprite swings off its place on the
+        // character and comes back to it.
+        Character knight = Battle.Instance.GetChars(Team.Enemy)[0];
+        Transform sprite = knight.ColorAnimation.transform;
+        bool shook = false;
+        bool settled = false;
+        for (int frame = 0; frame < 60 * 60 && !settled && knight; frame++)
+        {
+            _player.Run("frames 1");
+            float offset = (sprite.position - knight.transform.position).magnitude;
+            settled = shook && offset < 0.0001f;
+            shook = shook || offset > 0.01f;
+        }
+        Assert.True(shook);
+        Assert.True(settled);
+    }
 }
