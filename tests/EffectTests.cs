@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 34: the effect components in the battle's hits.
+// Issue 34: the effect components in the battle's hits: the tint of a hit, the shake of a counter.
 public class EffectTests : IDisposable
 {
     private readonly string _dir = Path.Combine(Path.GetTempPath(), "game-effects-" + Guid.NewGuid().ToString("N"));
@@ -24,7 +24,7 @@ public class EffectTests : IDisposable
     }
 
     [Fact]
-    public void ASlashTintsItsTargetAndTheColourComesBackEvenWhenASecondHitsDuringTheFirst()
+    public void ASlashTintsItsTargetAndTheColourComesBackEvenWhenASecondHitsDuringTheFirstAndACounterShakesIt()
     {
         Engine.Runtime.Run(() =>
         {
@@ -63,33 +63,19 @@ public class EffectTests : IDisposable
         Assert.True(sprite.color.r > own.r && sprite.color.b < own.b);
         _player.Run("wait 0.1");
         Assert.Equal(own, sprite.color);
-    }
 
-    [Fact]
-    public void ACounterHitShakesItsTargetAndTheTargetSettlesBack()
-    {
-        Engine.Runtime.Run(() =>
-        {
-            new GameObject("DataManagement").AddComponent<DataManagement>();
-            new GameObject("SceneStackManager").AddComponent<SceneStackManager>();
-            new GameObject("LoadingEffect").AddComponent<LoadingEffect>();
-        });
-        BattleDataManager battleData = DataManagement.Instance.BattleDataManager;
-        battleData.BattleType = BattleType.Friendly;
-        battleData.SetArmyData(new ArmyData_Battle(new ArmyData_Server { Inf = new CharData_Server { Id = "Troop.Inf.Swordsman", Lvl = 1, Qty = 1 } }), Team.Player);
+        // Against a knight the swordsman's slash is a counter: the knight's sprite swings off its
+        // place on the character and comes back to it.
         battleData.SetArmyData(new ArmyData_Battle(new ArmyData_Server { Cav = new CharData_Server { Id = "Troop.Cav.Knight", Lvl = 1, Qty = 1 } }), Team.Enemy);
         _player.Run("scene BattleArena");
-
-        // The swordsman's slash counters the knight: the knight's sprite swings off its place on the
-        // character and comes back to it.
         Character knight = Battle.Instance.GetChars(Team.Enemy)[0];
-        Transform sprite = knight.ColorAnimation.transform;
+        Transform graphic = knight.ColorAnimation.transform;
         bool shook = false;
         bool settled = false;
         for (int frame = 0; frame < 60 * 60 && !settled && knight; frame++)
         {
             _player.Run("frames 1");
-            float offset = (sprite.position - knight.transform.position).magnitude;
+            float offset = (graphic.position - knight.transform.position).magnitude;
             settled = shook && offset < 0.0001f;
             shook = shook || offset > 0.01f;
         }
