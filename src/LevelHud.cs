@@ -21,9 +21,14 @@ public class LevelHud : ResourceBar
 
     /// <summary>
     /// _curLevel is the level the HUD has already shown popups up to. It is clamped to at least 1.
+    /// Without a loaded profile (the balance loop's battles log no player in) the bar stays blank.
     /// </summary>
     protected override void Start()
     {
+        if (Player.Default.Profile == null)
+        {
+            return;
+        }
         _curLevel = Player.Default.Profile.Level;
         if (_curLevel < 1)
         {

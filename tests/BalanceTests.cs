@@ -6,8 +6,8 @@ using Engine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 30: the balance loop, started at its own scene: a seeded test battle is fetched, fought
-// and logged, then the next one is fetched.
+// Issue 30: the balance loop, started at its own scene: a seeded test battle is fetched, fought,
+// logged and its result kept by the server, then the next one is fetched.
 [Collection("Server")]
 public class BalanceTests : GameTest
 {
@@ -22,6 +22,7 @@ public class BalanceTests : GameTest
             _player.Run("wait 1");
         }
         Assert.Equal("LoadingBalance", SceneManager.GetActiveScene().name);
+        Assert.DoesNotContain(UnityEngine.Debug.Lines, l => l.StartsWith("[exception]"));
 
         string log = Assert.Single(Directory.GetFiles(Path.Combine(_folder, "Logs")));
         string[] line = File.ReadAllLines(log).Last().Split(", ");
@@ -31,5 +32,8 @@ public class BalanceTests : GameTest
         // The loop goes on with the next seeded battle.
         _player.Run("wait 5");
         Assert.Equal("5EED000000000003", DataManagement.Instance.BattleDataManager.DefenderId);
+        // The server keeps the won battle's result, the attacker's casualty rate, with the battle.
+        var kept = Newtonsoft.Json.Linq.JObject.Parse(Server.GameServer.Current.FindById("5EED000000000002").InternalData["BattleResult"]);
+        Assert.Equal(float.Parse(line[2], CultureInfo.InvariantCulture) - 1, (float)kept["Result"], 3);
     }
 }

@@ -2,7 +2,7 @@ using Engine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 16: the training camp, from the City's button to a won mission's crowns.
+// Issue 16: the training camp, from the City's button to a won mission's crowns and reward.
 [Collection("Server")]
 public class TrainingTests : GameTest
 {
@@ -29,11 +29,25 @@ public class TrainingTests : GameTest
         _player.Run("wait 120");
         int crowns = Player.GetData<TrainingProgressData>("Training.1.0").Score;
         Assert.True(crowns > 0);
+        // The win gives the mission's reward, and the result lists it.
+        Assert.Equal("+30", Engine.Player.Find("BattleResultLayer*/Rewards/RewardItemUI*/Quantity").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(1030, Player.Default.Gold);
 
         // The next visit shows them on the mission.
         _player.Run("click BattleResultLayer*/ButtonReturn");
         _player.Run("wait 3");
         _player.Run("click CityLayer/ButtonTrainingCamp");
         Assert.NotNull(Engine.Player.Find("GameCanvas/PopupNode/Popup_TrainingCamp*/Pages/Content/Page.1/Item*/Crowns/Crown." + crowns));
+
+        // The second mission, open now, gives its own reward.
+        Engine.Player.Find("GameCanvas/PopupNode/Popup_TrainingCamp*/Pages/Content/Page.1").transform.GetChild(1).name = "Second";
+        _player.Run("click GameCanvas/PopupNode/Popup_TrainingCamp*/Pages/Content/Page.1/Second");
+        _player.Run("wait 3");
+        Assert.Equal("Training.1.1", battleData.DefenderId);
+        _player.Run("click StageInfoCanvas/StageInfoLayer_Training/ButtonFight");
+        _player.Run("wait 122");
+        Assert.True(Player.GetData<TrainingProgressData>("Training.1.1").Score > 0);
+        Assert.Equal("+40", Engine.Player.Find("BattleResultLayer*/Rewards/RewardItemUI*/Quantity").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(1070, Player.Default.Gold);
     }
 }

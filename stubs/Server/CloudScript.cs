@@ -1,6 +1,7 @@
 // The game server stand-in: PlayFab cloud-script functions ("Execute" runs the "Cmd.*" commands).
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Server
@@ -20,6 +21,8 @@ namespace Server
                         return Execute(server, player, args);
                     case "GetBattleTest":
                         return GetBattleTest(server);
+                    case "UpdateBattleResult":
+                        return UpdateBattleResult(server, args);
                 }
                 throw new ServerException("CloudScriptNotFound", "No cloud script function " + functionName);
             });
@@ -77,6 +80,21 @@ namespace Server
                     ["EnemyArmy"] = enemy.GetRecord("Army.Defence")
                 }
             };
+        }
+
+        // A balance test battle's result (BattleId: the defending account GetBattleTest named,
+        // Result: the attacker's casualty rate, DataVersion: the battle data's version), kept on
+        // that account as "BattleResult" {Result, DataVersion}, the last one replacing the one before.
+        static JObject UpdateBattleResult(GameServer server, JObject args)
+        {
+            Account enemy = server.FindById((string)args["BattleId"]);
+            if (enemy == null)
+            {
+                return new JObject { ["Success"] = false };
+            }
+            var result = new JObject { ["Result"] = (float)args["Result"], ["DataVersion"] = (int)args["DataVersion"] };
+            enemy.InternalData["BattleResult"] = result.ToString(Formatting.None);
+            return new JObject { ["Success"] = true };
         }
     }
 }

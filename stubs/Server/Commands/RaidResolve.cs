@@ -76,7 +76,8 @@ namespace Server
             context.Data = new JObject { ["Result"] = result };
         }
 
-        // The account's glory after the change (never below 0), in its profile and its statistic.
+        // The account's glory after the change (never below 0), in its profile, its statistic and,
+        // for a clan's member, its GloryPoint in the clan and so the clan's Score.
         internal static int AddGlory(CommandContext context, string playFabId, int delta)
         {
             Account account = context.Server.FindById(playFabId);
@@ -89,6 +90,14 @@ namespace Server
             profile["Gp"] = glory;
             account.SetRecord("Profile.Default", profile);
             account.Statistics["GloryPoint"] = glory;
+            string clanId = Clans.ClanIdOf(account);
+            JObject clan = Clans.Get(context, clanId);
+            if (clan?["Members"]?[playFabId] is JObject member)
+            {
+                member["GloryPoint"] = glory;
+                Clans.UpdateScore(clan);
+                Clans.Set(context, clanId, clan);
+            }
             return glory;
         }
     }

@@ -1,7 +1,8 @@
 // The game server stand-in: "Cmd.Training.End" (Target: the mission id, Result, AtkCasualties: the
 // share of the player's army lost, 0 to 1) scores the battle in crowns: a loss 0, a win 3 below a
 // third lost, 2 below two thirds, else 1. The mission keeps its best score in the "Training" catalog
-// ({Score}), sent back as Update.Training; the reply's Data is {Score, Reward: []}.
+// ({Score}), sent back as Update.Training. A win gives the mission's Reward of title data "Training"
+// (mission id -> {Reward: [{Id, Qty}]}); the reply's Data is {Score, Reward}.
 using System.Globalization;
 using Newtonsoft.Json.Linq;
 
@@ -33,7 +34,8 @@ namespace Server
                 context.Player.SetRecord(target, new JObject { ["Score"] = best });
             }
             context.AddAction("Update.Training", target, best);
-            context.Data = new JObject { ["Score"] = score, ["Reward"] = new JArray() };
+            JToken reward = win ? Actions.TitleData(context, "Training")?[target]?["Reward"] : null;
+            context.Data = new JObject { ["Score"] = score, ["Reward"] = BattleScore.GrantRewards(context, reward, Name) };
         }
     }
 }
