@@ -6,11 +6,13 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 14: an arena raid from the City: the scout and its stakes on the StageInfo screen.
+// Issue 14: an arena raid from the City: the scout and its stakes on the StageInfo screen, and a clan
+// member's won raid moving its clan's score on the clan leaderboard.
 [Collection("Server")]
 public class ArenaTests : GameTest
 {
     const string HUD = "StageInfoCanvas/StageInfoLayer_Offensive/RaidRewardHud";
+    const string Wolves = "C1A0000000000001";
 
     static string Text(string path)
     {
@@ -18,9 +20,11 @@ public class ArenaTests : GameTest
     }
 
     [Fact]
-    public void ScoutingFillsTheEnemyArmyFromTheOpponentsDefenceDeckAndTheStakesFromTheReply()
+    public void ScoutingFillsTheEnemyArmyAndTheStakesAndAWonRaidMovesTheClansScore()
     {
         ReachCity();
+        ClanAction.Join(Wolves);
+        _player.Run("wait 1");
         _player.Run("click CityLayer/ButtonArena");
         _player.Run("wait 2");
         Assert.Equal("StageInfo", SceneManager.GetActiveScene().name);
@@ -41,6 +45,27 @@ public class ArenaTests : GameTest
         Assert.Equal("40 <sprite=0>", Text(HUD + "/txtWinGp"));
         Assert.Equal("10 <sprite=0>", Text(HUD + "/txtLoseGp"));
         Assert.Equal(40, battleData.DefenderData.WinGp);
+
+        // Won with 30 swordsmen: the 40 glory are the member's GloryPoint in Iron Wolves and so
+        // its score; Rival Three's loss moves Red Lotus's the other way.
+        for (int i = 0; i < 10; i++)
+        {
+            _player.Run("click StageInfoCanvas/CardBar/PlayerCards/Troop.Inf.Swordsman/ButtonAdd");
+        }
+        _player.Run("click StageInfoCanvas/StageInfoLayer_Offensive/ButtonFight");
+        _player.Run("wait 180");
+        Assert.Equal(40, Player.Default.GloryPoint);
+        Assert.Equal(40, (int)GameServer.Current.Database.Get("Clans/Info/" + Wolves + "/Members/" + Player.Default.PlayerId + "/GloryPoint"));
+        _player.Run("click BattleResultLayer*/ButtonReturn");
+        _player.Run("wait 3");
+        _player.Run("click GameCanvas/PopupNode/Popup_Scout*/ButtonClose");
+        _player.Run("click CityLayer/ButtonClan");
+        _player.Run("wait 1");
+        _player.Run("click GameCanvas/PopupNode/Popup_Clan*/ButtonLeaderboard");
+        _player.Run("wait 1");
+        Transform rows = Engine.Player.Find("GameCanvas/PopupNode/Popup_LeaderBoardClan*/Content").transform;
+        var points = Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("Name").GetComponent<TextMeshProUGUI>().text + " " + rows.GetChild(i).Find("Point").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal(new[] { "Iron Wolves 2 440", "Night Watch 2 100", "Red Lotus 560" }, points);
     }
 
     [Fact]

@@ -6,9 +6,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issues 21, 22, 23 and 25, from the City: joining and leaving a seeded clan, a member's raid glory
-// in the clan leaderboard, donating to a seeded card request, a boss fight's damage on the clan boss
-// map, and the player leaderboard.
+// Issues 21, 22, 23 and 25, from the City: joining and leaving a seeded clan, donating to a seeded
+// card request, a boss fight's damage on the clan boss map, and the player leaderboard.
 [Collection("Server")]
 public class ClanTests : GameTest
 {
@@ -61,39 +60,6 @@ public class ClanTests : GameTest
         _player.Run("wait 3");
         Assert.Equal("City", SceneManager.GetActiveScene().name);
         Assert.Equal(Wolves, DataManagement.Instance.ClanManager.ClanId);
-    }
-
-    // A member's raid glory is its GloryPoint in the clan and so the clan's score; the raided
-    // Rival Three's glory moves Red Lotus's score the other way.
-    [Fact]
-    public void AMembersRaidGloryMovesItsClansScoreOnTheClanLeaderboard()
-    {
-        ReachCity();
-        ClanAction.Join(Wolves);
-        _player.Run("wait 1");
-        _player.Run("click CityLayer/ButtonArena");
-        _player.Run("wait 2");
-        for (int i = 0; i < 10; i++)
-        {
-            _player.Run("click StageInfoCanvas/CardBar/PlayerCards/Troop.Inf.Swordsman/ButtonAdd");
-        }
-        // The win moves the scouted 40 glory from Rival Three to the player.
-        Assert.Equal(40, DataManagement.Instance.BattleDataManager.DefenderData.WinGp);
-        _player.Run("click StageInfoCanvas/StageInfoLayer_Offensive/ButtonFight");
-        _player.Run("wait 180");
-        Assert.Equal(40, Player.Default.GloryPoint);
-        Assert.Equal(40, (int)GameServer.Current.Database.Get("Clans/Info/" + Wolves + "/Members/" + Player.Default.PlayerId + "/GloryPoint"));
-
-        _player.Run("click BattleResultLayer*/ButtonReturn");
-        _player.Run("wait 3");
-        _player.Run("click GameCanvas/PopupNode/Popup_Scout*/ButtonClose");
-        _player.Run("click CityLayer/ButtonClan");
-        _player.Run("wait 1");
-        _player.Run("click GameCanvas/PopupNode/Popup_Clan*/ButtonLeaderboard");
-        _player.Run("wait 1");
-        Transform rows = Engine.Player.Find("GameCanvas/PopupNode/Popup_LeaderBoardClan*/Content").transform;
-        var points = Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("Name").GetComponent<TMPro.TextMeshProUGUI>().text + " " + rows.GetChild(i).Find("Point").GetComponent<TMPro.TextMeshProUGUI>().text);
-        Assert.Equal(new[] { "Iron Wolves 2 440", "Night Watch 2 100", "Red Lotus 560" }, points);
     }
 
     [Fact]
