@@ -1155,7 +1155,7 @@ public class Battle : MonoBehaviour
             winners[i].Cheer();
         }
 
-        SendEnd(() => _onBattleFinished.Invoke(_resultData));
+        StartCoroutine(SendEnd(() => _onBattleFinished.Invoke(_resultData)));
     }
 
     /// <summary>
@@ -1261,12 +1261,15 @@ public class Battle : MonoBehaviour
     /// Sends the result the way the battle's type asks, and calls finished when the server has
     /// answered; types the server does not keep finish at once.
     /// </summary>
-    private void SendEnd(System.Action finished)
+    private IEnumerator SendEnd(System.Action finished)
     {
+        // Units that died this frame record their Die state in the next frame's Update; the end
+        // (which stores the replay) waits for it.
+        yield return null;
         if (_controller == null || _resultData._viewingReplay)
         {
             finished();
-            return;
+            yield break;
         }
 
         ArmyData_Server army = GetSurvivorArmy(Team.Player);

@@ -19,10 +19,20 @@ public class ReplayTests : GameTest
         return string.Join(",", models.Select(m => m.CharId + "x" + m.Quantity));
     }
 
-    [Fact]
-    public void AnArenaRaidRecordedPlaysBackFromItsBattleLogWithTheSameWinnerAndCasualties()
+    // The units left standing in the battle scene, by id.
+    static string Survivors()
     {
-        // A new player raids the scouted opponent with its deck filled up to 30 swordsmen.
+        return string.Join(",", UnityEngine.Object.FindObjectsOfType<Character>().Select(c => c.Id).OrderBy(id => id));
+    }
+
+    // With its 20 swordsmen a new player's raid wipes out both sides together: the last deaths
+    // fall on the frame the battle ends, and the replay sent with the end keeps them.
+    [Theory]
+    [InlineData(10, ResultStatus.Win)]
+    [InlineData(0, ResultStatus.Lose)]
+    public void AnArenaRaidRecordedPlaysBackFromItsBattleLogWithTheSameWinnerAndCasualties(int added, ResultStatus result)
+    {
+        // A new player raids the scouted opponent with its deck of 20 swordsmen, filled up by added.
         _player.Start(null);
         _player.Run("wait 3");
         _player.Run("click PopupNode/Popup_EULA*/ToggleAgree");
@@ -31,7 +41,7 @@ public class ReplayTests : GameTest
         int gold = Player.Default.Gold;
         _player.Run("click CityLayer/ButtonArena");
         _player.Run("wait 2");
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < added; i++)
         {
             _player.Run("click StageInfoCanvas/CardBar/PlayerCards/Troop.Inf.Swordsman/ButtonAdd");
         }
@@ -43,9 +53,12 @@ public class ReplayTests : GameTest
         Battle.Instance.SetBattleFinishedListener(data => recorded = data);
         _player.Run("wait 180");
         Assert.NotNull(recorded);
-        Assert.Equal(ResultStatus.Win, recorded._result);
-        Assert.Equal(gold + stakes.Resource.Gold, Player.Default.Gold);
-        Assert.Equal(stakes.WinGp, Player.Default.GloryPoint);
+        Assert.Equal(result, recorded._result);
+        int won = result == ResultStatus.Win ? 1 : 0;
+        Assert.Equal(gold + won * stakes.Resource.Gold, Player.Default.Gold);
+        Assert.Equal(won * stakes.WinGp, Player.Default.GloryPoint);
+        string survivors = Survivors();
+        Assert.Equal(result == ResultStatus.Win, survivors != "");
 
         // Back in the City the scout popup opens; the raid's log offers its replay.
         _player.Run("click BattleResultLayer*/ButtonReturn");
@@ -72,7 +85,8 @@ public class ReplayTests : GameTest
         Assert.Equal(recorded._casualtiesRateDef, played._casualtiesRateDef);
         Assert.Equal(Casualties(recorded._atkCasualtyModels), Casualties(played._atkCasualtyModels));
         Assert.Equal(Casualties(recorded._defCasualtyModels), Casualties(played._defCasualtyModels));
-        Assert.Equal(gold + stakes.Resource.Gold, Player.Default.Gold);
+        Assert.Equal(survivors, Survivors());
+        Assert.Equal(gold + won * stakes.Resource.Gold, Player.Default.Gold);
     }
 
     // Records as a battle files them, some changed after they were added, as Character and
