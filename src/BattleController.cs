@@ -13,6 +13,9 @@ public class BattleController : BaseController
     #region SerializedFields
 
     [SerializeField]
+    private BRIVETO.Sound.AudioAsset _musicBG;
+
+    [SerializeField]
     private SpriteRenderer _background;
 
     [SerializeField]
@@ -86,7 +89,7 @@ public class BattleController : BaseController
         base.OnPreferredLayerLoaded(layer);
     }
 
-    protected override void OnStart() { base.OnStart(); }
+    protected override void OnStart() { base.OnStart(); BRIVETO.Sound.SoundManager.BGM_Stop(); BRIVETO.Sound.SoundManager.BGM_Play(_musicBG); }
 
     protected override void OnBackPressed() { }
 
