@@ -1259,7 +1259,7 @@ public class Battle : MonoBehaviour
 
     /// <summary>
     /// Sends the result the way the battle's type asks, and calls finished when the server has
-    /// answered; types the server does not keep finish at once.
+    /// answered; types the server does not keep finish without waiting for one.
     /// </summary>
     private IEnumerator SendEnd(System.Action finished)
     {
