@@ -271,10 +271,10 @@ namespace Engine
 
         private void TypeText(GameObject go, string text)
         {
-            Component dropdown = go.GetComponents<Component>().FirstOrDefault(c => Has(c, "options") && Has(c, "value"));
+            Component dropdown = go.GetComponents<Component>().FirstOrDefault(c => Options(c) != null);
             if (dropdown != null)
             {
-                List<string> options = ((IEnumerable<object>)Get(dropdown, "options")).Select(o => (string)Get(o, "text")).ToList();
+                List<string> options = Options(dropdown);
                 if (!options.Contains(text))
                 {
                     _out.WriteLine("[player] no option \"" + text + "\" on " + go.name);
@@ -301,6 +301,12 @@ namespace Engine
                 field.GetType().GetProperty("text").SetValue(field, text);
             }
             Raise(field, "onEndEdit", text);
+        }
+
+        // The option texts of a dropdown, else null.
+        private static List<string> Options(Component c)
+        {
+            return Has(c, "options") && Has(c, "value") ? ((IEnumerable<object>)Get(c, "options")).Select(o => (string)Get(o, "text")).ToList() : null;
         }
 
         private static void Raise(Component c, string member, string text)
@@ -355,10 +361,10 @@ namespace Engine
                 {
                     line += (bool)isOn.GetValue(c) ? " [toggle on]" : " [toggle off]";
                 }
-                if (Has(c, "options") && Has(c, "value"))
+                List<string> options = Options(c);
+                if (options != null)
                 {
-                    object chosen = ((IEnumerable<object>)Get(c, "options")).ElementAtOrDefault((int)Get(c, "value"));
-                    line += " [dropdown \"" + (chosen == null ? string.Empty : Get(chosen, "text")) + "\"]";
+                    line += " [dropdown \"" + options.ElementAtOrDefault((int)Get(c, "value")) + "\"]";
                 }
             }
             _out.WriteLine(line);
