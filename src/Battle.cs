@@ -66,6 +66,9 @@ public class Battle : MonoBehaviour
     private GameObject _dieRef;
 
     [SerializeField]
+    private BRIVETO.Sound.AudioAsset _dieSFX;
+
+    [SerializeField]
     private GameObject _shieldRef;
 
     private BattleDataManager _battleDataMan;
@@ -612,7 +615,7 @@ public class Battle : MonoBehaviour
         {
             character.SetHPProgressBar(Instantiate(_hpBarRef).transform);
         }
-        character.SetDieInfo(_dieRef, null, null);
+        character.SetDieInfo(_dieRef, null, _dieSFX);
         character.SetShieldInfo(_shieldRef, null);
         character.Direction = team == Team.Player ? FaceDirection.Right : FaceDirection.Left;
 

@@ -45,6 +45,11 @@ public class BattleResultTests : GameTest
         _player.Run("wait 2");
         Assert.Equal("BattleArena", SceneManager.GetActiveScene().name);
 
+        // The battle music has replaced the campaign's.
+        AudioSource music = Engine.Player.Find("SoundManager").GetComponent<AudioSource>();
+        Assert.True(music.isPlaying);
+        Assert.Equal("Music.Battle", music.clip.name);
+
         for (int i = 0; i < 36 && Engine.Player.Find(RESULT) == null; i++)
         {
             _player.Run("wait 5");

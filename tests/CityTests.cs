@@ -3,7 +3,7 @@ using Engine;
 using TMPro;
 using Xunit;
 
-// Issue 8: the City, reached from the start: its HUD and the back key.
+// Issue 8: the City, reached from the start: its HUD, its music and the back key.
 [Collection("Server")]
 public class CityTests : GameTest
 {
@@ -20,6 +20,11 @@ public class CityTests : GameTest
         ProfileData profile = Player.Default.Profile;
         Assert.Equal(Formatter.NumberToString(profile.Gold), Text("CityLayer/MainHud/ResourceBar/Gold/Value"));
         Assert.Equal(profile.Level.ToString(), Text("CityLayer/MainHud/LevelBar/LevelHud/Level"));
+
+        // The City's music loops on the sound manager's music source, kept across scenes.
+        UnityEngine.AudioSource music = Engine.Player.Find("SoundManager").GetComponent<UnityEngine.AudioSource>();
+        Assert.True(music.isPlaying);
+        Assert.Equal("Music.City", music.clip.name);
 
         _player.Run("key Escape");
         Assert.NotNull(Engine.Player.Find("GameCanvas/PopupNode/Popup_Confirm*"));

@@ -1,6 +1,5 @@
 /*
- * A sound of the game, played by SoundManager as music or as an effect. Nothing is heard here, so
- * it holds no clip.
+ * A sound of the game, played by SoundManager as music or as an effect.
  */
 using UnityEngine;
 
@@ -8,5 +7,12 @@ namespace BRIVETO.Sound
 {
     public class AudioAsset : ScriptableObject
     {
+        [SerializeField]
+        private AudioClip _clip;
+
+        public AudioClip Clip
+        {
+            get { return _clip; }
+        }
     }
 }
