@@ -40,8 +40,7 @@ public class TrainingTests : GameTest
         Assert.NotNull(Engine.Player.Find("GameCanvas/PopupNode/Popup_TrainingCamp*/Pages/Content/Page.1/Item*/Crowns/Crown." + crowns));
 
         // The second mission, open now, gives its own reward.
-        Engine.Player.Find("GameCanvas/PopupNode/Popup_TrainingCamp*/Pages/Content/Page.1").transform.GetChild(1).name = "Second";
-        _player.Run("click GameCanvas/PopupNode/Popup_TrainingCamp*/Pages/Content/Page.1/Second");
+        _player.Run("click GameCanvas/PopupNode/Popup_TrainingCamp*/Pages/Content/Page.1/Item*#2");
         _player.Run("wait 3");
         Assert.Equal("Training.1.1", battleData.DefenderId);
         _player.Run("click StageInfoCanvas/StageInfoLayer_Training/ButtonFight");
