@@ -14,7 +14,7 @@ public class AdaptiveScaleNode : MonoBehaviour
         }
         // Dividing by the parent's world x scale keeps the node near targetScale whatever the
         // parent's size. That scale must be nonzero.
-        float   curScale    = targetScale / transform.parent.lossyScale.x + transform.lossyScale.x * parentScaleCofficent;
+        float   curScale    = targetScale / transform.parent.lossyScale.x + transform.parent.lossyScale.x * parentScaleCofficent;
         transform.localScale    = new Vector3(curScale, curScale, curScale);
     }
 }
