@@ -167,7 +167,10 @@ public class ArmyEditorSettings : MonoBehaviour
             }
 
             var cardAsset = CardAsset.Load(cardId);
-            _iconDict[charId] = cardAsset.cardIcon;
+            if (cardAsset != null)
+            {
+                _iconDict[charId] = cardAsset.cardIcon;
+            }
         }
 
         return _charSizeDict[charId];
