@@ -322,7 +322,7 @@ public class ArmyPreview : MonoBehaviour
         Keyframe end = keys[keyCount - 1];
 
         float interval = end.time - begin.time;
-        float relTime = t * interval;
+        float relTime = begin.time + t * interval;
 
         float w = _curve.Evaluate(relTime);
 
