@@ -149,6 +149,8 @@ namespace BRIVETO.UI {
         private void OnDisable() {
             if (gesture != null)
                 gesture.StateChanged -= stateChangedHandler;
+            if (pGesture != null)
+                pGesture.Pressed -= PGesture_Pressed;
             if (TouchScript.TouchManager.Instance != null)
                 TouchScript.TouchManager.Instance.FrameFinished -= frameFinishedHandler;
             stateIdle();
@@ -229,7 +231,7 @@ namespace BRIVETO.UI {
 
                     float t = 1f - Mathf.Pow(smoothFactor, Time.fixedUnscaledDeltaTime);
 
-                    targetScale = Vector3.Lerp(targetScale, new Vector3(bouncingScale, bouncingScale), t);
+                    targetScale = Vector3.Lerp(targetScale, new Vector3(bouncingScale, bouncingScale, bouncingScale), t);
                     targetPosition = Vector3.Lerp(targetPosition, bouncingPoint, t);
 
                     if (!lockScroll)
