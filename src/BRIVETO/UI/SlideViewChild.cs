@@ -151,15 +151,12 @@ namespace BRIVETO.UI {
 #region Event
         private void ReleasedHandler(object sender, EventArgs args) {
 
-            // onSelect runs only if TriggerButtonTouch accepts the object's name here and then
-            // also accepts the message chosen in CheckClick.
+            // onSelect runs only if TriggerButtonTouch accepts the message chosen in CheckClick.
             if (clicked && !slideView.Zooming) {
                 clicked = false;
                 bouncedOut = true;
 
-                if (TutorialCanvas.TriggerButtonTouch(name)) {
-                    CheckClick();
-                }
+                CheckClick();
 
                 ChestInfoDisplay.HideDefault();
                 GameCanvas.Default.HideAllInfo();
@@ -190,9 +187,8 @@ namespace BRIVETO.UI {
 
         public void AutoBounce(float time, System.Action callBack) {
             _autoBounceTime = time;
-            // Callbacks are added with +=, so earlier ones stay subscribed and run again when a
-            // later timer ends.
-            _onAutoBoucingFinished += callBack;
+            // A new call replaces any earlier callback.
+            _onAutoBoucingFinished = callBack;
             bouncedOut = true;
         }
 
