@@ -12,7 +12,7 @@ namespace BRIVETO.Utility {
             string s1 = number.ToString();
             string s2 = string.Empty;
             // Peels off three digits at a time from the right, so 1234567 becomes "1 234 567".
-            while (s1.Length > 3) {
+            while (s1.TrimStart('-').Length > 3) {
                 s2 = digitGroupingSymbol + s1.Substring(s1.Length - 3) + s2;
                 s1 = s1.Substring(0, s1.Length - 3);
             }
