@@ -43,7 +43,7 @@ namespace BRIVETO.Utility
         {
             // Groups digits with the current culture's separator. For example, 1234567 becomes
             // "1,234,567" under a comma-grouping culture.
-            string display = string.Format("{0:0,0}", value);
+            string display = string.Format("{0:#,0}", value);
             return display;
         }
 
