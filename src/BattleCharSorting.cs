@@ -73,16 +73,21 @@ public class BattleCharSorting
             CharClass charClass = sortingValue._charClass;
             List<CharSortingType> sortingTypes = sortingValue._sortingTypes;
 
-            // GetChars refills and returns one shared list per team, so every sorting value on the
-            // same team ends up holding the same instance, and its order is whatever the last sort
-            // for that team left.
+            // GetChars refills and returns one shared list per team, so its characters are copied
+            // into this sorting value's own list before sorting.
             ConstList<Character> chars = _battleObjs.GetChars(team);
 
-            _charBySortingType[sortingValueId] = chars;
+            ConstList<Character> sorted = _charBySortingType[sortingValueId];
+            sorted.Clear();
 
             if (chars != null)
             {
-                Sort(chars, sortingTypes);
+                for (int j = 0; j < chars.Count; ++j)
+                {
+                    if (charClass == CharClass.None || chars[j].CharClass == charClass)
+                        sorted.Add(chars[j]);
+                }
+                Sort(sorted, sortingTypes);
             }
         }
     }
