@@ -305,6 +305,7 @@ public class BattleController : BaseController
             JsonReader jReader = new JsonReader(result.FunctionResult);
         }, (error) =>
         {
+            Debug.LogError("UpdateBattleResult failed: " + error.GenerateErrorReport());
         });
     }
     #endregion
