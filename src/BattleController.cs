@@ -275,10 +275,13 @@ public class BattleController : BaseController
                     resultData._rewardItems.Clear();
                     resultData._bonusRewardItems.Clear();
 
-                    for (int i = 0, length = jRewardItems.Count; i < length; ++i)
+                    if (jRewardItems != null)
                     {
-                        var rewardItemData = jRewardItems.Deserialize<RewardItemData>(i);
-                        resultData._rewardItems.Add(rewardItemData);
+                        for (int i = 0, length = jRewardItems.Count; i < length; ++i)
+                        {
+                            var rewardItemData = jRewardItems.Deserialize<RewardItemData>(i);
+                            resultData._rewardItems.Add(rewardItemData);
+                        }
                     }
 
                     resultResponse?.Invoke();
@@ -424,6 +427,7 @@ public class BattleController : BaseController
                                             },
                                             error =>
                                             {
+                                                PlayFabClient.LogError(error, "UpdateBattleResult");
                                             });
     }
 
