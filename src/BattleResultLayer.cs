@@ -64,7 +64,10 @@ public class BattleResultLayer : Popup
             _cupAnimator.gameObject.SetActive(false);
         }
         _txtResult.gameObject.SetActive(false);
-        _txtPercentage.gameObject.SetActive(false);
+        if (_txtPercentage != null)
+        {
+            _txtPercentage.gameObject.SetActive(false);
+        }
         return;
     }
 
@@ -163,7 +166,10 @@ public class BattleResultLayer : Popup
             yield return new UnityEngine.WaitForSeconds(0.4f);
             _fireWork.Play();
             yield return new UnityEngine.WaitForSeconds(1f);
-            _cupAnimator.SetInteger("Star", crown);
+            if (_cupAnimator != null)
+            {
+                _cupAnimator.SetInteger("Star", crown);
+            }
         }
         else
         {
