@@ -32,7 +32,7 @@ public class BattleUID {
     }
 
     public static bool IsAdvisorId(int charId) {
-        return charId / PRE_ADVISOR_ID == 1;
+        return charId > PRE_ADVISOR_ID && charId < PRE_PROJ_ID;
     }
 
     private static int _sId = 0;
