@@ -46,7 +46,7 @@ public class BattleUID
         // Integer division by 30000 gives 1 for ids from 30000 to 59999: 30003 gives true, 20002
         // gives false.
         int preId = charId / PRE_ADVISOR_ID;
-        bool isIt = preId == 1;
+        bool isIt = preId == 1 && charId < PRE_PROJ_ID;
         return isIt;
     }
 }
