@@ -850,6 +850,7 @@ public class Character : MonoBehaviour
         // Stores the skill's hash id for AttackBegin and AttackFire, then requests Attack so that
         // Update plays the skill animation.
         _usingSkillId = skillModel._hashId;
+        _usingSkillWithRole = attackRole;
 
         ChangeToState(HeroState.Attack);
     }
@@ -861,6 +862,7 @@ public class Character : MonoBehaviour
     public void Attack_WithoutAnim(int skillId)
     {
         _usingSkillId = skillId;
+        _usingSkillWithRole = AttackRole.Aggressive;
         AttackFire();
     }
 
@@ -1115,7 +1117,7 @@ public class Character : MonoBehaviour
 
         // The buff bonus is added on top of base damage, and GetBuffDamage receives the base
         // value: base 100 with a bonus of 20 gives 120.
-        damage += BattleUtils.GetBuffDamage(_buffStats, skillModel, AttackRole.Aggressive, damage);
+        damage += BattleUtils.GetBuffDamage(_buffStats, skillModel, _usingSkillWithRole, damage);
 
         RChar_CreateProj record = null;
 
