@@ -34,6 +34,8 @@ public class ChatContentRequestCard : ChatContent
     public string _sender;
     public bool _isOwner;
 
+    DatabaseReference _donationsRef;
+
     /// <summary>
     /// Keyed by donation id; CardDonated is simply its entry count.
     /// </summary>
@@ -88,6 +90,11 @@ public class ChatContentRequestCard : ChatContent
         // Firebase ChildAdded also fires for children that already exist when subscribing, so
         // donations loaded from JSON arrive again here and overwrite their entries by key.
         DatabaseReference dRef = DataManagement.Instance.FirebaseManager.DatabaseRoot.Child("Clans").Child("CardRequest").Child(Player.Default.Profile.ClanId).Child(requestId).Child("Content").Child("Donations");
+        if (_donationsRef != null)
+        {
+            _donationsRef.ChildAdded -= TriggerOnDonationAdded;
+        }
+        _donationsRef = dRef;
         dRef.ChildAdded += TriggerOnDonationAdded;
     }
 
