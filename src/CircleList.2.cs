@@ -103,7 +103,7 @@ public class CircleList<T> {
             return count - 1;
         }
         if (_fixType == CircleList<T>.FixType.Modulo) {
-            return (index + count) % count;
+            return ((index % count) + count) % count;
         }
         return 0;
     }
