@@ -112,7 +112,7 @@ public class CircleList<T>
         }
         else if (_fixType == FixType.Modulo)
         {
-            new_index = (index + count) % count;
+            new_index = count > 0 ? ((index % count) + count) % count : 0;
         }
         else
         {
