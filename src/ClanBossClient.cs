@@ -7,6 +7,7 @@
  * and CheckReward send server commands that carry the guild id and the event code.
  */
 using Firebase.Database;
+using Firebase.Extensions;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -111,7 +112,7 @@ public class ClanBossClient : ClanRoomClient
     {
         var eventData = GameEventManager.Instance.GetEventData(GameEventType.ClanBossBattle);
         // Before the event has ended, nothing is sent.
-        if (eventData.Status == GameEventStatus.Ended)
+        if (eventData != null && eventData.Status == GameEventStatus.Ended)
         {
             var meta = (BossEventMeta)eventData.Meta;
             var eventCode = meta.EventCode;
@@ -145,9 +146,9 @@ public class ClanBossClient : ClanRoomClient
             _dataRef = dbRef.Child("Clans").Child("Boss").Child(eventCode).Child("Data").Child(_clanManager.ClanId);
 
             // This fills BossData in the background without notifying listeners.
-            _dataRef.GetValueAsync().ContinueWith(resultTask =>
+            _dataRef.GetValueAsync().ContinueWithOnMainThread(resultTask =>
             {
-                if (resultTask.IsCompleted)
+                if (resultTask.IsCompleted && !resultTask.IsFaulted && !resultTask.IsCanceled)
                 {
                     var dataSnapshot = resultTask.Result;
                     foreach (var data in dataSnapshot.Children)

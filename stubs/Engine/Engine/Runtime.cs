@@ -40,6 +40,9 @@ namespace Engine
         private static readonly FrameScheduler _scheduler = new FrameScheduler();
         private static readonly FrameContext _context = new FrameContext();
 
+        // Runs tasks on the frame loop.
+        internal static TaskScheduler Scheduler { get { return _scheduler; } }
+
         internal static SceneData ActiveScene;
         internal static SceneData DontDestroyScene;
         // True while a frame runs, until its end-of-frame step.
