@@ -95,6 +95,10 @@ public class ClanRequestCard_ItemUI : MonoBehaviour
         UpdateDisplay();
 
         CardAsset asset = CardAsset.Load(_requestCard._cardId);
+        if (asset == null)
+        {
+            return;
+        }
         // Reward per donation by rarity: Common gives 1 exp and 10 gold, Rare gives 10 and 100,
         // and Epic gives 10 and 1000. Any other rarity keeps the earlier values, which are zero on
         // a fresh item.
