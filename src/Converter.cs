@@ -33,8 +33,8 @@ public static class Converter
             if (i >= GOLD_STEP.Length) break;
         }
 
-        // Zero or less costs nothing, and above 100000 the price stays at 45000.
-        if (i == 0 || i >= GOLD_STEP.Length - 1)
+        // Zero or less costs nothing, and above 1000000 the price stays at 45000.
+        if (i == 0 || i >= GOLD_STEP.Length)
             return Mathf.CeilToInt(GEM_STEP[Mathf.Min(i, GEM_STEP.Length - 1)]);
         // Linear between the two steps: 50 gold costs 3.4 + 40/90 × 5.1 ≈ 5.67, which rounds up to
         // 6.

@@ -81,4 +81,12 @@ public class CardsTests : GameTest
         Assert.Equal(0, Player.Default.Gold);
         Assert.Equal(diamonds - Converter.GoldToDiamond(step.GoldCost - 5), Player.Default.Diamond);
     }
+
+    [Fact]
+    public void GoldBetweenTheLastTwoStepsIsPricedBetweenThem()
+    {
+        // Halfway from 100000 to 1000000 gold costs halfway from 4500 to 45000 diamonds.
+        Assert.Equal(24750, Converter.GoldToDiamond(550000));
+        Assert.Equal(45000, Converter.GoldToDiamond(2000000));
+    }
 }

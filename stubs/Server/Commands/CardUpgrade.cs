@@ -80,7 +80,7 @@ namespace Server
             {
                 i++;
             }
-            if (i == 0 || i >= GoldSteps.Length - 1)
+            if (i == 0 || i >= GoldSteps.Length)
             {
                 return (int)Math.Ceiling(DiamondSteps[Math.Min(i, DiamondSteps.Length - 1)]);
             }
