@@ -99,6 +99,15 @@ namespace DG.Tweening
                 tween.Kill(false);
             }
             tween = null;
+            if (materials != null)
+            {
+                foreach (var material in materials)
+                {
+                    if (material != null)
+                        Destroy(material);
+                }
+                materials = null;
+            }
         }
 
         private void  OnMaterialStart()
@@ -135,6 +144,7 @@ namespace DG.Tweening
 
         public void  CreateTween()
         {
+            this._tweenCreated = true;
             // Any inspector value is overridden, so both From and SetRelative always receive
             // false.
             this.isRelative = false;
