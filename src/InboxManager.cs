@@ -12,6 +12,7 @@ using BRIVETO.Localization;
 using BRIVETO.Json;
 using BRIVETO.PlayFab;
 using Firebase.Database;
+using Firebase.Extensions;
 using UnityEngine;
 using UnityEngine.Events;
 using Sirenix.OdinInspector;
@@ -37,6 +38,8 @@ using Sirenix.OdinInspector;
         /// message, which the initial load has already added.
         /// </summary>
         private bool _ignoreMsg;
+        private bool _personalLoading;
+        private Action<List<InboxMeta>> _onPersonalLoaded;
         /// <summary>
         /// Set once OnMetaAdded is subscribed, so a later call made while the list is still empty
         /// does not subscribe it again.
@@ -100,9 +103,15 @@ using Sirenix.OdinInspector;
             {
                 DatabaseReference _dataRef = fbb.DatabaseRoot.Child(path).Child(meta._dataKey);
 
-                _dataRef.GetValueAsync().ContinueWith(resultTask =>
+                _dataRef.GetValueAsync().ContinueWithOnMainThread(resultTask =>
                 {
                     InboxData model = null;
+
+                    if (resultTask.IsFaulted || resultTask.IsCanceled)
+                    {
+                        result.Invoke(null);
+                        return;
+                    }
 
                     if (resultTask.Result != null)
                     {
@@ -137,9 +146,15 @@ using Sirenix.OdinInspector;
         public void GetPersonalInboxMeta(Action<List<InboxMeta>> callback)
         {
             // Runs only while the list is empty. Once it holds messages, later calls neither fetch
-            // nor invoke the callback.
+            // nor invoke the callback; a call while the first fetch runs waits for that fetch.
             if (personalMetas.Count == 0)
             {
+                _onPersonalLoaded += callback;
+                if (_personalLoading)
+                {
+                    return;
+                }
+                _personalLoading = true;
                 personalMetas.Clear();
 
                 FirebaseManager fb = FirebaseManager.Instance;
@@ -150,9 +165,10 @@ using Sirenix.OdinInspector;
                 bool hasMessage = false;
 
                 // Loads at most the 30 most recent children of the player's inbox node.
-                _dataRef.LimitToLast(30).GetValueAsync().ContinueWith(resultTask =>
+                _dataRef.LimitToLast(30).GetValueAsync().ContinueWithOnMainThread(resultTask =>
                 {
-                    if (resultTask.IsCompleted)
+                    _personalLoading = false;
+                    if (resultTask.IsCompleted && !resultTask.IsFaulted && !resultTask.IsCanceled)
                     {
                         DataSnapshot snapshot = resultTask.Result;
                         foreach (DataSnapshot data in snapshot.Children)
@@ -186,9 +202,11 @@ using Sirenix.OdinInspector;
                         return b._timestamp.CompareTo(a._timestamp);
                     });
 
-                    if (callback != null)
+                    Action<List<InboxMeta>> callbacks = _onPersonalLoaded;
+                    _onPersonalLoaded = null;
+                    if (callbacks != null)
                     {
-                        callback(personalMetas);
+                        callbacks(personalMetas);
                     }
                 });
             }
