@@ -222,7 +222,7 @@ public class InboxModel
 
     /// <summary>
     /// Pushes a claim command as required traffic. The callback runs only inside the reply handler,
-    /// after a toast or the chest popup.
+    /// after a toast or the chest popup, or at once when the claim fails.
     /// </summary>
     private void ClaimReward(Action callback)
     {
