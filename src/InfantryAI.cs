@@ -72,8 +72,7 @@ public class InfantryAI : CharacterAI
                 int nodeId = nodeInFront.Id;
                 GameObject characterInFront = _battle.GetCharByNodeId(nodeId);
 
-                // When no character stands on the node ahead, nothing changes here and the unit
-                // keeps its previous action.
+                // When no character stands on the node ahead, the unit moves and attacks itself.
                 if (characterInFront != null)
                 {
                     Action = AIAction.Follow;
@@ -82,6 +81,10 @@ public class InfantryAI : CharacterAI
                     // one as its follower. OnAI_Dead relies on both links.
                     _targetFollowing = aiInFront;
                     aiInFront.TargetFollower = this;
+                }
+                else
+                {
+                    MoveAndAttack();
                 }
             }
         }
