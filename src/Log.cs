@@ -202,7 +202,7 @@ public class Log
         for (int i = 0, c = logs.Length; i < c; ++i)
         {
             var o = logs[i];
-            if (o.GetType() == typeof(UnityEngine.Color))
+            if (o is UnityEngine.Color)
             {
                 string colorString = UnityEngine.ColorUtility.ToHtmlStringRGB((UnityEngine.Color)o);
                 if (hasColor)
