@@ -31,6 +31,11 @@ public class ObjectLoader : MonoBehaviour
         Debug.Log("Scene load: " + Time.realtimeSinceStartup);
     }
 
+    private void OnDestroy()
+    {
+        SceneManager.sceneLoaded -= SceneManagerOnSceneLoaded;
+    }
+
     void Start()
     {
 
