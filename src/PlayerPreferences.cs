@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using PlayFab;
 using BRIVETO.Json;
@@ -34,7 +35,7 @@ public class PlayerPreferences
 
     public void SetFloat(string key, float value, bool pushNow = true)
     {
-        _data[key] = value.ToString();
+        _data[key] = value.ToString(CultureInfo.InvariantCulture);
         this.Refresh(pushNow);
     }
 
@@ -52,7 +53,7 @@ public class PlayerPreferences
 
     public float GetFloat(string key)
     {
-        return _data.ContainsKey(key) ? float.Parse(_data[key]) : 0;
+        return _data.ContainsKey(key) ? float.Parse(_data[key], CultureInfo.InvariantCulture) : 0;
     }
 
     public string GetString(string key)
