@@ -107,7 +107,7 @@ public class PlayerPreviewProfile
             clanInfo.LoadAsync((success) =>
             {
                 // The profile is already here, so this branch builds and delivers it.
-                if (success && profileReader != null && callBack != null)
+                if (profileReader != null && callBack != null)
                 {
                     profile = Create(playerId, profileReader, clanInfo);
                     callBack.Invoke(profile);
@@ -130,9 +130,10 @@ public class PlayerPreviewProfile
         cmd.CallBack = (result) =>
         {
 
-            profileReader = new JsonReader(result);
-            if (profileReader.GetBool("Success"))
+            JsonReader reader = new JsonReader(result);
+            if (reader.GetBool("Success"))
             {
+                profileReader = reader;
                 // If the clan is still loading, its callback builds the profile later from the
                 // stored reader.
                 if (clanLoaded && callBack != null)
