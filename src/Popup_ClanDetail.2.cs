@@ -105,7 +105,11 @@ public class Popup_ClanDetail : Popup
 
 			_clanIcon.Load(_clanInfo.IconCode);
 
-			// Adds one row to _memberContent per member. This method does not remove earlier rows.
+			// Removes earlier rows, then adds one row to _memberContent per member.
+			foreach (Transform child in _memberContent)
+			{
+				Destroy(child.gameObject);
+			}
 			foreach (var item in _clanInfo.Members)
 			{
 				MemberBasicInfo basic = item.Value;
@@ -151,6 +155,11 @@ public class Popup_ClanDetail : Popup
 		Popup_ClanSetting popClan = popObj.GetComponent<Popup_ClanSetting>();
 		popClan.Show(_clanInfo, (newClanInfo) =>
 		{
+			if (newClanInfo == null)
+			{
+				return;
+			}
+
 			//Apply change
 			ClanInfo oldClanInfo = _clanManager.ClanInfo;
 
