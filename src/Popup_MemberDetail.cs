@@ -55,10 +55,14 @@ public class Popup_MemberDetail : Popup
 		_txtPlayerGlory.text = _profile.Gp.ToString();
 		_txtClanName.text = _profile.ClanName;
 
-		// Without clan info, _txtClanGlory keeps whatever text it already had.
+		// Without clan info, _txtClanGlory is cleared.
 		if (_profile.ClanInfo != null)
 		{
 			_txtClanGlory.text = _profile.ClanInfo.Points.ToString();
+		}
+		else
+		{
+			_txtClanGlory.text = string.Empty;
 		}
 
 		//Stats
