@@ -85,8 +85,11 @@ public class Popup_OpenChest : Popup
         btnOpen.interactable = false;
         // The handler only unlocks the button once the chest has opened, so the Appear animation
         // ending does not enable it.
+        skeletonAnim.AnimationState.Complete -= SkeletonAnim_state_Complete;
         skeletonAnim.AnimationState.Complete += SkeletonAnim_state_Complete;
         _rewards = null;
+        summaryShowed = false;
+        _summary.Clear();
 
         yield return new WaitForSeconds(0.7f);
 
