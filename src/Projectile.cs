@@ -435,7 +435,7 @@ public class Projectile : MonoBehaviour
         }
         // In playback, hits come from the recorded ExplodeOnTarget entries and destruction comes
         // from DestroyAtFrame. The live chain must not run as well.
-        if (_replayManager.ReplayMode != ReplayMode.Playback)
+        if (_replayManager == null || _replayManager.ReplayMode != ReplayMode.Playback)
         {
             StartCoroutine(OnExplode_Times(target, position));
         }
@@ -483,7 +483,7 @@ public class Projectile : MonoBehaviour
         {
             OnExplode_OnArea(position, _data.ExplodeAOE);
         }
-        else
+        else if (target != null)
         {
             OnExplode_OnTarget(target);
         }
