@@ -141,7 +141,7 @@ public class ResearchManager
         for (int i = 0; i < _assets.Count; i++)
         {
             TechAsset asset = _assets[i];
-            if (techId == asset.Id)
+            if (asset != null && techId == asset.Id)
             {
                 TechModel model = new TechModel(asset);
                 model.SetLevel(level);
@@ -352,6 +352,8 @@ public class ResearchManager
     {
         for (int i = 0; i < techAssets.Count; i++)
         {
+            if (techAssets[i] == null)
+                continue;
             TechType techType = techAssets[i].Type;
             string techId = techAssets[i].Id;
 
