@@ -212,6 +212,8 @@ public class Skill : MonoBehaviour {
 
         int aggressiveSize = _aggressiveOrder.Count;
         int defensiveSize = _defensiveOrder.Count;
+        int offCount = 0;
+        int defCount = 0;
 
         for (int i = 0; i < aggressiveSize; i++) {
             AnimTrigger animTrigger = _aggressiveOrder[i];
@@ -222,6 +224,7 @@ public class Skill : MonoBehaviour {
             if (skillModel != null &&
                 !string.IsNullOrEmpty(skillModel._skillId)) {
                 _offensiveSkills.Push(skillModel);
+                offCount++;
             }
         }
         for (int i = 0; i < defensiveSize; i++) {
@@ -231,6 +234,7 @@ public class Skill : MonoBehaviour {
             if (skillModel != null &&
                 !string.IsNullOrEmpty(skillModel._skillId)) {
                 _defensiveSkills.Push(skillModel);
+                defCount++;
             }
         }
 
@@ -242,8 +246,8 @@ public class Skill : MonoBehaviour {
         if (_randomSeek) {
             // Integer Random.Range excludes the upper bound, so seeks fall in 0..size-1. With an
             // empty order list it returns 0.
-            offSeek = Random.Range(0, aggressiveSize);
-            defSeek = Random.Range(0, defensiveSize);
+            offSeek = Random.Range(0, offCount);
+            defSeek = Random.Range(0, defCount);
         }
 
         if (_replayManager != null) {

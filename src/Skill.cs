@@ -231,10 +231,10 @@ public class Skill : MonoBehaviour {
 		int offensiveSeek = 0;
 		int defensiveSeek = 0;
 		// Random.Range with int arguments excludes the upper bound, so a seek falls between 0 and
-		// the order list's count minus one; without random seeking both lists start at 0.
+		// the built list's count minus one; without random seeking both lists start at 0.
 		if(Configs.USE_RANDOM_VAR && _randomSeek) {
-			offensiveSeek = Random.Range(0, offensiveOrderNum);
-			defensiveSeek = Random.Range(0, defensiveOrderNum);
+			offensiveSeek = Random.Range(0, _offensiveSkills.Count);
+			defensiveSeek = Random.Range(0, _defensiveSkills.Count);
 		}
 		
 		// replay listener
