@@ -57,7 +57,7 @@ public class SwordsmanAI : InfantryAI
                 continue;
             }
 
-            distance = distance < 0 ? (-distance) : 0;
+            distance = distance < 0 ? (-distance) : distance;
 
             if (distance < minDistance)
             {
