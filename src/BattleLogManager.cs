@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Firebase.Database;
+using Firebase.Extensions;
 using BRIVETO.Json;
 using BRIVETO.PlayFab;
 using BRIVETO.Utility;
@@ -259,9 +260,9 @@ public class BattleLogManager
         var playerLogRef = DataManagement.Instance.FirebaseManager.DatabaseRoot
             .Child("PlayerLog").Child(playerId).Child(catalog);
 
-        playerLogRef.LimitToLast(20).GetValueAsync().ContinueWith((resultTask) =>
+        playerLogRef.LimitToLast(20).GetValueAsync().ContinueWithOnMainThread((resultTask) =>
         {
-            if (resultTask.IsCompleted && resultTask.Result != null)
+            if (resultTask.IsCompleted && !resultTask.IsFaulted && !resultTask.IsCanceled && resultTask.Result != null)
             {
                 bool receivedModel = false;
                 foreach (var each in resultTask.Result.Children)
@@ -334,13 +335,13 @@ public class BattleLogManager
             var battleLogRoot = DataManagement.Instance.FirebaseManager.DatabaseRoot.Child("BattleLog");
             var battleLogRef = battleLogRoot.Child(logId);
 
-            battleLogRef.GetValueAsync().ContinueWith((resultTask) =>
+            battleLogRef.GetValueAsync().ContinueWithOnMainThread((resultTask) =>
             {
                 // Set whatever the outcome, so a read with no snapshot still releases the loading
                 // slot in OnUpdate, leaving _data null.
                 logModel._dataLoaded = true;
 
-                if (resultTask.IsCompleted)
+                if (resultTask.IsCompleted && !resultTask.IsFaulted && !resultTask.IsCanceled)
                 {
                     DataSnapshot dataSnapshot = resultTask.Result;
                     if (dataSnapshot != null)

@@ -6,6 +6,7 @@
  */
 using System;
 using BRIVETO.Toast;
+using Firebase.Extensions;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -57,7 +58,7 @@ public class BattleLogPopupUI : Popup
             return;
         }
 
-        FirebaseFileManager.DownloadFileAsync(replayId).ContinueWith(task =>
+        FirebaseFileManager.DownloadFileAsync(replayId).ContinueWithOnMainThread(task =>
         {
             if (task.IsFaulted || task.Result == null)
             {

@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using BRIVETO.Json;
 using Firebase.Database;
+using Firebase.Extensions;
 
 public class ClanInfo
 {
@@ -42,7 +43,7 @@ public class ClanInfo
     public void LoadAsync(Action<bool> callback)
     {
         DatabaseReference clanRef = FirebaseManager.Instance.DatabaseRoot.Child("Clans").Child("Info").Child(Id);
-        clanRef.GetValueAsync().ContinueWith(task =>
+        clanRef.GetValueAsync().ContinueWithOnMainThread(task =>
         {
             bool success = task.IsCompleted && !task.IsFaulted && task.Result != null && task.Result.Exists;
             if (success)

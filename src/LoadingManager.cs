@@ -12,6 +12,7 @@ using BRIVETO.Action;
 using BRIVETO.PlayFab;
 using BRIVETO.Tutorial;
 using Firebase.Database;
+using Firebase.Extensions;
 using PlayFab;
 using UnityEngine;
 
@@ -132,7 +133,7 @@ public class LoadingManager : MonoBehaviour
     public void DownloadMasterDataTask(ActionFunction action)
     {
         DatabaseReference node = FirebaseDatabase.DefaultInstance.GetReference(MASTERDATA_NODE);
-        node.Child(MASTERDATA_VERSIONS).GetValueAsync().ContinueWith(result =>
+        node.Child(MASTERDATA_VERSIONS).GetValueAsync().ContinueWithOnMainThread(result =>
         {
             string versions = result.IsCanceled || result.IsFaulted ? null : result.Result.Value as string;
             if (versions == null)
@@ -155,7 +156,7 @@ public class LoadingManager : MonoBehaviour
             {
                 string fileId = pair.Key;
                 bool required = pair.Value.Required;
-                node.Child(MASTERDATA_FILES).Child(fileId).GetValueAsync().ContinueWith(fileResult =>
+                node.Child(MASTERDATA_FILES).Child(fileId).GetValueAsync().ContinueWithOnMainThread(fileResult =>
                 {
                     if (fileResult.IsCanceled || fileResult.IsFaulted || !fileResult.Result.Exists)
                     {

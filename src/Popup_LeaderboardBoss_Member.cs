@@ -5,6 +5,7 @@
 using System.Collections.Generic;
 using BRIVETO.Json;
 using BRIVETO.Utility;
+using Firebase.Extensions;
 using TMPro;
 using UnityEngine;
 
@@ -26,7 +27,7 @@ public class Popup_LeaderboardBoss_Member : Popup
 
         string eventCode = ((BossEventMeta)eventData.Meta).EventCode;
         FirebaseManager.Instance.DatabaseRoot.Child("Clans").Child("Boss").Child(eventCode).Child("Members")
-            .Child(clanManager.ClanId).GetValueAsync().ContinueWith(task =>
+            .Child(clanManager.ClanId).GetValueAsync().ContinueWithOnMainThread(task =>
             {
                 if (this == null || task.IsFaulted || task.Result == null)
                 {

@@ -1,5 +1,6 @@
 using System;
 using Firebase.Database;
+using Firebase.Extensions;
 using BRIVETO;
 using BRIVETO.Json;
 using BRIVETO.PlayFab;
@@ -31,7 +32,7 @@ public class VersionManager
     {
         FirebaseDatabase.DefaultInstance
             .GetReference("CONFIGS")
-            .GetValueAsync().ContinueWith(result =>
+            .GetValueAsync().ContinueWithOnMainThread(result =>
         {
             if(result.IsCanceled || result.IsFaulted)
             {
