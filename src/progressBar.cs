@@ -140,6 +140,12 @@ public class ProgressBar : MonoBehaviour
         _foreground.transform.localPosition = _fgPos;
 
         _trail.transform.localPosition = _fgPos;
+        if (_trail.size.x < _fgSize.x)
+        {
+            var trSize = _trail.size;
+            trSize.x = _fgSize.x;
+            _trail.size = trSize;
+        }
         _trailCountDown = _trailLifeTime;
     }
 
