@@ -5,8 +5,8 @@ using Server;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 32, from the start: a chapter's start and completion are reported once each; a rewarded
-// video pays for a research boost.
+// From the start: a chapter's start and completion are reported once each; a rewarded video pays
+// for a research boost.
 [Collection("Server")]
 public class AnalyticsTests : GameTest
 {

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 14: an arena raid from the City: the scout and its stakes on the StageInfo screen, and a clan
+// An arena raid from the City: the scout and its stakes on the StageInfo screen, and a clan
 // member's won raid moving its clan's score on the clan leaderboard.
 [Collection("Server")]
 public class ArenaTests : GameTest

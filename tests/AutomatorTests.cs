@@ -4,8 +4,8 @@ using Server;
 using UnityEngine;
 using Xunit;
 
-// Issue 31: the Automator test scene runs its chains: a login, a nested sequence of a command and
-// a failing command, then an army setup, and ends.
+// The Automator test scene runs its chains: a login, a nested sequence of a command and a failing
+// command, then an army setup, and ends.
 [Collection("Server")]
 public class AutomatorTests : GameTest
 {

@@ -6,8 +6,8 @@ using Engine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 30: the balance loop, started at its own scene: a seeded test battle is fetched, fought,
-// logged and its result kept by the server, then the next one is fetched.
+// The balance loop, started at its own scene: a seeded test battle is fetched, fought, logged and
+// its result kept by the server, then the next one is fetched.
 [Collection("Server")]
 public class BalanceTests : GameTest
 {

@@ -3,7 +3,7 @@ using TMPro;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 27: the battle event's stages, from the City's button to a won stage's best score.
+// The battle event's stages, from the City's button to a won stage's best score.
 [Collection("Server")]
 public class BattleEventTests : GameTest
 {

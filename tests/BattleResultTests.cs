@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 12: after the battle, the server's result, the result screen, rewards and the level-up.
+// After the battle, the server's result, the result screen, rewards and the level-up.
 [Collection("Server")]
 public class BattleResultTests : GameTest
 {

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 9: the campaign map, reached from the City.
+// The campaign map, reached from the City.
 [Collection("Server")]
 public class CampaignTests : GameTest
 {

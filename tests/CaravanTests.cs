@@ -4,7 +4,7 @@ using TMPro;
 using UnityEngine;
 using Xunit;
 
-// Issue 20: the caravan, reached from the City: an arrived chest opens and gives what it reveals.
+// The caravan, reached from the City: an arrived chest opens and gives what it reveals.
 [Collection("Server")]
 public class CaravanTests : GameTest
 {

@@ -3,8 +3,8 @@ using Newtonsoft.Json.Linq;
 using Server;
 using Xunit;
 
-// Issue 17: the decks reached from the City: a listed card equipped into deck 1 and kept on close
-// with the troop counts, a card upgraded for its copies and gold.
+// The decks reached from the City: a listed card equipped into deck 1 and kept on close with the
+// troop counts, a card upgraded for its copies and gold.
 [Collection("Server")]
 public class CardsTests : GameTest
 {

@@ -6,7 +6,7 @@ using Server;
 using UnityEngine;
 using Xunit;
 
-// Issue 20's data: the client's chest and reward package tables are the ones the server rolls from.
+// The chest data: the client's chest and reward package tables are the ones the server rolls from.
 [Collection("Server")]
 public class ChestDataTests : IDisposable
 {

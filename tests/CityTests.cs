@@ -3,7 +3,7 @@ using Engine;
 using TMPro;
 using Xunit;
 
-// Issue 8: the City, reached from the start: its HUD, its music and the back key.
+// The City, reached from the start: its HUD, its music and the back key.
 [Collection("Server")]
 public class CityTests : GameTest
 {

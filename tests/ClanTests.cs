@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issues 21, 22, 23 and 25, from the City: joining and leaving a seeded clan, donating to a seeded
-// card request, a boss fight's damage on the clan boss map, and the player leaderboard.
+// From the City: joining and leaving a seeded clan, donating to a seeded card request, a boss
+// fight's damage on the clan boss map, and the player leaderboard.
 [Collection("Server")]
 public class ClanTests : GameTest
 {

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 15: conquer mode, from the City's conquer button to a won stage.
+// Conquer mode, from the City's conquer button to a won stage.
 [Collection("Server")]
 public class ConquerTests : GameTest
 {

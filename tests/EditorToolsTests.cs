@@ -2,8 +2,8 @@ using System.Linq;
 using Engine;
 using Xunit;
 
-// Issue 33: the editor tools, opened from a started game: the clan search lists the seeded clans
-// named so, and an edit of the battle data display reaches the battle data.
+// The editor tools, opened from a started game: the clan search lists the seeded clans named so,
+// and an edit of the battle data display reaches the battle data.
 [Collection("Server")]
 public class EditorToolsTests : GameTest
 {

@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-// Issue 34: the effect components in the battle's hits: the tint of a hit, the shake of a counter.
+// The effect components in the battle's hits: the tint of a hit, the shake of a counter.
 public class EffectTests : IDisposable
 {
     private readonly string _dir = Path.Combine(Path.GetTempPath(), "game-effects-" + Guid.NewGuid().ToString("N"));

@@ -7,8 +7,8 @@ using TMPro;
 using UnityEngine.UI;
 using Xunit;
 
-// Issues 24, 26 and 27 from the start, as the seed player, whose mail, battle logs and events are
-// in the seed: the inbox and its rewards, the battle-log screen, the events loaded by key.
+// From the start, as the seed player, whose mail, battle logs and events are in the seed: the inbox
+// and its rewards, the battle-log screen, the events loaded by key.
 [Collection("Server")]
 public class InboxTests : GameTest
 {

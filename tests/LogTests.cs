@@ -3,7 +3,7 @@ using Engine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 29: the log console of the City.
+// The log console of the City.
 [Collection("Server")]
 public class LogTests : GameTest
 {

@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 13: an arena battle recorded, then played back from its battle log (issues 14 and 26).
+// An arena battle recorded, then played back from its battle log.
 [Collection("Server")]
 public class ReplayTests : GameTest
 {

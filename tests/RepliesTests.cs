@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 using Server;
 using Xunit;
 
-// Issue 7: server replies keep the player's state, and one failed reply stops no later command.
+// Server replies keep the player's state, and one failed reply stops no later command.
 [Collection("Server")]
 public class RepliesTests : IDisposable
 {

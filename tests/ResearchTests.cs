@@ -8,8 +8,8 @@ using Server;
 using UnityEngine;
 using Xunit;
 
-// Issue 19: a research started from the City's research screen and claimed after its time; its
-// data: a tech in each research category, and research levels 1..3 at the server's prices.
+// A research started from the City's research screen and claimed after its time; its data: a tech
+// in each research category, and research levels 1..3 at the server's prices.
 [Collection("Server")]
 public class ResearchTests : GameTest
 {

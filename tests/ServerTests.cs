@@ -8,8 +8,8 @@ using Server;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issues 4 and 5 from the start: a new player registered by PlayFabClient.CreateNewUser, what it
-// stores on the server read back at the next start, and the database's writes heard in the City.
+// From the start: a new player registered by PlayFabClient.CreateNewUser, what it stores on the
+// server read back at the next start, and the database's writes heard in the City.
 [Collection("Server")]
 public class ServerTests : GameTest
 {

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 28 from the start: the licence, Settings' New user and the debug mode scene.
+// From the start: the licence, Settings' New user and the debug mode scene.
 [Collection("Server")]
 public class SettingsTests : GameTest
 {

@@ -3,7 +3,7 @@ using Server;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 18: the shop, reached from the City: a daily card bought with gold, a cash pack unpaid.
+// The shop, reached from the City: a daily card bought with gold, a cash pack unpaid.
 [Collection("Server")]
 public class ShopTests : GameTest
 {

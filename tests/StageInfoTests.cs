@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 10: the army setup before a battle, for a campaign stage.
+// The army setup before a battle, for a campaign stage.
 [Collection("Server")]
 public class StageInfoTests : GameTest
 {

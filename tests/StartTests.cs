@@ -4,7 +4,7 @@ using Server;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 6: the start, from the Loading scene through the licence to the City.
+// The start, from the Loading scene through the licence to the City.
 [Collection("Server")]
 public class StartTests : GameTest
 {

@@ -2,7 +2,7 @@ using Engine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 16: the training camp, from the City's button to a won mission's crowns and reward.
+// The training camp, from the City's button to a won mission's crowns and reward.
 [Collection("Server")]
 public class TrainingTests : GameTest
 {
