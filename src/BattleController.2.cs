@@ -235,11 +235,11 @@ public class BattleController : BaseController
                 },
                 CallBack = result =>
                 {
-                    JsonReader job01 = new JsonReader(result).Get("Data");
-                    JsonReader rewardReader = job01.Get("Reward");
-                    JsonReader bonus = job01.Get("Bonus");
+                    JsonReader jResult = new JsonReader(result).Get("Data");
+                    JsonReader rewardReader = jResult.Get("Reward");
+                    JsonReader bonus = jResult.Get("Bonus");
                     JsonReader bonusReward = bonus.Get("Reward");
-                    int point = job01.GetInt("Score");
+                    int point = jResult.GetInt("Score");
                     double claimDate = bonus.GetDouble("ClaimDate");
 
                     resultData._claimDate = claimDate;
@@ -355,10 +355,10 @@ public class BattleController : BaseController
             },
             CallBack = result =>
             {
-                JsonReader job01 = new JsonReader(result).Get("Data");
-                JsonReader rewardReader = job01.Get("Reward");
+                JsonReader jResult = new JsonReader(result).Get("Data");
+                JsonReader rewardReader = jResult.Get("Reward");
 
-                resultData._crown = job01.GetInt("Score");
+                resultData._crown = jResult.GetInt("Score");
 
                 resultData._rewardItems.Clear();
                 if (rewardReader != null)
@@ -371,7 +371,7 @@ public class BattleController : BaseController
                 }
 
                 if (responseData != null)
-                    responseData(job01);
+                    responseData(jResult);
             }
         };
         PlayFabClient.PushCommand(command);

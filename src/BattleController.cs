@@ -267,10 +267,10 @@ public class BattleController : BaseController
                 },
                 CallBack = result =>
                 {
-                    JsonReader jReult = new JsonReader(result).Get("Data");
-                    var jRewardItems = jReult.Get("Reward");
+                    JsonReader jResult = new JsonReader(result).Get("Data");
+                    var jRewardItems = jResult.Get("Reward");
 
-                    int score = jReult.GetInt("Score");
+                    int score = jResult.GetInt("Score");
                     resultData._score = score;
                     resultData._rewardItems.Clear();
                     resultData._bonusRewardItems.Clear();
@@ -320,10 +320,10 @@ public class BattleController : BaseController
             },
             CallBack = result =>
             {
-                JsonReader jReult = new JsonReader(result).Get("Data");
-                var jRewardItems = jReult.Get("Reward");
+                JsonReader jResult = new JsonReader(result).Get("Data");
+                var jRewardItems = jResult.Get("Reward");
 
-                int score = jReult.GetInt("Score");
+                int score = jResult.GetInt("Score");
                 resultData._score = score;
                 resultData._rewardItems.Clear();
                 resultData._bonusRewardItems.Clear();
@@ -352,9 +352,9 @@ public class BattleController : BaseController
 
             var oldScore = progData == null ? 0 : progData.Score;
             int newScore = oldScore;
-            Send_End(CMD.CAMPAIGN.END, armyData, resultData, jReult =>
+            Send_End(CMD.CAMPAIGN.END, armyData, resultData, jResult =>
             {
-                resultData._score = jReult.GetInt("Score");
+                resultData._score = jResult.GetInt("Score");
                 newScore = resultData._score;
                 DataManagement.Instance.StageResultCache = new StageResultCache(oldScore, newScore, resultData._rewardItems);
                 resultResponse?.Invoke();
@@ -483,10 +483,10 @@ public class BattleController : BaseController
             },
             CallBack = result =>
             {
-                JsonReader jReult = new JsonReader(result).Get("Data");
-                var jRewardItems = jReult.Get("Reward");
+                JsonReader jResult = new JsonReader(result).Get("Data");
+                var jRewardItems = jResult.Get("Reward");
 
-                resultData._score = jReult.GetInt("Score");
+                resultData._score = jResult.GetInt("Score");
                 resultData._rewardItems.Clear();
                 if (jRewardItems != null)
                 {
@@ -497,7 +497,7 @@ public class BattleController : BaseController
                     }
                 }
 
-                responseData?.Invoke(jReult);
+                responseData?.Invoke(jResult);
             }
         };
         Network.PushCommand(cmd);

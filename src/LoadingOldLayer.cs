@@ -32,12 +32,12 @@ public class LoadingOldLayer : Layer
         // 3 of 2 gives 1.
         if (maxValue == 0.0)
             maxValue = 1f;
-        float num = value / maxValue;
-        if (num < 0.0)
-            num = 0.0f;
-        if (num > 1.0)
-            num = 1f;
-        this._loadingProgress.Percent = num;
+        float percent = value / maxValue;
+        if (percent < 0.0)
+            percent = 0.0f;
+        if (percent > 1.0)
+            percent = 1f;
+        this._loadingProgress.Percent = percent;
     }
 
     public void SetButtonsActive(bool value, bool enable = true)

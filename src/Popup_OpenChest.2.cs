@@ -228,10 +228,10 @@ public class Popup_OpenChest : Popup
             var data = _summary[i];
 
             var card = Instantiate(cardSummaryRef).GetComponent<Card_Summary>();
-            var data2 = Resources.Load<CardAsset>("CardAsset/" + data.Id);
+            var cardAsset = Resources.Load<CardAsset>("CardAsset/" + data.Id);
 
-            card.imgCard.sprite = data2.cardIcon;
-            card.imgMask.sprite = data2.cardIcon;
+            card.imgCard.sprite = cardAsset.cardIcon;
+            card.imgMask.sprite = cardAsset.cardIcon;
 
             if (data.Id.Contains("Resource"))
                 card.txtNumber.text = "+" + data.Qty;
