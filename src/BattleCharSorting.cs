@@ -1,5 +1,5 @@
 /*
- * Keeps ordered views of each team's characters, one per registered CharSortingValue. Resgister
+ * Keeps ordered views of each team's characters, one per registered CharSortingValue. Register
  * reserves a slot keyed by the value's Id, DoSorting later fills each slot with the team's
  * characters from BattleObjs and bubble-sorts them by the value's keys, and GetCharacters hands
  * the result out. SetBattleObjs must be called before DoSorting, which otherwise fails on a null
@@ -32,7 +32,7 @@ public class BattleCharSorting
     /// <summary>
     /// A second registration with the same Id keeps the first value and its slot, adding nothing.
     /// </summary>
-    public void Resgister(CharSortingValue sortingValue)
+    public void Register(CharSortingValue sortingValue)
     {
         int id = sortingValue.Id;
 
