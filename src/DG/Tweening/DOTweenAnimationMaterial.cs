@@ -87,7 +87,6 @@ namespace DG.Tweening
             if (_tweenCreated)
                 return;
             CreateTween();
-            _tweenCreated = true;
         }
 
         void OnDestroy()
