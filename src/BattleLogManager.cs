@@ -274,21 +274,22 @@ public class BattleLogManager
                     receivedModel = true;
                 }
 
-                // When entries exist, the listeners go on a LimitToLast(1) query, so only the
-                // newest entry raises added and changed events. When there are none, the whole
-                // node is watched so the first log to appear is caught.
+                // When entries exist, the added listener goes on a LimitToLast(1) query, so only
+                // the newest entry raises added events, while changes are watched on the whole
+                // node, so an older entry that gets resolved is queued too. When there are none,
+                // the whole node is watched so the first log to appear is caught.
                 if (receivedModel)
                 {
                     var queryLast = playerLogRef.LimitToLast(1);
                     if (type == BattleLogType.AttackLog)
                     {
                         queryLast.ChildAdded += OnAttackLog_Added;
-                        queryLast.ChildChanged += OnAttackLog_Changed;
+                        playerLogRef.ChildChanged += OnAttackLog_Changed;
                     }
                     else
                     {
                         queryLast.ChildAdded += OnDefendLog_Added;
-                        queryLast.ChildChanged += OnDefendLog_Changed;
+                        playerLogRef.ChildChanged += OnDefendLog_Changed;
                     }
                 }
                 else

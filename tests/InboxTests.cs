@@ -129,6 +129,22 @@ public class InboxTests : GameTest
     }
 
     [Fact]
+    public void AnUnresolvedLogBelowANewerOneIsListedOnceResolved()
+    {
+        // A newer defence log, resolved already, puts the seed's unresolved one below the newest.
+        var database = GameServer.Current.Database;
+        database.Set("BattleLog/2024-05-04T09:00:00Z", database.Get("BattleLog/2024-05-03T08:15:00Z").DeepClone());
+        database.Set("PlayerLog/" + SeedId + "/Defence/2024-05-04T09:00:00Z", JObject.Parse(
+            "{\"Status\": \"Resolved\", \"ModifiedDate\": \"2024-05-04T09:05:00Z\"}"));
+        ReachCity();
+        _player.Run("click CityLayer/ButtonBattleLogs");
+        _player.Run("wait 3");
+
+        Assert.Equal(new[] { "Rival Three", "Rival Three" }, Column("Defence", "Opponent"));
+        Assert.Equal("Resolved", (string)database.Get("PlayerLog/" + SeedId + "/Defence/2024-05-03T08:15:00Z/Status"));
+    }
+
+    [Fact]
     public void TheTitleDataEventsLoadByKeyWithTheirTypedSettings()
     {
         ReachCity();
