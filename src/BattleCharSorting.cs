@@ -78,6 +78,7 @@ public class BattleCharSorting
             ConstList<Character> chars = _battleObjs.GetChars(team);
 
             ConstList<Character> sorted = _charBySortingType[sortingValueId];
+            sorted.Unlock();
             sorted.Clear();
 
             if (chars != null)
@@ -89,6 +90,7 @@ public class BattleCharSorting
                 }
                 Sort(sorted, sortingTypes);
             }
+            sorted.Lock();
         }
     }
 

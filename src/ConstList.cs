@@ -1,7 +1,7 @@
 /*
  * An IList wrapper over a private List<T> with a read-only flag that starts set; Unlock and Lock
- * toggle it, IsReadOnly reports it, and the mutating members call CanModify before changing the
- * list.
+ * toggle it, IsReadOnly reports it, and the mutating members call CanModify and change nothing
+ * while it is set.
  */
 using System;
 using System.Collections.Generic;
@@ -24,7 +24,7 @@ public class ConstList<T> : IList<T>
 
         set
         {
-            CanModify();
+            if (!CanModify()) return;
             _items[index] = value;
         }
     }
@@ -47,13 +47,13 @@ public class ConstList<T> : IList<T>
 
     public void Add(T item)
     {
-        CanModify();
+        if (!CanModify()) return;
         _items.Add(item);
     }
 
     public void Clear()
     {
-        CanModify();
+        if (!CanModify()) return;
         _items.Clear();
     }
 
@@ -83,19 +83,19 @@ public class ConstList<T> : IList<T>
 
     public void Insert(int index, T item)
     {
-        CanModify();
+        if (!CanModify()) return;
         _items.Insert(index, item);
     }
 
     public bool Remove(T item)
     {
-        CanModify();
+        if (!CanModify()) return false;
         return _items.Remove(item);
     }
 
     public void RemoveAt(int index)
     {
-        CanModify();
+        if (!CanModify()) return;
         _items.RemoveAt(index);
     }
 
@@ -120,7 +120,7 @@ public class ConstList<T> : IList<T>
     /// </summary>
     public void CopyFrom(IEnumerable<T> lst)
     {
-        CanModify();
+        if (!CanModify()) return;
         _items.Clear();
         _items.AddRange(lst);
     }

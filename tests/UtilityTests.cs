@@ -10,4 +10,19 @@ public class UtilityTests
     {
         Assert.Equal(text, Encoder.Read(Encoder.Write(text)).TrimEnd(' '));
     }
+
+    [Fact]
+    public void AConstListChangesOnlyWhileUnlocked()
+    {
+        var list = new ConstList<int>();
+        list.Add(1);
+        Assert.Empty(list);
+
+        list.Unlock();
+        list.Add(1);
+        list.Lock();
+        Assert.False(list.Remove(1));
+        list.Clear();
+        Assert.Equal(new[] { 1 }, list);
+    }
 }
