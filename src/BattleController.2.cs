@@ -290,7 +290,7 @@ public class BattleController : BaseController
         requestParam["Result"] = "" + causualtyValue;
         requestParam["DataVersion"] = "" + DataManagement.Instance.DatabaseManager.BattleDataVersion;
 
-        PlayFabSettings.DeveloperSecretKey = "YOUR_PLAYFAB_DEVELOPER_SECRET_KEY";
+        PlayFabSettings.DeveloperSecretKey = Environment.GetEnvironmentVariable("PLAYFAB_DEVELOPER_SECRET_KEY");
         PlayFabSettings.TitleId = "YOUR_PLAYFAB_TITLE_ID";
 
         var serverRequest = new ExecuteCloudScriptServerRequest()

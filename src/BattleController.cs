@@ -410,7 +410,7 @@ public class BattleController : BaseController
             {"DataVersion", string.Empty + DataManagement.Instance.DatabaseManager.BattleDataVersion }
         };
 
-        PlayFabSettings.DeveloperSecretKey = "YOUR_PLAYFAB_DEVELOPER_SECRET_KEY";
+        PlayFabSettings.DeveloperSecretKey = Environment.GetEnvironmentVariable("PLAYFAB_DEVELOPER_SECRET_KEY");
         PlayFabSettings.TitleId = NetworkConfigs.PlayFab.TitleId;
 
         var req = new ExecuteCloudScriptServerRequest

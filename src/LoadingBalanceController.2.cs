@@ -133,7 +133,7 @@ public class LoadingBalanceController : BaseController
             FunctionName = "GetBattleTest",
         };
 
-        PlayFabSettings.DeveloperSecretKey = "YOUR_PLAYFAB_DEVELOPER_SECRET_KEY";
+        PlayFabSettings.DeveloperSecretKey = Environment.GetEnvironmentVariable("PLAYFAB_DEVELOPER_SECRET_KEY");
         PlayFabSettings.TitleId = "YOUR_PLAYFAB_TITLE_ID";
 
         PlayFabServerAPI.ExecuteCloudScript(serverRequest, (PlayFab.ServerModels.ExecuteCloudScriptResult result) =>

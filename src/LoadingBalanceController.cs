@@ -170,7 +170,7 @@ public class LoadingBalanceController : BaseController
     {
         _loadingLayer.SetContent($"Get battle data...");
 
-        PlayFabSettings.DeveloperSecretKey = "YOUR_PLAYFAB_DEVELOPER_SECRET_KEY";
+        PlayFabSettings.DeveloperSecretKey = Environment.GetEnvironmentVariable("PLAYFAB_DEVELOPER_SECRET_KEY");
 
         PlayFabSettings.TitleId = NetworkConfigs.PlayFab.TitleId;
         var request = new ExecuteCloudScriptServerRequest();
