@@ -8,7 +8,7 @@ public class Configs {
     public static readonly string URL_POLICY = "http://www.examplestudio.example/privacy-policy.html";
     public static readonly string URL_TERM = "http://www.examplestudio.example/terms-of-use.html";
     public static readonly string URL_STORE_ANDROID = "market://details?id=com.examplestudio.knightsandglory";
-    public static readonly string URL_STORE_IOS = "market://details?id=com.examplestudio.knightsandglory";
+    public static readonly string URL_STORE_IOS = "itms-apps://itunes.apple.com/app/APP_STORE_ID";
     public const int TARGET_FPS = 30;
     public const int REPLAY_VERSION_CODE = 1;
     public const string DISPLAY_VERSION = "0.1.1";
